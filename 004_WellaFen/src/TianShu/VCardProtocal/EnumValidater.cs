@@ -1,0 +1,17 @@
+using System;
+
+namespace WellaFen.TianShu.VCardProtocal {
+    public static class EnumValidater {
+        /// <summary>
+        /// Accepts 0 through 6. ParamValidater.Validate calls this before it switches on the type.
+        /// </summary>
+        public static ParamType Validate(this ParamType type) {
+            if ((int) type < 0 || ((int) type) > 6) {
+                throw new Exception(string.Format("Invalid ParamType value: {0}", (int) type));
+            }
+
+            return type;
+
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace WellaFen.TianShu.WebService.InvokeApi
+{
+    /// <summary>
+    /// 天枢根 URL 设置模式。
+    /// </summary>
+    public enum ApiRootUrlMode
+    {
+        /// <summary>
+        /// 个人版模式。
+        /// 此模式下，默认使用的 Root URL 为 <see cref="ApiRootUrls.PersonalRuntime"/>。
+        /// </summary>
+        Personal = 1,
+
+        /// <summary>
+        /// 企业版模式。
+        /// 此模式下，默认使用的 Root URL 为 <see cref="ApiRootUrls.CorporationRuntime"/>。
+        /// </summary>
+        Corporation = 2,
+    }
+}

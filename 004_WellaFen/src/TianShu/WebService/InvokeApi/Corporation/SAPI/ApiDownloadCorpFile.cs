@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+using WellaFen.TianShu.WebService.RequestEntity.Personal.Sync;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
+{
+    /// <summary>
+    /// API：4.8 批量获取企业文件
+    /// </summary>
+    public sealed class ApiDownloadCorpFile : ApiBase
+    {
+        private readonly string _token;
+        private readonly string _type; 
+        
+        /// <summary>
+        /// 批量获取企业文件json结果
+        /// </summary>
+        public Dictionary<string, BatchInfo> Result;
+
+        /// <summary>
+        /// 批量获取企业文件的构造函数
+        /// </summary>
+        /// <param name="content">上传的corpid+=+usrid+\n的文本内容</param>
+        /// <param name="token">会话令牌</param>
+        /// <param name="type">下载文件 "clientvcf"表示下发系统联系人	，"outlook"表示下发Outlook联系人	,"link" 表示下发关系链（连接），如果没有该字段则表示完整下发</param>
+        public ApiDownloadCorpFile(byte[] content, string token, string type = "clientvcf")
+        {
+            _token = token;
+            // content is posted as-is, as lines of corpid=userid.
+            PostBytes = content;
+            _type = type;
+        }
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                return
+                    ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpSyncApi") + "download_corp_file?" +
+                    string.Format("token={0}&type={1}", _token, _type);
+            }
+        }
+
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+            var s = response.GetResponseStream();
+            if (s == null) return;
+            using (var r = new StreamReader(s, Encoding.UTF8))
+            {
+                ParseBatchInfo(r);
+            }
+        }
+
+        private void ParseBatchInfo(TextReader r)
+        {
+            Result = new Dictionary<string, BatchInfo>();
+            while (true)
+            {
+                // End of stream ends the parse. Blank lines between records are skipped.
+                var line = r.ReadLine();
+                if (line == null) return;
+                if (string.IsNullOrEmpty(line))
+                    continue;
+
+                // Each record is three header lines, Time=, Name= and Size=, followed by Size
+                // bytes of payload. Every entry is treated as a modification.
+                var info = new BatchInfo
+                {
+                    Operation = SyncOperation.Modify,
+                    Time = DateTimeUtil.ParseSecondsFrom1970(line.Trim().Replace("Time=", string.Empty))
+                };
+                line = r.ReadLine();
+                info.Name = line.Trim().Replace("Name=", string.Empty);
+                line = r.ReadLine();
+                info.Size = long.Parse(line.Trim().Replace("Size=", string.Empty));
+
+                // ".jpg" payloads are read one char at a time and truncated to a byte. This
+                // assumes each char read maps to one payload byte.
+                if (info.Name.ToLower().EndsWith(".jpg"))
+                {
+                    var idx = 0;
+                    var bytes = new byte[info.Size];
+                    while (idx < info.Size)
+                        bytes[idx++] = (byte)r.Read();
+                    info.Data = bytes;
+                }
+                else
+                {
+                    // Get string data count of until reached "Size"
+                    // Magic: Data.Length != Size
+                    // Thus we will use a temp str
+                    var builder = new StringBuilder();
+                    var idx = 0;
+                    // Size counts UTF-8 bytes, not chars. A Chinese character read here advances
+                    // idx by 3, so "张a" consumes Size 4 with only 2 chars.
+                    while (idx < info.Size)
+                    {
+                        var temp = ((char)r.Read()).ToString(); // Read a char 
+                        builder.Append(temp);
+                        idx += Encoding.UTF8.GetByteCount(temp);
+                    }
+                    info.Data = builder.ToString();
+                }
+
+                // When a name repeats, the later record replaces the earlier one.
+                if (!Result.ContainsKey(info.Name))
+                    Result.Add(info.Name, info);
+                else
+                    Result[info.Name] = info;
+            }
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Net;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.PAPI
+{
+    /// <summary>
+    /// Builds a purchase_product call whose reply gives the address at which the purchase is
+    /// finished.
+    /// </summary>
+    public class ApiPurchaseProduct : ApiBase
+    {
+
+        private readonly string _productId;
+        private readonly string _userId;
+        private readonly string _transId;
+        private readonly string _language;
+        private readonly string _coupon;
+        private readonly uint _quantity;
+        private readonly bool _isRedirecting;
+
+
+        public Uri PurchaseUrl { get; private set; }
+
+        public bool IsCouponApplied { get; private set; }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ApiPurchaseProduct" /> class.
+        /// </summary>
+        /// <param name="productId">The product id.</param>
+        /// <param name="userId">The user id.</param>
+        /// <param name="tansactionId">The transaction id.</param>
+        /// <param name="language">The language.</param>
+        /// <param name="coupon">The coupon.</param>
+        /// <param name="quantity">The quantity.</param>
+        /// <param name="isRedirecting">Whether to redirect.</param>
+        /// <exception cref="System.ArgumentOutOfRangeException">quantity;Quantity cannot be zero.</exception>
+        [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "System.ArgumentOutOfRangeException.#ctor(System.String,System.String)", Justification = "Service interface, no need to display error message as string resource.")]
+        public ApiPurchaseProduct(string productId, string userId, string tansactionId, string language, string coupon = "", uint quantity = 1, bool isRedirecting = false)
+        {
+
+            _productId = productId;
+            _userId = userId;
+            _transId = tansactionId;
+            _language = language;
+
+            // An empty coupon leaves the field null, so the query string never carries an empty
+            // coupon parameter.
+            if (!string.IsNullOrEmpty(coupon))
+            {
+                _coupon = coupon;
+            }
+
+            // The check runs after the earlier fields are set, but a throw here leaves no object
+            // to use.
+            if (quantity == 0)
+            {
+                throw new ArgumentOutOfRangeException("quantity", "Quantity cannot be zero.");
+            }
+            _quantity = quantity;
+            _isRedirecting = isRedirecting;
+        }
+
+        #region ApiBase
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                var result = string.Format("{0}purchase_product?product_id={1}&user_id={2}&trans_id={3}&language={4}",
+                                            ApiBase.ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "papi"),
+                                            _productId, _userId, _transId, _language);
+                if (!string.IsNullOrEmpty(_coupon))
+                {
+                    result += string.Format("&coupon={0}", _coupon);
+                }
+                // One is the default quantity, so it is never sent; a quantity of 3 adds
+                // "&quantity=3".
+                if (_quantity != 1)
+                {
+                    result += string.Format("&quantity={0}", _quantity);
+                }
+                if (_isRedirecting)
+                {
+                    result += "&redir=1";
+                }
+
+                return result;
+            }
+        }
+
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+            // new Uri throws if the header is missing or is not an absolute address.
+            PurchaseUrl = new Uri(response.GetHeaderValue("X-IS-Purchase-URL"));
+            // The server reports a status of "0" when the coupon was applied; any other value, or
+            // no header, gives false.
+            IsCouponApplied = response.GetHeaderValue("X-IS-Coupon-Status") == "0" ? true : false;
+        }
+
+        #endregion
+    }
+}

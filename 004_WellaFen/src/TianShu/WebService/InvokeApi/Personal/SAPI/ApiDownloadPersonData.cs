@@ -1,0 +1,48 @@
+using System;
+using System.Net;
+using System.Text;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
+{
+    public class ApiDownloadPersonData : ApiBase
+    {
+        public string PersonId { get; private set; }
+        public string FileName { get; private set; }
+        public string FolderName { get; private set; }
+        public string Type { get; private set; }
+
+        public string ResponseText { get; set; }
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                // No person, file or type values are added to the query string.
+                return ApiBase.ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + "download_person_data?";
+            }
+        }
+
+        public ApiDownloadPersonData(string personId, string fileName, string type, string folderName)
+        {
+            // If any required argument is blank, the constructor returns early and leaves every
+            // property null.
+            if (string.IsNullOrWhiteSpace(personId) || string.IsNullOrWhiteSpace(fileName) || string.IsNullOrWhiteSpace(folderName))
+            {
+                return;
+            }
+
+            PersonId = personId;
+            FileName = fileName;
+            FolderName = folderName;
+            Type = type;
+
+        }
+
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+            ResponseText = response.GetString(null);
+
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Text;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+using WellaFen.TianShu.WebService.RequestEntity.Personal.User;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
+{
+    public class ApiUpdateUserProfile : ApiBase
+    {
+        #region Public Properties
+
+        #endregion
+
+        #region Constructors
+
+        public ApiUpdateUserProfile(string token,UserProfile profile)
+        {
+            _token = token;
+            PostBytes = Encoding.UTF8.GetBytes(profile.GenerateXml());
+        }
+
+        #endregion
+
+        #region Overrides
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"update_profile?" + string.Format("token={0}",
+                    _token);
+            }
+        }
+
+        #endregion
+
+        #region Private fields and methods
+
+        private readonly string _token;
+
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Net;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.CCIMAPI
+{
+    /// <summary>
+    /// 获取普通群成员头像
+    /// </summary>
+    class ApiGetMemberHeadPic : ApiBase
+    {
+        string Token { get; set; }
+        string Gid { get; set; }
+        /// <summary>
+        /// 发送方Uid/Email/Mobile
+        /// </summary>
+        string UType { get; set; }
+
+        string UTypeValue { get; set; }
+
+
+        public byte[] ResponesResult { get; private set; }
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                // Yields a key such as "&email=" followed by value, without URL encoding.
+                return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "CCIMAPI") +
+                    "get_member_hpic?token=" + Token +
+                    "&gid=" + Gid +
+                    "&" + UType + "=" + UTypeValue;
+            }
+        }
+
+        /// <summary>
+        /// utype becomes the name of the query key, so its value decides which identifier the
+        /// server looks up. All four arguments must be non-empty.
+        /// </summary>
+        public ApiGetMemberHeadPic(String token, String gid, String utype, String value)
+        {
+            if (String.IsNullOrEmpty(token) || String.IsNullOrEmpty(gid) || String.IsNullOrEmpty(utype) || String.IsNullOrEmpty(value))
+            {
+                throw new ArgumentException("Parameters cannot be empty!");
+            }
+
+            // The check is a substring test against "uid,email,mobile".
+            if (!"uid,email,mobile".Contains(utype)) 
+            {
+                throw new ArgumentException("Utype should be uid/email/mobile!");
+            }
+
+            Token = token;
+            Gid = gid;
+            UType = utype;
+            UTypeValue = value;
+        }
+
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+            ResponesResult = response.GetContent();
+        }
+    }
+}

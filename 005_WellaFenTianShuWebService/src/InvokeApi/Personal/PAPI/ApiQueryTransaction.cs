@@ -1,0 +1,34 @@
+using System.Net;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.PAPI
+{
+    /// <summary>
+    /// No constructor sets _transId, so trans_id is always sent empty.
+    /// </summary>
+    public class ApiQueryTransaction : ApiBase
+    {
+        private readonly string _transId;
+
+        #region Implementation of ApiBase
+
+        protected override string RequestUriString
+        {
+            get
+            {
+                string url = string.Format("{0}query_transaction?",
+                    ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "papi"));
+                url += string.Format("trans_id={0}", _transId);
+                return url;
+            }
+        }
+
+        /// <summary>
+        /// An OK reply is accepted and nothing is read from it.
+        /// </summary>
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+        }
+
+        #endregion
+    }
+}

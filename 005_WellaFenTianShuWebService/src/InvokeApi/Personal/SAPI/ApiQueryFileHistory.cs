@@ -1,0 +1,70 @@
+using System.Net;
+using WellaFen.TianShu.WebService.InvokeApi.Utility;
+using WellaFen.TianShu.WebService.RequestEntity.Personal.Sync;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
+{
+    /// <summary>
+    /// 查询文件历史
+    /// </summary>
+    public class ApiQueryFileHistory : ApiBase
+    {
+        /// <summary>
+        /// Access token.
+        /// </summary>
+        private readonly string _token;
+        /// <summary>
+        /// Name of the parent folder.
+        /// </summary>
+        private readonly string _folderName;
+        /// <summary>
+        /// Name of the file.
+        /// </summary>
+        private readonly string _fileName;
+
+        /// <summary>
+        /// The file information.
+        /// </summary>
+        public FileRevisionList FileRevisionList { get; private set; }
+
+        /// <summary>
+        /// 查询文件历史
+        /// </summary>
+        /// <param name="token"></param>
+        /// <param name="folderName"></param>
+        /// <param name="fileName"></param>
+        public ApiQueryFileHistory(string token,
+            string folderName, string fileName)
+        {
+            _token = token;
+            _folderName = folderName;
+            _fileName = fileName;
+        }
+
+        /// <summary>
+        /// API URL.
+        /// </summary>
+        protected override string RequestUriString
+        {
+            get
+            {
+                // The folder and file names go into the query as given, without encoding, so they
+                // must already be safe for a URL.
+                return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
+                    "query_file_history?" +
+                    string.Format("token={0}&folder_name={1}&file_name={2}", _token, _folderName, _fileName);
+            }
+        }
+
+        /// <summary>
+        /// Should throws all the exceptions it detect.
+        /// </summary>
+        /// <param name="response"></param>
+        protected override void HandleOkResponse(HttpWebResponse response)
+        {
+            // The whole body string is passed to FileRevisionList to parse. Any failure it raises
+            // reaches the caller.
+            FileRevisionList = new FileRevisionList(response.GetString());
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace WellaFen.TianShu.WebService.InvokeApi.Utility
+{
+  public static class StringEncryptExtensionUtil
+  {
+    public static string ToMd5(this string str)
+    {
+      var res = Md5Core.GetHashString(str);
+      return res.ToLower();
+    }
+
+    public static string ToShortMd5(this string str)
+    {
+      return str.ToMd5().Substring(0, 16);
+    }
+
+    internal static string Encrypt(this string password)
+    {
+      if (password == null)
+      {
+        throw new ArgumentNullException("password");
+      }
+
+      return (password + "_WellaFen").ToShortMd5();
+    }
+  }
+}
