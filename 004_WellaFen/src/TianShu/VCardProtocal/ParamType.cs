@@ -35,6 +35,10 @@ namespace WellaFen.TianShu.VCardProtocal
         /// <summary>
         /// 时间日期类型，20字节，带横线，yyyy-MM-ddTHH:mm:ssZ
         /// </summary>
-        S20D = 6
+        S20D = 6,
+        /// <summary>
+        /// 手机号码，数字，可带前导“+”
+        /// </summary>
+        PhoneNumbers = 7
     }
 }

@@ -5,7 +5,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
 {
   public static class DateTimeUtil
   {
-    public static DateTime ParseSecondsFrom1970(string secondsString)
+    public static DateTime ParseSecondsFrom1970(this string secondsString)
     {
       var lowNum = double.Parse(secondsString.Replace(',', '.'),
         CultureInfo.InvariantCulture);
@@ -31,7 +31,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
       return datetime;
     }
 
-    public static string GetSecondsFrom1970(DateTime dateTime, bool noFraction = false)
+    public static string GetSecondsFrom1970(this DateTime dateTime, bool noFraction = false)
     {
       var timeSpan = dateTime.ToUniversalTime() - new DateTime(1970, 1, 1);
 
@@ -43,7 +43,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
       return timeSpan.TotalSeconds.ToString(CultureInfo.InvariantCulture);
     }
 
-    public static TimeSpan TimeSpanFromNow(string secondsString)
+    public static TimeSpan TimeSpanFromNow(this string secondsString)
     {
       var dateTime = ParseSecondsFrom1970(secondsString);
       return dateTime - DateTime.Now;

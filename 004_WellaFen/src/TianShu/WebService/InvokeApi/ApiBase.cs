@@ -107,6 +107,54 @@ namespace WellaFen.TianShu.WebService.InvokeApi
         }
 
         /// <summary>
+        /// 同步发送API请求：有 PostBytes 时 POST，否则 GET；成功时交由 HandleOkResponse 解析。
+        /// </summary>
+        /// <exception cref="WebErrorException">服务器返回错误，或无法连接服务器</exception>
+        /// <exception cref="WebException">请求被 Abort 取消（Status 为 RequestCanceled）</exception>
+        public void Send()
+        {
+            lock (_activeRequests)
+            {
+                _activeRequests.Add(this);
+            }
+            try
+            {
+                _webRequest = (HttpWebRequest)WebRequest.Create(GetRequestUriWithHash());
+                _webRequest.UserAgent = RequestUserAgent;
+                if (PostBytes != null)
+                {
+                    _webRequest.Method = "POST";
+                    _webRequest.ContentLength = PostBytes.Length;
+                    using (var stream = _webRequest.GetRequestStream())
+                    {
+                        stream.Write(PostBytes, 0, PostBytes.Length);
+                    }
+                }
+                _webResponse = (HttpWebResponse)_webRequest.GetResponse();
+                HandleOkResponse(_webResponse);
+                if (AutoCloseResponse)
+                {
+                    Close();
+                }
+            }
+            catch (WebException webEx)
+            {
+                if (webEx.Status == WebExceptionStatus.RequestCanceled)
+                {
+                    throw;
+                }
+                throw new WebErrorException(webEx.Response as HttpWebResponse, webEx);
+            }
+            finally
+            {
+                lock (_activeRequests)
+                {
+                    _activeRequests.Remove(this);
+                }
+            }
+        }
+
+        /// <summary>
         /// 中止API请求
         /// </summary>
         public void Abort()

@@ -16,5 +16,15 @@ namespace WellaFen.TianShu.WebService.InvokeApi
         /// 此模式下，默认使用的 Root URL 为 <see cref="ApiRootUrls.CorporationRuntime"/>。
         /// </summary>
         Corporation = 2,
+
+        /// <summary>
+        /// 固定地址（企业版服务器返回的 Root URL），同 <see cref="Corporation"/>。
+        /// </summary>
+        Fixed = Corporation,
+
+        /// <summary>
+        /// 按用户信息映射的地址（个人版各 API 分类），同 <see cref="Personal"/>。
+        /// </summary>
+        Mapping = Personal,
     }
 }

@@ -16,6 +16,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi
         PreRuntime = 1,
 
         /// <summary>
+        /// 同 <see cref="PreRuntime"/>。
+        /// </summary>
+        Pre = PreRuntime,
+
+        /// <summary>
         /// 标识为 沙箱模式。
         /// </summary>
         Sandbox = 2,

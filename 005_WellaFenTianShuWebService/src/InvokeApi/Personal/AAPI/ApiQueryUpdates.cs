@@ -36,7 +36,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.AAPI
 
         protected override string RequestUriString
         {
-            get { return "https://download.vendor.example/app/query_updates2?" + _args.ToUrlString(); }
+            get { return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "aapi") + "query_updates2?" + _args.ToUrlString(); }
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.AAPI
 
             UpdateNoteUrl = response.GetHeaderValue("X-IS-Update-Note");
             UpdateVersion = response.GetHeaderValue("X-IS-Update-Version");
-            string importanceStr = response.GetHeaderValue("X-IS-Update-Version");
+            string importanceStr = response.GetHeaderValue("X-IS-Importance");
             int val;
             if (Int32.TryParse(importanceStr, out val))
             {

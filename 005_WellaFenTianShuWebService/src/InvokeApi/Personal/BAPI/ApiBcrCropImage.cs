@@ -1,6 +1,5 @@
 using System;
 using WellaFen.TianShu.WebService.InvokeApi.Utility;
-using WellaFen.TianShu.WebService.RequestEntity.Personal.Bcr;
 
 namespace WellaFen.TianShu.WebService.InvokeApi.Personal.BAPI
 {

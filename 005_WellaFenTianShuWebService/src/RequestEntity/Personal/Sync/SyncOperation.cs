@@ -6,10 +6,10 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
     public enum SyncOperation
     {
         /// <summary>
-        /// Null is 0, the default of an unset field, so an operation never given reads as none
+        /// None is 0, the default of an unset field, so an operation never given reads as none
         /// rather than Add.
         /// </summary>
-        Null    = 0,
+        None    = 0,
 
         /// <summary>
         /// 添加推送数据

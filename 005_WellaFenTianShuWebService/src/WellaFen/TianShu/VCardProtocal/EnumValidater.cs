@@ -6,12 +6,12 @@ namespace WellaFen.TianShu.VCardProtocal
     public static class EnumValidater
     {
         /// <summary>
-        /// Only values from S64E to S20D inclusive pass. ParamValidater calls this before its
+        /// Only values from S64E to PhoneNumbers inclusive pass. ParamValidater calls this before its
         /// switch.
         /// </summary>
         public static ParamType Validate(this ParamType type)
         {
-            if (type < ParamType.S64E || type > ParamType.S20D)
+            if (type < ParamType.S64E || type > ParamType.PhoneNumbers)
             {
                 throw new Exception(String.Format("Invalid ParamType value: {0}", (int) type));
             }

@@ -134,6 +134,13 @@ namespace WellaFen.TianShu.VCardProtocal
                             "The S20D string has formatting problems and cannot be parsed as a double", ex);
                     }
                     break;
+                case ParamType.PhoneNumbers:
+                    // Digits only, with an optional leading '+'.
+                    if (!Regex.IsMatch(param, @"^\+?[0-9]{5,20}$"))
+                    {
+                        throw new ArgumentException("Phone numbers must be 5-20 digits with an optional leading '+'.", param);
+                    }
+                    break;
             }
         }
 

@@ -230,7 +230,7 @@ namespace WellaFen.TianShu.VCardProtocal
             {
                 if (value != _encoding)
                 {
-                    _encoding = EnumValidater.Validate(value);
+                    _encoding = Enums.EnumValidater.Validate(value);
 
                     if (value == Encoding.QuotedPrintable)
                     {

@@ -12,7 +12,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums
         {
             // Any int can be cast to CardState, so this check is what rejects outside values.
             // Returning the value lets callers chain the check inline.
-            if (state < CardState.StateNone || state > CardState.StateDelete)
+            if (state < CardState.Unknown || state > CardState.RecognizedAndVerified)
             {
                 throw new Exception(String.Format("Invalid CardState value: {0}", (int) state));
             }
@@ -21,7 +21,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums
 
         public static CloudCheck Validate(this CloudCheck state)
         {
-            if (state < CloudCheck.CheckUnknown || state > CloudCheck.CloudChecked)
+            if (state < CloudCheck.Ignore || state > CloudCheck.CheckDone)
             {
                 throw new Exception(String.Format("Invalid CloudCheck value: {0}", (int) state));
             }
@@ -30,7 +30,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums
 
         public static ContactCreateSource Validate(this ContactCreateSource source)
         {
-            if (source < ContactCreateSource.UnknownSource || source > ContactCreateSource.SynFromOutlook)
+            if (source < ContactCreateSource.Unknown || source > ContactCreateSource.Scanner)
             {
                 throw new Exception(String.Format("Invalid Source value: {0}", (int) source));
             }
@@ -48,7 +48,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums
 
         public static Gender Validate(this Gender gender)
         {
-            if (gender < Gender.UnknownGender || gender > Gender.Female)
+            if (gender < Gender.Male || gender > Gender.Unknown)
             {
                 throw new Exception(String.Format("Invalid Gender value {0}", (int) gender));
             }

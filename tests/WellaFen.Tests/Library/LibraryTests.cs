@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using WellaFen.TianShu.VCardProtocal;
+using WellaFen.TianShu.WebService.InvokeApi;
+using WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI;
+using WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI;
+using WellaFen.TianShu.WebService.RequestEntity.Common;
+using WellaFen.TianShu.WebService.RequestEntity.Personal.Sync;
+using Xunit;
+using PersonalSapi = WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI;
+
+namespace WellaFen.Tests.Library
+{
+    public class LibraryTests
+    {
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>A one-request loopback listener answering with the given handler.</summary>
+        private static string Serve(Action<HttpListenerContext> handler, out Thread thread)
+        {
+            var prefix = string.Format("http://127.0.0.1:{0}/", FreePort());
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            thread = new Thread(() =>
+            {
+                var ctx = listener.GetContext();
+                handler(ctx);
+                ctx.Response.Close();
+                listener.Stop();
+            });
+            thread.Start();
+            return prefix;
+        }
+
+        private static void Write(HttpListenerContext ctx, string text)
+        {
+            var data = Encoding.UTF8.GetBytes(text);
+            ctx.Response.ContentLength64 = data.Length;
+            ctx.Response.OutputStream.Write(data, 0, data.Length);
+        }
+
+        [Fact]
+        public void Send_GetsPostsAndReportsErrors()
+        {
+            Thread t;
+            string query = null;
+            var root = Serve(ctx =>
+            {
+                query = ctx.Request.Url.Query;
+                ctx.Response.AddHeader("X-IS-UserID", "12345");
+            }, out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Mapping, "uapi", root);
+            var get = new ApiQueryUserIdByEmail("someone@example.com");
+            get.Send();
+            t.Join();
+            Assert.Equal("12345", get.UserId);
+            Assert.StartsWith("?email=someone@example.com&hashcode=", query);
+            Assert.Empty(ApiBase.ActiveRequests);
+
+            string body = null, method = null;
+            var corpRoot = Serve(ctx =>
+            {
+                method = ctx.Request.HttpMethod;
+                body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                Write(ctx, "Time=1500000000\nName=a.vcf\nSize=5\n张ab\n");
+            }, out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Fixed, "CorpSyncApi", corpRoot);
+            var post = new ApiDownloadCorpFile(Encoding.UTF8.GetBytes("[\"a\"]"), "tok");
+            post.Send();
+            t.Join();
+            Assert.Equal("POST", method);
+            Assert.Equal("[\"a\"]", body);
+            Assert.Equal("张ab", post.Result["a.vcf"].Data);
+
+            root = Serve(ctx =>
+            {
+                ctx.Response.StatusCode = 406;
+                ctx.Response.AddHeader("X-IS-Error-Code", ((int)ErrorCode.UserTokenHasExpired).ToString());
+            }, out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "uapi", root);
+            var ex = Assert.Throws<WebErrorException>(() => new ApiQueryUserInfo("expired").Send());
+            t.Join();
+            Assert.Equal(HttpStatusCode.NotAcceptable, ex.StatusCode);
+            Assert.Equal(ErrorCode.UserTokenHasExpired, ex.TsErrorCode);
+
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "uapi", string.Format("http://127.0.0.1:{0}/", FreePort()));
+            ex = Assert.Throws<WebErrorException>(() => new ApiQueryUserInfo("t").Send());
+            Assert.Null(ex.StatusCode);
+            Assert.Equal(WebExceptionStatus.ConnectFailure, ex.WebExceptionStatus);
+        }
+
+        [Fact]
+        public void VCard_RoundTripsQuotedPrintableAndNonAsciiText()
+        {
+            var note = "第一行 first line with = sign\r\n" + new string('名', 60) + "\r\nend ";
+            var card = new VCard(new[]
+            {
+                VCardItem.CreateItem("VERSION", "2.1"),
+                VCardItem.CreateItem("FN", "张三"),
+                VCardItem.CreateItem("NOTE", note),
+            });
+            var vcf = card.ToVcf();
+            Assert.Contains("ENCODING=QUOTED-PRINTABLE", vcf);
+            Assert.All(vcf.Split(new[] { "\r\n" }, StringSplitOptions.None).Skip(1), l => Assert.True(l.Length <= 80, l));
+
+            var parsed = VCard.Parse(vcf);
+            Assert.Equal(note, parsed.Properties.Single(p => p.Name == "NOTE").DecodedValue);
+            Assert.Equal("张三", parsed.Properties.Single(p => p.Name == "FN").DecodedValue);
+            Assert.Equal(vcf, parsed.ToVcf());
+        }
+
+        [Fact]
+        public void BatchUpdate_ParsesAddModifyRemovePackage()
+        {
+            var vcf = "BEGIN:VCARD\r\nFN:李四\r\nEND:VCARD";
+            var package = string.Format(
+                "8\r\n5 Add\r\nTime=1500000000\r\nName=a.vcf\r\nSize={0}\r\n{1}\r\n" +
+                "6 Modify\r\nTime=1500000001\r\nName=b.vcf\r\nSize={0}\r\n{1}\r\n" +
+                "7 Remove\r\nTime=1500000002\r\nName=c.vcf\r\n" +
+                "8 None\r\n", Encoding.UTF8.GetByteCount(vcf), vcf);
+            Thread t;
+            var root = Serve(ctx =>
+            {
+                Write(ctx, package);
+            }, out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "sapi", root);
+            var api = new PersonalSapi.ApiBatchUpdate("tok", "CamCard", 4) { AutoCloseResponse = false };
+            api.Send();
+            var infos = api.BatchInfos.ToList();
+            api.Close();
+            t.Join();
+
+            Assert.Equal(new[] { SyncOperation.Add, SyncOperation.Modify, SyncOperation.Remove, SyncOperation.None },
+                infos.Select(i => i.Operation).ToArray());
+            Assert.Equal(new long[] { 5, 6, 7, 8 }, infos.Select(i => i.Revision).ToArray());
+            Assert.Equal("c.vcf", infos[2].Name);
+            Assert.Equal("李四", VCard.Parse((string)infos[1].Data).Properties.Single(p => p.Name == "FN").DecodedValue);
+        }
+
+        [Fact]
+        public void RootUrlProvider_FixedAndMappingFileUnderTheirModes()
+        {
+            var provider = new ApiRootUrlProvider();
+            provider.SetRootApi(ApiRootUrlMode.Fixed, "corpapi", "http://127.0.0.1:1/corp");
+            provider.SetRootApi(ApiRootUrlMode.Mapping, "SAPI", "http://127.0.0.1:1/sync/");
+            Assert.Equal("http://127.0.0.1:1/corp/", provider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpApi"));
+            Assert.Equal("http://127.0.0.1:1/sync/", provider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi"));
+            Assert.Null(provider.GetFirstRootUrl(ApiRootUrlMode.Personal, "corpapi"));
+
+            provider.SwitchDefaultApiMode(ApiRootUrlType.Pre);
+            Assert.Contains("api-pre.", provider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi"));
+        }
+    }
+}
