@@ -12,6 +12,7 @@ using WellaFen.TianShu.VCardProtocal;
 using WellaFen.TianShu.VCardProtocal.VCardPropertyWrap;
 using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 using System.Runtime.InteropServices;
+using TsExtensionPropertyName = WellaFen.TianShu.VCardProtocal.TsExtensionPropertyName;
 
 namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 {

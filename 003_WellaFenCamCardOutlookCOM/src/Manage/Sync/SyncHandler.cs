@@ -17,6 +17,9 @@ using System.Globalization;
 using WellaFen.TianShu.WebService.RequestEntity.Common;
 using System.Linq;
 using WellaFen.TianShu.WebService.InvokeApi.Utility;
+using ApiBatchUpdate = WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI.ApiBatchUpdate;
+using ApiListFolders = WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI.ApiListFolders;
+using ApiQueryFolder = WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI.ApiQueryFolder;
 
 namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 {
@@ -465,7 +468,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                             }
                         }
                         break;
-                    case SyncOperation.Delete:
+                    case SyncOperation.Remove:
                         if (ContactDeleted != null)
                         {
                             // The contact id is the file name up to its first dot, so "abc.vcf"
