@@ -18,7 +18,7 @@ using NetOffice.OfficeApi;
 using WellaFen.CamCard.Outlook.COM.UI.Resource.Common;
 using WellaFen.CamCard.Outlook.COM.UI.Resource.Common.MessageBoxes;
 using System.Windows;
-using WellaFen.CamCard.Outlook.COM.UI.Windows.ViewModel;
+using WellaFen.CamCard.Outlook.COM.UI.ViewModels;
 using WellaFen.CamCard.Outlook.COM.Manage.DB.Dao;
 using WellaFen.CamCard.Outlook.COM.Manage.Cache;
 using WellaFen.CamCard.Outlook.COM.Manage.Sync;
@@ -88,11 +88,11 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                     Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo(language);
                 }
 
-                // Only Outlook versions whose version string starts with neither "15.0" nor "14.0"
-                // get the command-bar buttons from SetupGui. A failure there is logged and the
+                // Only Outlook versions before 14.0 (2010), which have no ribbon, get the
+                // command-bar buttons from SetupGui. A failure there is logged and the
                 // rest of connection still runs. With no buttons, the _logonBtn and _synsBtn
                 // refresh methods do nothing.
-                if (!_outlookApplication.Version.StartsWith("15.0") && !_outlookApplication.Version.StartsWith("14.0"))
+                if (new Version(_outlookApplication.Version).Major < 14)
                 {
                     try
                     {
@@ -181,9 +181,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI
 
             DbUser dbUser = UserDao.GetUser(configUserId);
 
-            // Auto login needs IsLogin set to something other than "0" plus a stored user id. The
+            // Auto login needs IsLogin set to something other than "0" plus the stored user. The
             // password is decrypted with the user name as its key input.
-            if (string.IsNullOrEmpty(configIsLogin) || configIsLogin.Trim() == "0" || string.IsNullOrEmpty(configUserId))
+            if (string.IsNullOrEmpty(configIsLogin) || configIsLogin.Trim() == "0" || dbUser == null)
                 return;
             Logger.WriteInfo("Addin", "Auto login");
             string username = dbUser.UserName;
@@ -413,18 +413,18 @@ namespace WellaFen.CamCard.Outlook.COM.UI
 
         private static void Instance_CheckCompleted(object sender, UpdateManager.CheckUpdateEventArgs e)
         {
-            // Unsubscribes itself so each subscription handles a single check result. Results
-            // other than NotOptional and Optional are ignored.
+            // Unsubscribes itself so each subscription handles a single check result. Only an
+            // update still to be downloaded is acted on; other results are ignored.
             UpdateManager.Instance.CheckUpdateCompleted -= Instance_CheckCompleted;
             switch (e.Result)
             {
-                case CheckResult.NotOptional:
+                case CheckResult.NeedDownload when e.Product.IsMandatory:
                     // A mandatory update is only downloaded in the background, with no prompt.
                     // Completion is just logged.
                     UpdateManager.Instance.DownloadCompleted += Instance_DownloadCompleted;
                     UpdateManager.Instance.DownloadUpdateAsync();
                     break;
-                case CheckResult.Optional:
+                case CheckResult.NeedDownload:
                     // Waits 3 seconds before showing the About window with its update note.
                     Thread.Sleep(3000);
                     DispatcherUtility.DispatcherToUi(() =>

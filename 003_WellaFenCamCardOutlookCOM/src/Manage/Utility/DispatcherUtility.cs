@@ -24,7 +24,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Utility
         /// </summary>
         public static void DispatcherToUi(Action action)
         {
-            _uiDispatcher.BeginInvoke(action);
+            _uiDispatcher.BeginInvoke(DispatcherPriority.Normal, action);
         }
     }
 }

@@ -80,20 +80,20 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             UpdateManager.Instance.DownloadError += UpdateManager_DownloadError;
 
             // Replays the manager's current state after subscribing, so a window opened mid-update
-            // shows where things stand. Latest and any unknown state leave the window as it
-            // opened.
+            // shows where things stand. None (up to date) and any unknown state leave the window
+            // as it opened.
             switch (UpdateManager.Instance.UpdateState)
             {
-                case UpdateState.Latest:
+                case UpdateState.None:
                 default:
                     break;
-                case UpdateState.NeedToUpdate:
+                case UpdateState.Checked:
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutCheckedState));
                     break;
-                case UpdateState.DownloadCompleted:
+                case UpdateState.Downloading:
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutDownloadingState));
                     break;
-                case UpdateState.CanInstall:
+                case UpdateState.Downloaded:
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutCanInstallState));
                     break;
             }
@@ -174,24 +174,24 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 
         public RelayCommand UpdateCommand { get; private set; }
         /// <summary>
-        /// Acts on the manager's current state. Latest and DownloadCompleted do nothing.
+        /// Acts on the manager's current state. None and Downloading do nothing.
         /// </summary>
         private void UpdateCommandExecute()
         {
             switch (UpdateManager.Instance.UpdateState)
             {
-                case UpdateState.Latest:
+                case UpdateState.None:
                     break;
-                case UpdateState.NeedToUpdate:
+                case UpdateState.Checked:
                     // Switches to the about view before the downloading state is sent, so that
                     // state reaches the view being shown.
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutSwitchToAboutView));
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutDownloadingState));
                     UpdateManager.Instance.DownloadUpdateAsync();
                     break;
-                case UpdateState.DownloadCompleted:
+                case UpdateState.Downloading:
                     break;
-                case UpdateState.CanInstall:
+                case UpdateState.Downloaded:
                     UpdateManager.Instance.InstallUpdate();
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutCloseWindow));
                     break;
@@ -238,10 +238,10 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             IsCheckButtonEnabled = true;
             CheckButtonContent = CultureRes.Update_Check;
 
-            // e.Product is read only for NeedToUpdate and CanInstall.
+            // e.Product is read only for NeedDownload and CanInstall.
             switch (e.Result)
             {
-                case CheckResult.NeedToUpdate:
+                case CheckResult.NeedDownload:
                     Logger.WriteInfo("AboutWindow", string.Format("用户手动检测到更新，版本号：{0}", e.Product.Version));
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutCheckedState));
                     break;
@@ -249,7 +249,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
                     Logger.WriteInfo("AboutWindow", string.Format("用户手动检测到更新，且安装包已下载完成，版本号：{0}", e.Product.Version));
                     Messenger.Default.Send<MvvmMessage>(new MvvmMessage(MessageType.AboutCanInstallState));
                     break;
-                case CheckResult.Latest:
+                case CheckResult.Updated:
                     // The box is created through DispatcherToUi because WPF windows must be built
                     // on the UI thread.
                     DispatcherUtility.DispatcherToUi(() =>

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Windows;
-using WellaFen.CamCard.Outlook.COM.UI.Efficiency;
 using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows

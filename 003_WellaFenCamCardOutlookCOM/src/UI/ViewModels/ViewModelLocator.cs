@@ -1,0 +1,31 @@
+using CommonServiceLocator;
+using GalaSoft.MvvmLight.Ioc;
+using WellaFen.CamCard.Outlook.COM.UI.Windows;
+
+namespace WellaFen.CamCard.Outlook.COM.UI.ViewModels
+{
+    /// <summary>
+    /// 视图模型定位器: one shared view model per window, made on first use (SyncViewModel
+    /// subscribes to the static sync events for good).
+    /// </summary>
+    public class ViewModelLocator
+    {
+        private static readonly ViewModelLocator _default = new ViewModelLocator();
+
+        static ViewModelLocator()
+        {
+            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            SimpleIoc.Default.Register<LoginViewModel>();
+            SimpleIoc.Default.Register<SyncViewModel>();
+            SimpleIoc.Default.Register<AboutViewModel>();
+        }
+
+        public static ViewModelLocator Default { get { return _default; } }
+
+        public LoginViewModel Login { get { return ServiceLocator.Current.GetInstance<LoginViewModel>(); } }
+
+        public SyncViewModel Sync { get { return ServiceLocator.Current.GetInstance<SyncViewModel>(); } }
+
+        public AboutViewModel About { get { return ServiceLocator.Current.GetInstance<AboutViewModel>(); } }
+    }
+}
