@@ -32,8 +32,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
         /// </summary>
         private void xbtnLogin_Click(object sender, RoutedEventArgs e)
         {
-            Hide();
-            new LoginWindow().ShowDialog();
+            new LoginWindow { Owner = this }.ShowDialog();
             Close();
         }
 
