@@ -294,14 +294,14 @@ namespace Installation
         //卸载方法
         private void UnInstallFunction()
         {
-            // Plan is called before the progress page is shown; PlanComplete then starts Apply.
-            Bootstrapper.Engine.Plan(LaunchAction.Uninstall);
             if (ProcessView == null)
                 ProcessView = new ProcessControl();
             ProcessView.mInstallProcess.Text = CultureResFetcher.GetUiString("KEY_UNINSTALL_UNINSTALLING_PROGRESS");
             xgdFrame.Children.Clear();
             xgdFrame.Children.Add(ProcessView);
-            
+            // Plan is called once the progress page (and its progress handler) exists; PlanComplete
+            // then starts Apply.
+            Bootstrapper.Engine.Plan(LaunchAction.Uninstall);
         }
         //检测Outlook是否打开
         private void IsOutlookOpen(DelegateFunction _DelegateFunction,bool _IsInstall)
@@ -355,7 +355,8 @@ namespace Installation
             if (!_isProcessFinish)
             {
                 // Arms the progress handler to wait for this dialog's answer before the engine
-                // continues.
+                // continues; a signal left by an earlier answer that no handler took is dropped.
+                autoEvent.Reset();
                 _isSuspend = true;
                 if (_isInstallState)
                     box = new CamCardConfirmMessageBox { Message = CultureResFetcher.GetUiString("KEY_INSTALL_EXIT_INSTALL") };
@@ -394,7 +395,7 @@ namespace Installation
         /// </summary>
         private bool IsUpdateFunc()
         {
-            var value = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Office\Outlook\AddIns\CamCard", "InstallPath", "");
+            var value = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Office\Outlook\AddIns\CamCard", "InstallPath", null);
             bool result;
             if (value == null)
                 result = false;

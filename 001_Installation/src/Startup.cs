@@ -1,7 +1,10 @@
 using Installation.Common.Resources.Strings;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows.Threading;
+
+[assembly: BootstrapperApplication(typeof(Installation.Startup))]
 
 namespace Installation
 {
@@ -16,7 +19,7 @@ namespace Installation
             Engine.Log(LogLevel.Verbose, "Launching custom Installation UX");
             // Captured on the engine's UI thread so the wizard can later shut this dispatcher down
             // to exit.
-            Startup.BootstrapperDispatcher = Dispatcher.CurrentDispatcher ;
+            BootstrapperDispatcher = Dispatcher.CurrentDispatcher ;
             Engine.StringVariables["WixBundleName"] = CultureResFetcher.GetUiString("KEY_COMMON_PRODUCT_NAME");//初始化绑定名称
             var Command = this.Command;
             if (Command.Action == LaunchAction.Uninstall)
@@ -33,25 +36,29 @@ namespace Installation
                 }
                 else
                 {
-                    var view = new InstallMainView(this);
-                    view.Bootstrapper.Engine.Detect();
-                    view.Show();
-                    //开启消息回路
-                    Dispatcher.Run();
-                    // 关闭安装程序
-                    Engine.Quit(0);
+                    RunWizard();
                 }
             }
             else
             {
-                var view = new InstallMainView(this);
-                view.Bootstrapper.Engine.Detect();
-                view.Show();
-                //开启消息回路
-                Dispatcher.Run();
-                // 关闭安装程序
-                Engine.Quit(0);
+                RunWizard();
             }
+        }
+
+        /// <summary>
+        /// The wizard window and its message loop. Kept out of Run so that Run itself names no WPF
+        /// type: the embedded path then runs where PresentationFramework cannot load.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RunWizard()
+        {
+            var view = new InstallMainView(this);
+            view.Bootstrapper.Engine.Detect();
+            view.Show();
+            //开启消息回路
+            Dispatcher.Run();
+            // 关闭安装程序
+            Engine.Quit(0);
         }
 
         private void Bootstrapper_PlanComplete(object sender, PlanCompleteEventArgs e)

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using Installation.Common;
 using Installation.Common.Control;
 using Installation.Common.Resources.Strings;
-using Installation.Wizard;
 
 using Ionic.Zip;
 
