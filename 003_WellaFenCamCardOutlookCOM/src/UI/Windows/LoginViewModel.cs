@@ -202,13 +202,15 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             }
 
             //5) 调用登录
+            // The password box belongs to the UI thread: its text is read here, before the thread starts.
+            string password = passwordBox.Password;
             Thread loginThread = new Thread(() =>
             {
                 // Runs off the UI thread so the window stays responsive. Results come back only
                 // through messages and ErrorMessage.
                 try
                 {
-                    LogStatusHandler.Login(Account, passwordBox.Password, false);
+                    LogStatusHandler.Login(Account, password, false);
                     // The window is closed only when Login returns without throwing.
                     Messenger.Default.Send(new MvvmMessage(MessageType.LoginCloseWindow));
                 }

@@ -547,6 +547,15 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Forgot password?.
+        /// </summary>
+        public static string ForgetPassword {
+            get {
+                return ResourceManager.GetString("ForgetPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Help.
         /// </summary>
         public static string Help {
@@ -880,6 +889,15 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Purchase.
+        /// </summary>
+        public static string Purchase {
+            get {
+                return ResourceManager.GetString("Purchase", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to How do I import my cards into Outlook?.
         /// </summary>
         public static string Question1 {
@@ -912,6 +930,15 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated {
         public static string Question4 {
             get {
                 return ResourceManager.GetString("Question4", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Sign Up.
+        /// </summary>
+        public static string Register {
+            get {
+                return ResourceManager.GetString("Register", resourceCulture);
             }
         }
 
@@ -1218,6 +1245,15 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated {
         public static string Url_Profile {
             get {
                 return ResourceManager.GetString("Url_Profile", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to View.
+        /// </summary>
+        public static string View {
+            get {
+                return ResourceManager.GetString("View", resourceCulture);
             }
         }
 
