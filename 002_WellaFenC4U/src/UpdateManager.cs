@@ -226,9 +226,7 @@ namespace WellaFen.C4U
         {
             UpdateState = UpdateState.Downloading;
 
-            var destFile = Path.Combine(_localFolder, _packageName);
-
-            DownloadFile(_packageAddress, destFile, false);
+            DownloadFile(_packageAddress, _packageName, false);
         }
 
 
@@ -300,16 +298,11 @@ namespace WellaFen.C4U
         }
 
 
-        private void DownloadFile(string url, string targetFilePath, bool reDownload = false)
+        private void DownloadFile(string url, string fileName, bool reDownload = false)
         {
-            FileStream fs;
+            FileStream fs = null;
 
             bool canRead = false;
-
-            if (_downLoadedProgress > 0 && !reDownload)
-                fs = new FileStream(targetFilePath, FileMode.Append);
-            else
-                fs = new FileStream(targetFilePath, FileMode.Create);
 
             try
             {
@@ -323,7 +316,11 @@ namespace WellaFen.C4U
                 }
 
                 request.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.2; .NET CLR 1.1.4322; .NET CLR 2.0.50727; InfoPath.1) Web-Sniffer/1.0.24";
-                var response = request.GetResponse();
+                var response = (HttpWebResponse)request.GetResponse();
+
+                //只有206是续传，其它应答是整个文件
+                fs = new FileStream(Path.Combine(_localFolder, fileName), response.StatusCode == HttpStatusCode.PartialContent ? FileMode.Append : FileMode.Create);
+
                 var responseStream = response.GetResponseStream();
                 responseStream.ReadTimeout = 3000;
 
@@ -356,9 +353,12 @@ namespace WellaFen.C4U
             }
             catch (Exception e)
             {
-                _downLoadedProgress = fs.Length;
-                fs.Flush();
-                fs.Close();
+                if (fs != null && fs.CanWrite)
+                {
+                    _downLoadedProgress = fs.Length;
+                    fs.Flush();
+                    fs.Close();
+                }
 
                 if (_downloadTimer != null)
                     _downloadTimer.Change(-1, -1);
@@ -367,7 +367,7 @@ namespace WellaFen.C4U
                 {
                     var we = e as WebException;
                     if (we.Status == WebExceptionStatus.Timeout && !reDownload && !canRead)
-                        DownloadFile(url, targetFilePath, true);
+                        DownloadFile(url, fileName, true);
                     else
                     {
                         UpdateState = UpdateState.Checked;

@@ -413,8 +413,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI
 
         private static void Instance_CheckCompleted(object sender, UpdateManager.CheckUpdateEventArgs e)
         {
-            // Unsubscribes itself so each subscription handles a single check result. Only an
-            // update still to be downloaded is acted on; other results are ignored.
+            // Unsubscribes itself so each subscription handles a single check result. A mandatory
+            // update still to be downloaded is downloaded, an optional one (downloaded or not)
+            // shown; other results are ignored.
             UpdateManager.Instance.CheckUpdateCompleted -= Instance_CheckCompleted;
             switch (e.Result)
             {
@@ -424,6 +425,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                     UpdateManager.Instance.DownloadCompleted += Instance_DownloadCompleted;
                     UpdateManager.Instance.DownloadUpdateAsync();
                     break;
+                case CheckResult.CanInstall when !e.Product.IsMandatory:
                 case CheckResult.NeedDownload:
                     // Waits 3 seconds before showing the About window with its update note.
                     Thread.Sleep(3000);

@@ -53,28 +53,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     // Start (3600 * 1000 ms).
                     Thread.Sleep(3600 * 1000);
 
-                    if (!string.IsNullOrWhiteSpace(GlobalCache.Token))
-                    {
-                        // Reading the old token, sending it and storing the new one all happen
-                        // under the same lock. Other code that locks typeof(GlobalCache) waits
-                        // until this finishes.
-                        lock (typeof(GlobalCache))
-                        {
-                            var apiUpdateToken = new ApiUpdateToken(GlobalCache.Token);
-                            apiUpdateToken.Send();
-
-                            GlobalCache.Token = apiUpdateToken.NewToken;
-                        }
-
-                        Logger.WriteInfo("TokenRefresher", "Token Update");
-                    }
-
-                    if (!string.IsNullOrWhiteSpace(GlobalCache.EnterpriseToken))
-                    {
-                        // Login gives both tokens the same value. The enterprise token follows the
-                        // refreshed one only while an enterprise session is set.
-                        GlobalCache.EnterpriseToken = GlobalCache.Token;
-                    }
+                    Refresh();
                 }
                 catch (Exception e)
                 {
@@ -92,6 +71,35 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     // comes 5 + 60 = 65 minutes after the error.
                     Thread.Sleep(TimeSpan.FromMinutes(5));
                 }
+            }
+        }
+
+        /// <summary>
+        /// One refresh: the current token is exchanged for a new one (update_token).
+        /// </summary>
+        internal void Refresh()
+        {
+            if (!string.IsNullOrWhiteSpace(GlobalCache.Token))
+            {
+                // Reading the old token, sending it and storing the new one all happen
+                // under the same lock. Other code that locks typeof(GlobalCache) waits
+                // until this finishes.
+                lock (typeof(GlobalCache))
+                {
+                    var apiUpdateToken = new ApiUpdateToken(GlobalCache.Token);
+                    apiUpdateToken.Send();
+
+                    GlobalCache.Token = apiUpdateToken.NewToken;
+                }
+
+                Logger.WriteInfo("TokenRefresher", "Token Update");
+            }
+
+            if (!string.IsNullOrWhiteSpace(GlobalCache.EnterpriseToken))
+            {
+                // Login gives both tokens the same value. The enterprise token follows the
+                // refreshed one only while an enterprise session is set.
+                GlobalCache.EnterpriseToken = GlobalCache.Token;
             }
         }
     }
