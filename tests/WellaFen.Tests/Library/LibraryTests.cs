@@ -37,6 +37,8 @@ namespace WellaFen.Tests.Library
             thread = new Thread(() =>
             {
                 var ctx = listener.GetContext();
+                // No pooled connection may outlive this one-request listener (ports are reused).
+                ctx.Response.KeepAlive = false;
                 handler(ctx);
                 ctx.Response.Close();
                 listener.Stop();
