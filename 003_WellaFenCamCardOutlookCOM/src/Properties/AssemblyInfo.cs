@@ -14,3 +14,5 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyFileVersion("1.0.0.0")]
 
 [assembly: InternalsVisibleTo("WellaFen.Tests")]
+// The Outlook stand-in host makes the login window's call (no WPF window opens under Mono).
+[assembly: InternalsVisibleTo("OutlookHost")]

@@ -78,6 +78,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 // thread can marshal back through DispatcherToUi.
                 DispatcherUtility.SetDispatcher();
                 _outlookApplication = new NetOffice.OutlookApi.Application(null, application);
+                // 旧版配置文件在读取任何配置之前转入数据库（只做一次）
+                UpdateConfigToDb();
 
                 // An empty config keeps the system UI culture. An unknown code makes
                 // GetCultureInfo throw, and the outer catch then skips the caches and StartInit

@@ -2,7 +2,8 @@
 // with its (in-memory) Application, asks for the Explorer ribbon XML and calls the ribbon's
 // onLoad, getLabel and getEnabled callbacks by name as Outlook does, runs a dispatcher loop as
 // Outlook's UI thread, then raises OnDisconnection and prints the contact folders.
-// Start: mono stubs/Outlook/Host/bin/Debug/net48/OutlookHost.exe [Key=Value ...] (App.config).
+// Start: mono stubs/Outlook/Host/bin/Debug/net48/OutlookHost.exe [Key=Value ...] (App.config);
+// User=... Password=... make the login window's call (LogStatusHandler.Login) after connecting.
 using System;
 using System.Configuration;
 using System.Linq;
@@ -13,6 +14,8 @@ using NetOffice.OfficeApi;
 using NetOffice.OutlookApi;
 using NetOffice.OutlookApi.Enums;
 using NetOffice.Tools;
+using WellaFen.CamCard.Outlook.COM.Manage.User;
+using WellaFen.CamCard.Outlook.COM.Manage.Utility.ExtensionMethods;
 using WellaFen.CamCard.Outlook.COM.UI;
 using WellaFen.TianShu.WebService.InvokeApi;
 
@@ -43,11 +46,20 @@ namespace OutlookHost
             var ribbonXml = addin.GetCustomUI("Microsoft.Outlook.Explorer");
             Console.WriteLine("[Outlook] Ribbon XML:");
             Console.WriteLine(ribbonXml);
+            Ribbon ribbon = null;
             if (!string.IsNullOrEmpty(ribbonXml))
-                new Ribbon(addin, XDocument.Parse(ribbonXml), dispatcher).Load();
+            {
+                ribbon = new Ribbon(addin, XDocument.Parse(ribbonXml), dispatcher);
+                ribbon.Load();
+            }
             foreach (var bar in outlook.ActiveExplorer().CommandBars)
                 foreach (var control in bar.Controls)
                     Console.WriteLine("[Outlook] Command bar {0}: {1} (enabled {2})", bar.Name, control.Caption, control.Enabled);
+
+            // The login window cannot open here: User/Password make the call its command makes.
+            var user = Setting(args, "User");
+            if (!string.IsNullOrEmpty(user))
+                new Thread(() => Login(user, Setting(args, "Password") ?? "", ribbon)).Start();
 
             // Outlook's UI thread runs until the time is up, or until Enter or end of input.
             var seconds = int.Parse(Setting(args, "RunSeconds") ?? "0");
@@ -89,6 +101,27 @@ namespace OutlookHost
         {
             var argument = args.FirstOrDefault(a => a.StartsWith(key + "=", StringComparison.OrdinalIgnoreCase));
             return argument != null ? argument.Substring(key.Length + 1) : ConfigurationManager.AppSettings[key];
+        }
+
+        /// <summary>
+        /// What the login window does (LoginViewModel's worker thread), then the add-in's refresh
+        /// of its login button after the window closed.
+        /// </summary>
+        private static void Login(string user, string password, IRibbonUI ribbon)
+        {
+            try
+            {
+                LogStatusHandler.Login(user, password, false);
+                Console.WriteLine("[Outlook] Logged in as {0}", user);
+                if (ribbon != null)
+                    ribbon.InvalidateControl("customButton1");
+            }
+            catch (Exception ex)
+            {
+                var webError = ex as WebErrorException;
+                Console.WriteLine("[Outlook] Login failed: {0}", webError != null && webError.TsErrorCode != null
+                    ? webError.TsErrorCode + " (" + webError.TsErrorCode.Value.GetLocalizationMessage() + ")" : ex.Message);
+            }
         }
 
         private static void PrintFolder(MAPIFolder folder, string indent)

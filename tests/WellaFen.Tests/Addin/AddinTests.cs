@@ -23,7 +23,7 @@ namespace WellaFen.Tests.Addin
         {
             // The user's data folder, the update check (proxy) and the statistics root stay on
             // this machine.
-            Logger.LogFileFolder = Path.Combine(Path.GetTempPath(), "WellaFenTests", Guid.NewGuid().ToString("N"));
+            Logger.LogFileFolder = AddinSession.DataFolder;
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/", true);
             ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "AApi", "http://127.0.0.1:9/");
             ConfigurationDao.SetConfig("IsLogin", "0");

@@ -306,6 +306,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				}
 
 				ContactCache.ContactList[folderName][cid].Delete();
+				ContactCache.ContactList[folderName].Remove(cid);
 				return true;
 			}
 			catch (Exception ex)
@@ -319,7 +320,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 		{
 			// Strings made of digits, with an optional fractional part, are treated as seconds
 			// since 1970.
-			Regex regex = new Regex("^\\d+.?\\d*$");
+			Regex regex = new Regex("^\\d+\\.?\\d*$");
 
 			//如果data只包含数字，则认为此字符串为从1970年1月一号起经过的秒数， 否则任务是标准格式的时间
 			if (regex.IsMatch(data))

@@ -611,6 +611,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     apibu.AutoCloseResponse = false;
                     apibu.Send();
                     var arrItem = apibu.BatchInfos.ToArray();
+                    // Read to the end: the response's connection goes back to the pool.
+                    apibu.Close();
                     if (arrItem.Length > 0)
                     {
                         foreach (BatchInfo item in arrItem)
