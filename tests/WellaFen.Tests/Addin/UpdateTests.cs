@@ -42,7 +42,8 @@ namespace WellaFen.Tests.Addin
             _server = new CloudServer(((IPEndPoint)l.LocalEndpoint).Port) { Log = TextWriter.Null };
             l.Stop();
             _server.Start();
-            Logger.LogFileFolder = Path.Combine(Path.GetTempPath(), "WellaFenTests", Guid.NewGuid().ToString("N"));
+            // The add-in reads its configuration table once per process, from the folder set then.
+            Logger.LogFileFolder = AddinSession.DataFolder;
             WebRequest.DefaultWebProxy = new WebProxy(_server.Root, true);
             ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "UApi", _server.ApiRoot("uapi"));
             ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "AApi", _server.ApiRoot("aapi"));
