@@ -1,10 +1,9 @@
+using System.Threading;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Windows.Threading;
 using NetOffice.OutlookApi;
 using NetOffice.OutlookApi.Enums;
@@ -336,11 +335,7 @@ namespace WellaFen.Tests.Addin
             // The user's data folder and the update check (proxy) stay on this machine.
             Logger.LogFileFolder = DataFolder;
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9/", true);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var cloud = new CloudServer(port) { Log = Log };
+            var cloud = new CloudServer(Library.LibraryTests.FreePort()) { Log = Log };
             cloud.Start();
             return cloud;
         }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using NetOffice.OutlookApi;
@@ -37,10 +35,7 @@ namespace WellaFen.Tests.Addin
 
         public UpdateTests()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            _server = new CloudServer(((IPEndPoint)l.LocalEndpoint).Port) { Log = TextWriter.Null };
-            l.Stop();
+            _server = new CloudServer(Library.LibraryTests.FreePort()) { Log = TextWriter.Null };
             _server.Start();
             // The add-in reads its configuration table once per process, from the folder set then.
             Logger.LogFileFolder = AddinSession.DataFolder;
@@ -56,13 +51,6 @@ namespace WellaFen.Tests.Addin
         {
             WebRequest.DefaultWebProxy = _proxy;
             _server.Stop();
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !condition(); i++)
-                Thread.Sleep(50);
-            Assert.True(condition());
         }
 
         /// <summary>A6: the hourly refresh exchanges the token; the enterprise token follows it.</summary>
@@ -98,7 +86,7 @@ namespace WellaFen.Tests.Addin
             try
             {
                 StatisticDataSender.SendStatisticDataToTs();
-                WaitFor(() => _server.Statistics.ToArray().Any(q => q.Contains("P=" + GlobalCache.AppId + "&") && q.Contains("USERID=4711")));
+                AddinSession.WaitFor(() => _server.Statistics.ToArray().Any(q => q.Contains("P=" + GlobalCache.AppId + "&") && q.Contains("USERID=4711")), "the statistics request");
             }
             finally
             {
@@ -119,7 +107,7 @@ namespace WellaFen.Tests.Addin
             Array custom = new object[0];
             ((IDTExtensibility2)addin).OnConnection(new Application("15.0"), ext_ConnectMode.ext_cm_Startup, addin, ref custom);
             var file = Path.Combine(Logger.LogFileFolder, "Setup.exe");
-            WaitFor(() => UpdateManager.Instance.UpdateState == UpdateState.Downloaded && File.Exists(file));
+            AddinSession.WaitFor(() => UpdateManager.Instance.UpdateState == UpdateState.Downloaded && File.Exists(file), "the downloaded package");
             Assert.Equal(package, File.ReadAllBytes(file));
             ((IDTExtensibility2)addin).OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
         }
@@ -144,18 +132,18 @@ namespace WellaFen.Tests.Addin
                 // Opening the window replays the state an earlier update left.
                 lock (states) states.Clear();
                 about.CheckUpdateCommand.Execute(null);
-                WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCheckedState));
+                AddinSession.WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCheckedState), "the checked state");
                 Assert.Equal(UpdateState.Checked, UpdateManager.Instance.UpdateState);
 
                 lock (states) states.Clear();
                 about.DownloadCommand.Execute(null);
-                WaitFor(() => got(MessageType.AboutCanInstallState));
+                AddinSession.WaitFor(() => got(MessageType.AboutCanInstallState), "the can-install state");
                 Assert.Equal(UpdateState.Downloaded, UpdateManager.Instance.UpdateState);
                 Assert.Equal(package, File.ReadAllBytes(Path.Combine(Logger.LogFileFolder, "CamCardSetup.exe")));
 
                 lock (states) states.Clear();
                 about.CheckUpdateCommand.Execute(null);
-                WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCanInstallState));
+                AddinSession.WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCanInstallState), "can install on a new check");
             }
             finally
             {

@@ -1,10 +1,9 @@
+using System.Threading;
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using WellaFen.Stubs.Cloud;
 using WellaFen.TianShu.VCardProtocal;
 using WellaFen.TianShu.WebService.InvokeApi;
@@ -31,11 +30,7 @@ namespace WellaFen.Tests.Cloud
 
         public CloudTests()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            _server = new CloudServer(port) { Log = System.IO.TextWriter.Null };
+            _server = new CloudServer(Library.LibraryTests.FreePort()) { Log = System.IO.TextWriter.Null };
             _server.Start();
             foreach (var category in new[] { "uapi", "sapi", "mapi", "aapi" })
             {

@@ -18,7 +18,8 @@ namespace WellaFen.Tests.Library
 {
     public class LibraryTests
     {
-        private static int FreePort()
+        /// <summary>A loopback port that is free now (for the test servers).</summary>
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
