@@ -90,7 +90,8 @@ namespace WellaFen.Tests.Addin
             }
             finally
             {
-                ConfigurationDao.SetConfig("UserId", userId);
+                // A null value would fail the next SaveAllToDb (NOT NULL column).
+                ConfigurationDao.SetConfig("UserId", userId ?? string.Empty);
             }
         }
 
