@@ -283,7 +283,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                         break;
                 }
             }
-            UserDao.ModifyUser(user);
+            // 旧文件中没有用户时不写用户表（userid、username、password 均为 NOT NULL）
+            if (user.UserId != null)
+                UserDao.ModifyUser(user);
             ConfigurationDao.SetConfig("HasUpdateToDb", "1");
             ConfigurationDao.SaveAllToDb();
             Logger.WriteInfo("UpdateDb", "升级完成");
