@@ -77,6 +77,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 // Runs before anything else so that handlers fired later from StartInit's worker
                 // thread can marshal back through DispatcherToUi.
                 DispatcherUtility.SetDispatcher();
+                // The sync window's view model follows the sync events from its creation, so it is
+                // made on the UI thread before the first sync can start.
+                DispatcherUtility.DispatcherToUi(() => { var syncViewModel = ViewModelLocator.Default.Sync; });
                 _outlookApplication = new NetOffice.OutlookApi.Application(null, application);
                 // 旧版配置文件在读取任何配置之前转入数据库（只做一次）
                 UpdateConfigToDb();

@@ -5,8 +5,8 @@ using WellaFen.CamCard.Outlook.COM.UI.Windows;
 namespace WellaFen.CamCard.Outlook.COM.UI.ViewModels
 {
     /// <summary>
-    /// 视图模型定位器: one shared view model per window, made on first use (SyncViewModel
-    /// subscribes to the static sync events for good).
+    /// One shared view model per window, made on first use. SyncViewModel subscribes to the
+    /// static sync events for good; the add-in makes it when it connects.
     /// </summary>
     public class ViewModelLocator
     {

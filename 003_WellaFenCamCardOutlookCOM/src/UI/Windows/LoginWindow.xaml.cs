@@ -42,10 +42,12 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             // Registered here and removed in Unloaded, so messages sent before the window loads
             // are never received by it.
             Messenger.Default.Register<MvvmMessage>(this, MvvmMessagesReceived);
+            ViewModelLocator.Default.Login.InitWindowCommand.Execute(null);
         }
 
         private void LoginWindow_OnUnloaded(object sender, RoutedEventArgs e)
         {
+            ViewModelLocator.Default.Login.UnLoadWindowCommand.Execute(null);
             Messenger.Default.Unregister<MvvmMessage>(this,MvvmMessagesReceived);
         }
 
@@ -112,6 +114,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 
         private void root_KeyDown(object sender, KeyEventArgs e)
         {
+            // Typing clears the error; a message set before the window opens (auto login) stays
+            // until then.
+            ViewModelLocator.Default.Login.ResetMessageCommand.Execute(null);
             // The handler is on the window, so Enter works from any focused control, including the
             // password box.
             if(e.Key != Key.Return)

@@ -15,6 +15,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
     using WellaFen.CamCard.Outlook.COM.UI.Messages;
     using WellaFen.CamCard.Outlook.COM.UI.Resource.Common.MessageBoxes;
     using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
+    using WellaFen.CamCard.Outlook.COM.UI.ViewModels;
     using WellaFen.TianShu.WebService.InvokeApi;
     using WellaFen.TianShu.WebService.RequestEntity.Common;
 
@@ -43,6 +44,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             // Registered on Loaded and removed in the Unloaded handler, so only a loaded window
             // receives sync messages. Anything sent before Loaded is missed.
             Messenger.Default.Register<MvvmMessage>(this, this.MvvmMessagesReceived);
+            ViewModelLocator.Default.Sync.InitWindowCommand.Execute(null);
         }
 
         /// <summary>
@@ -52,6 +54,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void SyncWindow_OnUnloaded(object sender, RoutedEventArgs e)
         {
+            ViewModelLocator.Default.Sync.UnloadWindowCommand.Execute(null);
             Messenger.Default.Unregister<MvvmMessage>(this, this.MvvmMessagesReceived);
         }
 
