@@ -29,8 +29,9 @@ namespace WellaFen.Tests.Addin
     public class JobTests
     {
         /// <summary>
-        /// A3 + A4 + A13: the login window's call logs in the personal account and syncs its cards;
-        /// a changed, a removed and a restored card follow on the next syncs (the sync button).
+        /// The login window's call logs in the personal account, syncs its cards and relabels the
+        /// login button; a changed, a removed and a restored card follow on the next syncs (the
+        /// sync button).
         /// </summary>
         [Fact]
         public void PersonalLoginSyncsAddedChangedAndRemovedCards()
@@ -61,7 +62,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A3 + A4: an enterprise account that bought the product gets its enterprise cards.
+        /// An enterprise account that bought the product gets its enterprise cards.
         /// </summary>
         [Fact]
         public void EnterpriseLoginSyncsEnterpriseCards()
@@ -78,7 +79,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A3: a wrong password gives the caller the server's error code; nothing is stored.
+        /// A wrong password gives the caller the server's error code; nothing is stored.
         /// </summary>
         [Fact]
         public void WrongPasswordReachesCallerAndStoresNothing()
@@ -97,7 +98,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A5: a card added on the server reaches Outlook through the push message alone.
+        /// A card added on the server reaches Outlook through the push message alone.
         /// </summary>
         [Fact]
         public void ServerMessageStartsSync()
@@ -112,7 +113,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A2: Outlook closed while logged in; at the next start the stored login logs in again and
+        /// Outlook closed while logged in; at the next start the stored login logs in again and
         /// syncs what changed meanwhile into the same Outlook.
         /// </summary>
         [Fact]
@@ -135,7 +136,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A9 + A13: logout (the logout window's calls) stops sync, tells the server and clears
+        /// Logout (the logout window's calls) stops sync, tells the server and clears
         /// the login; the login button asks to log in again.
         /// </summary>
         [Fact]
@@ -158,7 +159,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A14: an expired token during a sync is not retried but taken to the UI thread for the
+        /// An expired token during a sync is not retried but taken to the UI thread for the
         /// alarm, logout and login window (which cannot open under Mono).
         /// </summary>
         [Fact]

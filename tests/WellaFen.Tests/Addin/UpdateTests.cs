@@ -25,8 +25,8 @@ using Xunit;
 namespace WellaFen.Tests.Addin
 {
     /// <summary>
-    /// A6 token refresh, A7 statistics, A8 update check at start and the About window's update
-    /// (A11) against the cloud stand-in; the fixed C4U address reaches it through the proxy.
+    /// Token refresh, usage statistics, the update check at start and the About window's update
+    /// against the cloud stand-in; the fixed C4U address reaches it through the proxy.
     /// </summary>
     public class UpdateTests : IDisposable
     {
@@ -53,7 +53,7 @@ namespace WellaFen.Tests.Addin
             _server.Stop();
         }
 
-        /// <summary>A6: the hourly refresh exchanges the token; the enterprise token follows it.</summary>
+        /// <summary>The hourly refresh exchanges the token; the enterprise token follows it.</summary>
         [Fact]
         public void TokenRefresh_StoresTheNewTokenForBothSessions()
         {
@@ -77,7 +77,7 @@ namespace WellaFen.Tests.Addin
             }
         }
 
-        /// <summary>A7: the launch is reported to the aapi root with the stored user id.</summary>
+        /// <summary>The launch is reported to the aapi root with the stored user id.</summary>
         [Fact]
         public void Statistics_ReachTheServiceWithTheStoredUser()
         {
@@ -95,7 +95,7 @@ namespace WellaFen.Tests.Addin
             }
         }
 
-        /// <summary>A8: at start the add-in downloads a mandatory update silently into its folder.</summary>
+        /// <summary>At start the add-in downloads a mandatory update silently into its folder.</summary>
         [Fact]
         public void Start_DownloadsMandatoryUpdateIntoTheLogFolder()
         {
@@ -114,7 +114,7 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A11: the About window's commands: check → need update → download → can install; a
+        /// The About window's commands: check → need update → download → can install; a
         /// second check finds the package (a PE of a version not below the offered one) in place.
         /// </summary>
         [Fact]

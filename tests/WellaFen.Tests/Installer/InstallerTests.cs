@@ -9,7 +9,7 @@ namespace WellaFen.Tests.Installer
     public class InstallerTests
     {
         /// <summary>
-        /// I4: Burn runs the bundle with /uninstall embedded (a newer bundle removing this one):
+        /// Burn runs the bundle with /uninstall embedded (a newer bundle removing this one):
         /// the application detects, plans the removal, applies it and quits, with no window.
         /// </summary>
         [Fact]

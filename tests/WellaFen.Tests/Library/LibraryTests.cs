@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using WellaFen.Stubs.Cloud;
 using WellaFen.TianShu.VCardProtocal;
 using WellaFen.TianShu.WebService.InvokeApi;
 using WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI;
@@ -151,6 +152,31 @@ namespace WellaFen.Tests.Library
             Assert.Equal(new long[] { 5, 6, 7, 8 }, infos.Select(i => i.Revision).ToArray());
             Assert.Equal("c.vcf", infos[2].Name);
             Assert.Equal("李四", VCard.Parse((string)infos[1].Data).Properties.Single(p => p.Name == "FN").DecodedValue);
+        }
+
+        /// <summary>
+        /// The installer's error page uploads the zipped logs; the feedback host is fixed in the
+        /// library, so only a proxy setting brings it to the cloud stand-in.
+        /// </summary>
+        [Fact]
+        public void UploadFeedback_PostsTheZipWithItsQuery()
+        {
+            var server = new CloudServer(FreePort()) { Log = TextWriter.Null };
+            server.Start();
+            var zip = new byte[] { 0x50, 0x4B, 3, 4, 0xFF, 0 };
+            var proxy = WebRequest.DefaultWebProxy;
+            try
+            {
+                WebRequest.DefaultWebProxy = new WebProxy(server.Root);
+                new PersonalSapi.ApiUploadFeedback("CamCard_Outlook_Plugin", "PC", "127.0.0.1", "1.0.0.0", "Installation%20Failure") { PostBytes = zip }.Send();
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Stop();
+            }
+            Assert.Equal(zip, server.Feedback.Single().Value);
+            Assert.StartsWith("id=127.0.0.1&version=1.0.0.0&product=CamCard_Outlook_Plugin", server.Feedback.Single().Key);
         }
 
         [Fact]
