@@ -8,7 +8,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
     public partial class Addin
     {
         /// <summary>
-        /// 旧版 Outlook 没有功能区: the four buttons go on a command bar of the main window.
+        /// Older Outlook versions have no ribbon: the four buttons go on a command bar of the main
+        /// window.
         /// </summary>
         private void SetupGui()
         {

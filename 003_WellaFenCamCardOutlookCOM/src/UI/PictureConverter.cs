@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace WellaFen.CamCard.Outlook.COM.UI
 {
     /// <summary>
-    /// 图标转换为 Office 图片: AxHost holds the conversion of an image to an OLE picture.
+    /// Turns icons into Office pictures: AxHost holds the conversion of an image to an OLE picture.
     /// </summary>
     internal class PictureConverter : AxHost
     {

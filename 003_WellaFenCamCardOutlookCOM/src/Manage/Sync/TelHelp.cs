@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 {
     /// <summary>
-    /// 电话号码分配: the first number of a kind goes to its Outlook field, the others into a list
-    /// that is merged into the notes.
+    /// Phone number placement: the first number of a kind goes to its Outlook field, the others
+    /// into a list that is merged into the notes.
     /// </summary>
     internal class TelHelp
     {

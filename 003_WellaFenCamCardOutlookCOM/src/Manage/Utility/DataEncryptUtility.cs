@@ -7,7 +7,8 @@ using WellaFen.CamCard.Outlook.COM.Manage.Cache;
 namespace WellaFen.CamCard.Outlook.COM.Manage.Utility
 {
     /// <summary>
-    /// 加密解密字符串 (AES; key and IV derived from the key text and GlobalCache.Salt).
+    /// Encrypts and decrypts strings (AES; key and IV derived from the key text and
+    /// GlobalCache.Salt).
     /// </summary>
     internal static class DataEncryptUtility
     {

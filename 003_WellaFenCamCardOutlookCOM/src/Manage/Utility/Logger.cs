@@ -6,7 +6,7 @@ using System.Text;
 namespace WellaFen.CamCard.Outlook.COM.Manage.Utility
 {
     /// <summary>
-    /// 日志记录。One log file per day in the user's data folder; each line is also written to
+    /// The add-in's log: one file per day in the user's data folder; each line is also written to
     /// Trace. Logging never throws.
     /// </summary>
     internal class Logger

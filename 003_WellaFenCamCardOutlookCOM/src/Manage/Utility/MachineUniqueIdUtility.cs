@@ -5,8 +5,8 @@ using WellaFen.CamCard.Outlook.COM.Manage.DB.Dao;
 namespace WellaFen.CamCard.Outlook.COM.Manage.Utility
 {
     /// <summary>
-    /// 机器唯一标识: the computer's hardware UUID (hex digits) from WMI. Where WMI gives none, a
-    /// GUID made once and kept in the config table under MachineId.
+    /// The machine's unique id: the computer's hardware UUID (hex digits) from WMI. Where WMI
+    /// gives none, a GUID made once and kept in the config table under MachineId.
     /// </summary>
     internal static class MachineUniqueIdUtility
     {

@@ -12,7 +12,7 @@ using WellaFen.CamCard.Outlook.COM.UI.ViewModels;
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 {
     /// <summary>
-    /// 关于窗口: version, update check, download and install (AboutViewModel), and the way to
+    /// The About window: version, update check, download and install (AboutViewModel), and the way to
     /// contact support. With ShowNoteView it opens on the note of the update found at start.
     /// </summary>
     public partial class AboutWindow : Window

@@ -4,8 +4,8 @@ using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 {
     /// <summary>
-    /// 首次打开 Outlook 时的引导窗口: tells how cards get into Outlook and leads to the login
-    /// window.
+    /// The guide shown when Outlook is first opened: tells how cards get into Outlook and leads to
+    /// the login window.
     /// </summary>
     public partial class GuideView : Window
     {

@@ -4,7 +4,7 @@ using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 {
     /// <summary>
-    /// 未登录时点击同步: asks the user to log in first.
+    /// Sync clicked while logged out: asks the user to log in first.
     /// </summary>
     public partial class ImportWithOutLoginView : Window
     {

@@ -5,7 +5,7 @@ using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows
 {
     /// <summary>
-    /// 内置浏览器窗口: shows a web page when no browser could be started.
+    /// The built-in browser window: shows a web page when no browser could be started.
     /// </summary>
     public partial class WebNavigateFrame : Window
     {
