@@ -36,6 +36,16 @@ namespace WellaFen.Stubs.Cloud
 
         private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        /// <summary>
+        /// Lifetime of a new token (login and update_token).
+        /// </summary>
+        private static readonly TimeSpan TokenLife = TimeSpan.FromDays(1);
+
+        /// <summary>
+        /// How long get_msg waits for a new message before it answers with none.
+        /// </summary>
+        private static readonly TimeSpan LongPollWait = TimeSpan.FromSeconds(30);
+
         private readonly object _lock = new object();
         private readonly List<Account> _accounts = new List<Account>();
         private readonly Dictionary<string, Session> _tokens = new Dictionary<string, Session>();
@@ -49,8 +59,6 @@ namespace WellaFen.Stubs.Cloud
         public CloudServer(int port)
         {
             Port = port;
-            TokenLife = TimeSpan.FromDays(1);
-            LongPollWait = TimeSpan.FromSeconds(30);
             Log = Console.Out;
             Statistics = new List<string>();
             Feedback = new List<KeyValuePair<string, byte[]>>();
@@ -65,16 +73,6 @@ namespace WellaFen.Stubs.Cloud
         {
             get { return string.Format("http://127.0.0.1:{0}/", Port); }
         }
-
-        /// <summary>
-        /// Lifetime of a new token unless update_token asks for another.
-        /// </summary>
-        public TimeSpan TokenLife { get; set; }
-
-        /// <summary>
-        /// How long get_msg waits for a new message before it answers with none.
-        /// </summary>
-        public TimeSpan LongPollWait { get; set; }
 
         /// <summary>
         /// Where each served request is printed.
@@ -209,7 +207,7 @@ namespace WellaFen.Stubs.Cloud
         /// Raises a message on the user's CamCard channel (type 3: folder updated) and wakes the
         /// waiting get_msg requests.
         /// </summary>
-        public void RaiseMessage(string user, int type = 3)
+        public void RaiseMessage(string user)
         {
             lock (_lock)
             {
@@ -218,7 +216,7 @@ namespace WellaFen.Stubs.Cloud
                 {
                     Number = (ulong)account.Messages.Count + 1,
                     Time = DateTime.UtcNow,
-                    Content = "Type: " + type,
+                    Content = "Type: 3",
                 });
                 Monitor.PulseAll(_lock);
             }
@@ -240,7 +238,7 @@ namespace WellaFen.Stubs.Cloud
         }
 
         /// <summary>
-        /// Offers a setup package in the C4U XML (any path ending in _C4U.xml) and in query_updates2;
+        /// Offers a setup package in the C4U XML (any path ending in _C4U.xml);
         /// it is served at http://127.0.0.1:port/<paramref name="fileName"/>.
         /// </summary>
         public void SetUpdate(string productId, string version, string fileName, byte[] package, bool mandatory = false, string note = null)
@@ -409,8 +407,7 @@ namespace WellaFen.Stubs.Cloud
                     {
                         var account = Authorize(q).Account;
                         _tokens.Remove(q["token"]);
-                        var life = q["life_time"] != null ? TimeSpan.FromSeconds(int.Parse(q["life_time"])) : TokenLife;
-                        AddTokenHeaders(response, NewSession(account, life));
+                        AddTokenHeaders(response, NewSession(account));
                         return new byte[0];
                     }
                     case "/uapi/logout":
@@ -431,11 +428,6 @@ namespace WellaFen.Stubs.Cloud
                     {
                         var messages = Messages(Authorize(q).Account, q);
                         response.AddHeader("X-IS-Msg-Num", messages.Count.ToString(CultureInfo.InvariantCulture));
-                        if (q["time"] != null)
-                        {
-                            var time = Epoch.AddSeconds(double.Parse(q["time"], CultureInfo.InvariantCulture));
-                            response.AddHeader("X-IS-Msg-Num-By-Time", messages.Count(m => m.Time >= time).ToString(CultureInfo.InvariantCulture));
-                        }
                         return new byte[0];
                     }
                     case "/mapi/get_msg":
@@ -443,7 +435,7 @@ namespace WellaFen.Stubs.Cloud
                     case "/corpapi/query_purchase_product":
                         return Utf8(string.Format("{{\"package_level\":\"{0}\"}}", Authorize(q).Account.PackageLevel));
                     case "/corpsyncapi/get_all_client_icansee":
-                        return Utf8(ClientsICanSee(Authorize(q).Account, q));
+                        return Utf8(ClientsICanSee(Authorize(q).Account));
                     case "/corpsyncapi/download_corp_file":
                         return Utf8(DownloadCorpFiles(Authorize(q).Account, posted));
                     case "/aapi/query_updates2":
@@ -485,12 +477,12 @@ namespace WellaFen.Stubs.Cloud
             {
                 throw new ApiError(ErrorCode.VERIFICATION_FAILED);
             }
-            return NewSession(account, TokenLife);
+            return NewSession(account);
         }
 
-        private Session NewSession(Account account, TimeSpan life)
+        private Session NewSession(Account account)
         {
-            var session = new Session { Token = Guid.NewGuid().ToString("N"), Account = account, Expires = DateTime.UtcNow + life };
+            var session = new Session { Token = Guid.NewGuid().ToString("N"), Account = account, Expires = DateTime.UtcNow + TokenLife };
             _tokens[session.Token] = session;
             return session;
         }
@@ -547,15 +539,14 @@ namespace WellaFen.Stubs.Cloud
         }
 
         /// <summary>
-        /// Header line (folder revision), then per card its last change after client_revision up to
-        /// the target: Add (new since then), Modify, Remove (existed then); "rev None" ends it.
+        /// Header line (folder revision), then per card its last change after client_revision:
+        /// Add (new since then), Modify, Remove (existed then); "rev None" ends it.
         /// </summary>
         private static string BatchUpdate(Account account, NameValueCollection q)
         {
             var from = long.Parse(q["client_revision"]);
-            var to = q["target_revision"] != null ? Math.Min(long.Parse(q["target_revision"]), account.Revision) : account.Revision;
             var sb = new StringBuilder().Append(account.Revision).Append("\r\n");
-            foreach (var card in account.Files.Values.Where(c => c.Revision > from && c.Revision <= to).OrderBy(c => c.Revision))
+            foreach (var card in account.Files.Values.Where(c => c.Revision > from).OrderBy(c => c.Revision))
             {
                 if (card.Deleted && card.Created > from)
                 {
@@ -568,7 +559,7 @@ namespace WellaFen.Stubs.Cloud
                     sb.AppendFormat("Size={0}\r\n{1}\r\n", Encoding.UTF8.GetByteCount(card.Data), card.Data);
                 }
             }
-            return sb.AppendFormat("{0} None\r\n", to).ToString();
+            return sb.AppendFormat("{0} None\r\n", account.Revision).ToString();
         }
 
         private static List<Message> Messages(Account account, NameValueCollection q)
@@ -578,7 +569,7 @@ namespace WellaFen.Stubs.Cloud
 
         /// <summary>
         /// Long poll: waits (releasing the lock) until a message after client_msg_num exists, the
-        /// wait ends or the server stops; batch mode returns all of them (up to max_msg_num).
+        /// wait ends or the server stops; batch mode returns all of them.
         /// </summary>
         private string GetMessages(Account account, NameValueCollection q)
         {
@@ -589,20 +580,17 @@ namespace WellaFen.Stubs.Cloud
             {
                 Monitor.Wait(_lock, left);
             }
-            var max = q["max_msg_num"] != null ? ulong.Parse(q["max_msg_num"]) : ulong.MaxValue;
             var sb = new StringBuilder();
-            foreach (var m in Messages(account, q).Where(m => m.Number > from && m.Number <= max).Take(q["batch_mode"] == "1" ? int.MaxValue : 1))
+            foreach (var m in Messages(account, q).Where(m => m.Number > from).Take(q["batch_mode"] == "1" ? int.MaxValue : 1))
             {
                 sb.AppendFormat("Version=1\r\nNumber={0}\r\nTime={1}\r\nLength={2}\r\n{3}\r\n", m.Number, Seconds(m.Time), m.Content.Length, m.Content);
             }
             return sb.ToString();
         }
 
-        private static string ClientsICanSee(Account account, NameValueCollection q)
+        private static string ClientsICanSee(Account account)
         {
-            var start = q["start_time"] != null ? Epoch.AddMilliseconds(double.Parse(q["start_time"], CultureInfo.InvariantCulture)) : DateTime.MinValue;
-            var cards = account.CorpCards.Values.Where(c => c.Time >= start).OrderBy(c => c.Time)
-                .Take(q["num"] != null ? int.Parse(q["num"]) : int.MaxValue);
+            var cards = account.CorpCards.Values.OrderBy(c => c.Time);
             return "[" + string.Join(",", cards.Select(c => string.Format("{{\"vcf_id\":\"{0}\",\"file_name\":\"{0}.vcf\",\"upload_time\":\"{1}\"}}",
                 c.Id, (long)(c.Time - Epoch).TotalMilliseconds))) + "]";
         }
@@ -625,22 +613,15 @@ namespace WellaFen.Stubs.Cloud
         }
 
         /// <summary>
-        /// The statistics request: recorded; the update headers say "N/A" unless a newer package is set.
+        /// The statistics request: recorded; the headers say no notification and no update (the
+        /// add-in's updates come from the C4U XML).
         /// </summary>
         private byte[] QueryUpdates(HttpListenerRequest request, HttpListenerResponse response)
         {
             Statistics.Add(request.Url.Query.TrimStart('?'));
-            Version current;
-            var newer = _update != null && Version.TryParse(request.QueryString["PV"], out current) && Version.Parse(_update.Version) > current;
             response.AddHeader("X-IS-Notification-Num", "0");
             response.AddHeader("X-IS-Notification", "N/A");
-            response.AddHeader("X-IS-Update-URL", newer ? Root + _update.FileName : "N/A");
-            response.AddHeader("X-IS-Update-Note", "N/A");
-            response.AddHeader("X-IS-Update-Version", newer ? _update.Version : "N/A");
-            if (newer)
-            {
-                response.AddHeader("X-IS-Importance", _update.IsMandatory ? "0" : "2");
-            }
+            response.AddHeader("X-IS-Update-URL", "N/A");
             return new byte[0];
         }
 

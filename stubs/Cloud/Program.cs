@@ -17,7 +17,7 @@ namespace WellaFen.Stubs.Cloud
             "card <user> <file.vcf> [corp]              add the file's vCards (personal folder or enterprise cards)\n" +
             "change <user> <id> <file.vcf> [corp]       replace a card\n" +
             "delete <user> <id> [corp]                  delete a card\n" +
-            "message <user> [type]                      raise a message (3 = folder updated)\n" +
+            "message <user>                             raise a message (folder updated)\n" +
             "expire <user>                              let the user's tokens expire\n" +
             "update <product_id> <version> <file> [mandatory|optional] [note]   offer a setup package (C4U)\n" +
             "feedback                                   list the feedback uploads\n" +
@@ -97,7 +97,7 @@ namespace WellaFen.Stubs.Cloud
                         server.DeleteCard(a[1], a[2], corp);
                         break;
                     case "message":
-                        server.RaiseMessage(a[1], a.Length > 2 ? int.Parse(a[2]) : 3);
+                        server.RaiseMessage(a[1]);
                         break;
                     case "expire":
                         server.ExpireTokens(a[1]);
