@@ -37,8 +37,6 @@ namespace NetOffice.OutlookApi
 
         public _NameSpace GetNamespace(string type)
         {
-            if (type != "MAPI")
-                throw new ArgumentException("Only the MAPI namespace exists", "type");
             return _session;
         }
 
@@ -76,7 +74,7 @@ namespace NetOffice.OutlookApi
                 MAPIFolder folder;
                 if (!_defaultFolders.TryGetValue(folderType, out folder))
                 {
-                    folder = new MAPIFolder(folderType == OlDefaultFolders.olFolderContacts ? "Contacts" : folderType.ToString());
+                    folder = new MAPIFolder("Contacts");
                     _defaultFolders.Add(folderType, folder);
                 }
                 return folder;

@@ -32,18 +32,13 @@ namespace NetOffice.OutlookApi.Tools
         }
 
         /// <summary>
-        /// Returns the text of the resource named by [CustomUI] in the add-in's assembly, or an
-        /// empty string when there is none.
+        /// Returns the text of the resource named by [CustomUI] in the add-in's assembly.
         /// </summary>
         public virtual string GetCustomUI(string ribbonId)
         {
             var attributes = GetType().GetCustomAttributes(typeof(CustomUIAttribute), true);
-            if (attributes.Length == 0)
-                return "";
             using (var stream = GetType().Assembly.GetManifestResourceStream(((CustomUIAttribute)attributes[0]).Value))
             {
-                if (stream == null)
-                    return "";
                 using (var reader = new StreamReader(stream))
                     return reader.ReadToEnd();
             }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using NetOffice.OutlookApi.Enums;
 
 namespace NetOffice.OutlookApi
@@ -18,14 +17,7 @@ namespace NetOffice.OutlookApi
         internal ContactItem(MAPIFolder defaultFolder)
         {
             _defaultFolder = defaultFolder;
-            // Outlook's "no date".
-            Birthday = Anniversary = new DateTime(4501, 1, 1);
         }
-
-        /// <summary>
-        /// The folder the item is stored in; null before Save or Move.
-        /// </summary>
-        public MAPIFolder Parent { get { return _parent; } }
 
         public UserProperties UserProperties { get { return _userProperties; } }
 
@@ -99,8 +91,6 @@ namespace NetOffice.OutlookApi
         /// </summary>
         public object Move(MAPIFolder destFolder)
         {
-            if (destFolder == null)
-                throw new COMException("The destination folder is missing.");
             if (_parent != null)
                 _parent.Items.Remove(this);
             Store(destFolder);
@@ -125,11 +115,6 @@ namespace NetOffice.OutlookApi
     {
         private readonly List<UserProperty> _list = new List<UserProperty>();
 
-        public int Count
-        {
-            get { lock (_list) return _list.Count; }
-        }
-
         /// <summary>
         /// The property of that name, or null.
         /// </summary>
@@ -142,9 +127,7 @@ namespace NetOffice.OutlookApi
         {
             lock (_list)
             {
-                if (_list.Any(p => p.Name == name))
-                    throw new COMException(string.Format("A property named {0} already exists.", name));
-                var property = new UserProperty(name, type);
+                var property = new UserProperty(name);
                 _list.Add(property);
                 return property;
             }
@@ -153,15 +136,12 @@ namespace NetOffice.OutlookApi
 
     public class UserProperty : COMObject
     {
-        internal UserProperty(string name, OlUserPropertyType type)
+        internal UserProperty(string name)
         {
             Name = name;
-            Type = type;
-            Value = "";
         }
 
-        public string Name { get; private set; }
-        public OlUserPropertyType Type { get; private set; }
+        internal string Name { get; private set; }
         public object Value { get; set; }
     }
 }

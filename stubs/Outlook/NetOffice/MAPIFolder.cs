@@ -1,6 +1,6 @@
 // Stand-in for NetOffice.OutlookApi.MAPIFolder, Folders and Items: an in-memory folder tree of
-// Outlook items. Item indexes are 1-based as in Outlook; a missing folder or index throws a
-// COMException as Outlook does.
+// Outlook items. Item indexes are 1-based as in Outlook; a missing folder throws a COMException
+// as Outlook does.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,7 @@ namespace NetOffice.OutlookApi
             _folders = new Folders();
         }
 
-        public string Name { get; set; }
+        public string Name { get; private set; }
         public Folders Folders { get { return _folders; } }
         public Items Items { get { return _items; } }
 
@@ -32,11 +32,6 @@ namespace NetOffice.OutlookApi
     public class Folders : COMObject, IEnumerable<MAPIFolder>
     {
         private readonly List<MAPIFolder> _list = new List<MAPIFolder>();
-
-        public int Count
-        {
-            get { lock (_list) return _list.Count; }
-        }
 
         public MAPIFolder this[string name]
         {
@@ -89,15 +84,7 @@ namespace NetOffice.OutlookApi
 
         public object this[int index]
         {
-            get
-            {
-                lock (_list)
-                {
-                    if (index < 1 || index > _list.Count)
-                        throw new COMException("Array index out of bounds.");
-                    return _list[index - 1];
-                }
-            }
+            get { lock (_list) return _list[index - 1]; }
         }
 
         internal void Add(object item)

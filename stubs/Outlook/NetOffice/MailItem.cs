@@ -1,9 +1,7 @@
 // Stand-in for NetOffice.OutlookApi.MailItem, Recipients and Attachments: a mail being composed.
-// Display() stands for Outlook's mail window: it prints the mail, and also writes it as a text
-// file into the folder named by the appSettings key "OutlookMailFolder" when that is set.
+// Display() stands for Outlook's mail window: it prints the mail.
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Text;
 
@@ -34,13 +32,6 @@ namespace NetOffice.OutlookApi
             text.AppendLine(Body);
             Console.WriteLine("[Outlook] Mail window:");
             Console.WriteLine(text);
-
-            var folder = ConfigurationManager.AppSettings["OutlookMailFolder"];
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, string.Format("mail-{0:yyyyMMdd-HHmmss-fff}.txt", DateTime.Now)), text.ToString());
-            }
         }
     }
 
@@ -61,7 +52,7 @@ namespace NetOffice.OutlookApi
         /// <summary>
         /// Attaches the file named by source (type 1 = olByValue).
         /// </summary>
-        public void Add(object source, object type = null, object position = null, object displayName = null)
+        public void Add(object source, object type, object position, object displayName)
         {
             var path = source.ToString();
             if (!File.Exists(path))

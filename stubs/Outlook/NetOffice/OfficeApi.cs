@@ -21,7 +21,6 @@ namespace NetOffice.OfficeApi
     /// </summary>
     public interface IRibbonControl
     {
-        string Id { get; }
     }
 
     public enum MsoControlType
@@ -95,24 +94,15 @@ namespace NetOffice.OfficeApi
         public string Caption { get; set; }
         public string Tag { get; set; }
         public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
     }
 
     public class CommandBarButton : CommandBarControl
     {
-        public event CommandBarButton_ClickEventHandler ClickEvent;
+        /// <summary>
+        /// Nothing clicks the buttons here, so handlers are taken and not kept.
+        /// </summary>
+        public event CommandBarButton_ClickEventHandler ClickEvent { add { } remove { } }
 
         public stdole.IPictureDisp Picture { get; set; }
-
-        /// <summary>
-        /// Clicks the button, as a user does.
-        /// </summary>
-        public void Execute()
-        {
-            var cancelDefault = false;
-            var handler = ClickEvent;
-            if (handler != null && Enabled)
-                handler(this, ref cancelDefault);
-        }
     }
 }

@@ -6,20 +6,17 @@ namespace NetOffice.Tools
 {
     public enum ext_ConnectMode
     {
-        ext_cm_AfterStartup = 0,
         ext_cm_Startup = 1
     }
 
     public enum ext_DisconnectMode
     {
-        ext_dm_HostShutdown = 0,
-        ext_dm_UserClosed = 1
+        ext_dm_HostShutdown = 0
     }
 
     public enum RegistrySaveLocation
     {
-        LocalMachine,
-        CurrentUser
+        LocalMachine
     }
 
     /// <summary>
@@ -36,14 +33,7 @@ namespace NetOffice.Tools
     {
         public COMAddinAttribute(string name, string description, int loadBehavior)
         {
-            Name = name;
-            Description = description;
-            LoadBehavior = loadBehavior;
         }
-
-        public string Name { get; private set; }
-        public string Description { get; private set; }
-        public int LoadBehavior { get; private set; }
     }
 
     /// <summary>
@@ -65,9 +55,6 @@ namespace NetOffice.Tools
     {
         public RegistryLocationAttribute(RegistrySaveLocation value)
         {
-            Value = value;
         }
-
-        public RegistrySaveLocation Value { get; private set; }
     }
 }
