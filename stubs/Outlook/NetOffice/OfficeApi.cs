@@ -99,9 +99,11 @@ namespace NetOffice.OfficeApi
     public class CommandBarButton : CommandBarControl
     {
         /// <summary>
-        /// Nothing clicks the buttons here, so handlers are taken and not kept.
+        /// Outlook raises it on a click; nothing clicks the buttons here.
         /// </summary>
-        public event CommandBarButton_ClickEventHandler ClickEvent { add { } remove { } }
+#pragma warning disable CS0067
+        public event CommandBarButton_ClickEventHandler ClickEvent;
+#pragma warning restore CS0067
 
         public stdole.IPictureDisp Picture { get; set; }
     }
