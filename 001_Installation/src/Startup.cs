@@ -70,7 +70,7 @@ namespace Installation
 
         private void Bootstrapper_ApplyComplete(object sender, ApplyCompleteEventArgs e)
         {
-            this.Engine.Quit(0);
+            this.Engine.Quit(e.Status);
         }
     }
 }

@@ -25,7 +25,8 @@ namespace Installation.InstalStateControl
             textRange2 = new System.Windows.Documents.TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
             // Loads the RTF straight into the RichTextBox document; the range built on the
             // detached FlowDocument is replaced before use.
-            textRange2.Load(myStream, DataFormats.Rtf);
+            using (myStream)
+                textRange2.Load(myStream, DataFormats.Rtf);
             xlblInstallLocaltion.Text = CultureResFetcher.GetUiString("KEY_INSTALL_INSTALL_LOCATION");
             xbtnModify.Content = CultureResFetcher.GetUiString("KEY_INSTALL_CHANGE_INSTALL_LOCATION");
             CBoxIsAgreed.Content = CultureResFetcher.GetUiString("KEY_INSTALL_AGREE_PRIVACY");

@@ -10,7 +10,8 @@ namespace WellaFen.Tests.Installer
     {
         /// <summary>
         /// Burn runs the bundle with /uninstall embedded (a newer bundle removing this one):
-        /// the application detects, plans the removal, applies it and quits, with no window.
+        /// the application detects, plans the removal, applies it and quits, with no window, passing
+        /// the apply status to Quit.
         /// </summary>
         [Fact]
         public async Task EmbeddedUninstall_DetectsPlansAppliesAndQuits()
@@ -24,6 +25,11 @@ namespace WellaFen.Tests.Installer
             Assert.DoesNotContain(-1, steps);
             Assert.Equal(steps.OrderBy(i => i), steps);
             Assert.True(Array.IndexOf(calls, "  -> OnPlanComplete(0)") < steps[2]);
+
+            // An MSI error during apply (1603, rolled back) is handed on to the parent process.
+            run = Task.Run(() => BurnHost.Run(new[] { "uninstall", "embedded", "--error", "1603" }, out calls));
+            Assert.True(await Task.WhenAny(run, Task.Delay(TimeSpan.FromSeconds(60))) == run, "the application never called Quit");
+            Assert.Equal(unchecked((int)0x80070643), await run);
         }
     }
 }
