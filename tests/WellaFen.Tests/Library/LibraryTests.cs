@@ -89,6 +89,21 @@ namespace WellaFen.Tests.Library
             Assert.Equal("[\"a\"]", body);
             Assert.Equal("张ab", post.Result["a.vcf"].Data);
 
+            // Corporation folder names reach the server whole.
+            foreach (var api in new ApiBase[] { new ApiQueryFolder("tok", "R&D #1"), new ApiCreateFolder("tok", "R&D #1"), new ApiBatchUploadFile("tok", "R&D #1", new BatchInfo[0]) })
+            {
+                string folder = null;
+                ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Fixed, "CorpSyncApi", Serve(ctx =>
+                {
+                    folder = ctx.Request.QueryString["folder_name"];
+                    ctx.Response.AddHeader("X-IS-Revision", "3");
+                    Write(ctx, "<folder id=\"1\" rev=\"3\" create_time=\"0\" last_modified=\"0\" size=\"0\" file_num=\"0\">R&amp;D #1</folder>");
+                }, out t));
+                api.Send();
+                t.Join();
+                Assert.Equal("R&D #1", folder);
+            }
+
             root = Serve(ctx =>
             {
                 ctx.Response.StatusCode = 406;

@@ -330,9 +330,10 @@ namespace WellaFen.TianShu.VCardProtocal
             }
             else
             {
-                // Non-QP values are written from DecodedValue via its string form, so for base64
-                // items this writes the array's type name rather than the encoded bytes.
-                return string.Format(";CHARSET=utf-8:{0}", DecodedValue);
+                // Non-QP values are written from DecodedValue via its string form; a byte array
+                // (base64 item) is written as its base64 text.
+                var bytes = DecodedValue as byte[];
+                return string.Format(";CHARSET=utf-8:{0}", bytes != null ? Convert.ToBase64String(bytes) : DecodedValue);
             }
         }
 

@@ -70,13 +70,13 @@ namespace WellaFen.Tianshu.WebService
                 throw new InvalidOperationException("No data length is returned by server.");
             }
             // A length that does not parse as an int, such as one over about 2 GB, is only logged.
-            // Data then stays null and DownloadSize stays 0.
+            // Data then stays null and DownloadSize stays 0. A failed read of the body propagates.
             try
             {
                 DownloadSize = int.Parse(dataLength);
                 Data = HttpBodyAnalyzer.GetBytesData(response, DownloadSize);
             }
-            catch (Exception e)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 Console.WriteLine("Content Length format error : {0}", e.Message);
             }

@@ -39,7 +39,7 @@ namespace WellaFen.Tianshu.WebService
                 // when the object is built.
                 return SApi + "modify_file?" +
                     string.Format("token={0}&folder_name={1}&file_name={2}&file_size={3}&modify_time={4}&client_revision={5}",
-                    _token, _folderName, _fileName, _fileSize, DateTimeHelper.GetSecondsFrom1970(DateTime.Now, false), _clientRevision);
+                    _token, Uri.EscapeDataString(_folderName), Uri.EscapeDataString(_fileName), _fileSize, DateTimeHelper.GetSecondsFrom1970(DateTime.Now, false), _clientRevision);
 
             }
         }

@@ -113,8 +113,8 @@ namespace WellaFen.Tianshu.WebService
         {
             get
             {
-                // start_pos carries the same offset that is used when writing the body, so the
-                // server and the client agree on where this chunk begins.
+                // start_pos tells the server where in the file this chunk begins; the body is the
+                // chunk itself.
                 return SApi + "upload_file?" +
                     String.Format("upload_token={0}&start_pos={1}", _uploadToken, _startPos);
             }
@@ -235,9 +235,8 @@ namespace WellaFen.Tianshu.WebService
                         Console.WriteLine("No data needs to be sent.");
                         return;
                     }
-                    // The offset passed to Write is _startPos cast to Int32, together with the
-                    // full buffer length as the count.
-                    stream.Write(_data, (Int32) _startPos, _data.Length);
+                    // The whole buffer is the chunk; its place in the file travels as start_pos.
+                    stream.Write(_data, 0, _data.Length);
                 }
                 // The response is only requested after the body stream has been disposed, which is
                 // what completes the upload body.

@@ -7,7 +7,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums {
     /// </summary>
     public static class EnumValidater {
         public static CardState Validate(this CardState state) {
-            if ((int) state < 0 || ((int) state) > 4) {
+            if ((int) state < 0 || ((int) state) > 5) {
                 throw new Exception(string.Format("Invalid CardState value: {0}", (int) state));
             }
             return state;

@@ -80,8 +80,8 @@ namespace WellaFen.Tianshu.WebService.CorpAPIs
                 {
                     // For each line with a colon, the text between the first and second colon is
                     // read as a bracketed list. Brackets and quotes are dropped and each
-                    // comma-separated entry is trimmed: "f":["a", "b"] gives a and b.
-                    var nameArr = item.Split(new char[] { ':' })[1].Replace("[", "").Replace("]", "").Split(new char[] { ',' });
+                    // comma-separated entry is trimmed: "f":["a", "b"] gives a and b, "f":[] none.
+                    var nameArr = item.Split(new char[] { ':' })[1].Replace("[", "").Replace("]", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var name in nameArr)
                     {
                         FailNameList.Add(name.Replace("\"", "").Trim()); 

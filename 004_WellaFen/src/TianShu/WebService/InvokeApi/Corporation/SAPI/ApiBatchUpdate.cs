@@ -51,11 +51,10 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
         {
             get
             {
-                // Parameters are inserted without URL encoding, so a token or folder name
-                // containing "&" or "=" changes the query.
+                // The folder name is URL-encoded; the token is inserted as it is.
                 var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpSyncApi") + "/batch_update?" +
                           string.Format("token={0}&folder_name={1}&client_revision={2}",
-                                        _token, _folderName, _clientRevision);
+                                        _token, System.Uri.EscapeDataString(_folderName), _clientRevision);
                 // target_revision is sent only when given. When it is left out, the range is left
                 // to the server.
                 if (_targetRevision != null)

@@ -53,7 +53,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
             get
             {
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpSyncApi") + "batchupload_file?" +
-                       string.Format("token={0}&folder_name={1}", _token, _folderName);
+                       string.Format("token={0}&folder_name={1}", _token, System.Uri.EscapeDataString(_folderName));
             }
         }
     }

@@ -33,7 +33,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
             get
             {
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpSyncApi") + "create_folder?" +
-                       string.Format("token={0}&folder_name={1}", _token, _folderName);
+                       string.Format("token={0}&folder_name={1}", _token, Uri.EscapeDataString(_folderName));
             }
         }
 

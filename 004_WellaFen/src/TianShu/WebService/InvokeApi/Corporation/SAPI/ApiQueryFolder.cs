@@ -36,7 +36,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
             get
             {
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpSyncApi") + "query_folder?" +
-                       string.Format("token={0}&folder_name={1}", _token, _folderName);
+                       string.Format("token={0}&folder_name={1}", _token, System.Uri.EscapeDataString(_folderName));
             }
         }
 

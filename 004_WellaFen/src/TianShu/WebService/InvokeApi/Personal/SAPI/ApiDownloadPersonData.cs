@@ -18,8 +18,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         {
             get
             {
-                // No person, file or type values are added to the query string.
-                return ApiBase.ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + "download_person_data?";
+                return ApiBase.ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + "download_person_data?" +
+                    string.Format("person_id={0}&file_name={1}&folder_name={2}&type={3}", Uri.EscapeDataString(PersonId),
+                    Uri.EscapeDataString(FileName), Uri.EscapeDataString(FolderName), Uri.EscapeDataString(Type ?? string.Empty));
             }
         }
 

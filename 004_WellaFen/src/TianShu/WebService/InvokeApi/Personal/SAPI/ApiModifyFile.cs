@@ -31,8 +31,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "modify_file?token={0}&folder_name={1}&file_name={2}&file_size={3}&modify_time={4}&client_revision={5}",
                     this._token,
-                    this._folderName,
-                    this._fileName,
+                    Uri.EscapeDataString(this._folderName),
+                    Uri.EscapeDataString(this._fileName),
                     this._fileSize,
                     DateTimeUtil.GetSecondsFrom1970(DateTime.Now, false),
                     this._clientRevision);

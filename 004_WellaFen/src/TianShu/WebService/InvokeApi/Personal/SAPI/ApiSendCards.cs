@@ -20,7 +20,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             }
 
             var vCards2 = vCards.ToList();
-            if (vCards2.Any())
+            if (!vCards2.Any())
             {
                 throw new ArgumentException("No card specified.", "vCards");
             }
@@ -50,7 +50,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "send_cards?token={0}&email={1}",
                     this._token,
-                    this._email);
+                    Uri.EscapeDataString(this._email));
             }
         }
     }

@@ -42,7 +42,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
                 var uri =
                     ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + string.Format(
                     "login2?user={0}&type={1}&password={2}&client={3}&client_id={4}&client_app={5}",
-                    this._email,
+                    Uri.EscapeDataString(this._email),
                     this._type,
                     temp.ToShortMd5(),
                     this._client,

@@ -54,18 +54,18 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
             get
             {
                 var RequestUriString = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"reg_email?" + string.Format("email={0}&password={1}",
-                    _email, _password.Encrypt());
+                    System.Uri.EscapeDataString(_email), _password.Encrypt());
                 if (!string.IsNullOrEmpty(_firstName))
                 {
-                    RequestUriString += string.Format("&first_name={0}", _firstName);
+                    RequestUriString += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
                 }
                 if (!string.IsNullOrEmpty(_lastName))
                 {
-                    RequestUriString += string.Format("&last_name={0}", _lastName);
+                    RequestUriString += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
                 }
                 if (!string.IsNullOrEmpty(_mobile))
                 {
-                    RequestUriString += string.Format("&mobile={0}", _mobile);
+                    RequestUriString += string.Format("&mobile={0}", System.Uri.EscapeDataString(_mobile));
                 }
                 if (!string.IsNullOrEmpty(_language))
                 {

@@ -6,7 +6,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
 {
     /// <summary>
     /// Product, Platform and ProductVersion are always written, so they must be non-null or
-    /// EscapeUriString throws.
+    /// EscapeDataString throws.
     /// </summary>
     public class BugArgs
     {
@@ -37,30 +37,30 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
             var sb = new StringBuilder();
             // Every part starts with '&'; the final Substring(1) strips the leading one, e.g.
             // "P=NCS&PL=IOS&PV=1.0".
-            sb.Append(string.Format("&P={0}", Uri.EscapeUriString(Product)));
-            sb.Append(string.Format("&PL={0}", Uri.EscapeUriString(Platform)));
-            sb.Append(string.Format("&PV={0}", Uri.EscapeUriString(ProductVersion)));
+            sb.Append(string.Format("&P={0}", Uri.EscapeDataString(Product)));
+            sb.Append(string.Format("&PL={0}", Uri.EscapeDataString(Platform)));
+            sb.Append(string.Format("&PV={0}", Uri.EscapeDataString(ProductVersion)));
             
             // Optional fields that are null, empty or whitespace are left out entirely rather than
             // sent empty.
             if (!string.IsNullOrWhiteSpace(CategoryId))
-                sb.Append(string.Format("&CID={0}", Uri.EscapeUriString(CategoryId)));
+                sb.Append(string.Format("&CID={0}", Uri.EscapeDataString(CategoryId)));
 
             if (! string.IsNullOrWhiteSpace(Title))
-                sb.Append(string.Format("&T={0}", Uri.EscapeUriString(Title)));
+                sb.Append(string.Format("&T={0}", Uri.EscapeDataString(Title)));
 
             if (!string.IsNullOrWhiteSpace(Email))
-                sb.Append(string.Format("&E={0}", Uri.EscapeUriString(Email)));
+                sb.Append(string.Format("&E={0}", Uri.EscapeDataString(Email)));
 
             // The culture name uses an underscore, e.g. zh-TW becomes zh_TW; it is not escaped.
             if (Language != null)
                 sb.Append(string.Format("&LANG={0}", Language.Name.Replace('-', '_')));
 
             if (!string.IsNullOrWhiteSpace(PhoneModel))
-                sb.Append(string.Format("&M={0}", Uri.EscapeUriString(PhoneModel)));
+                sb.Append(string.Format("&M={0}", Uri.EscapeDataString(PhoneModel)));
 
             if (!string.IsNullOrWhiteSpace(CarrierNumber))
-                sb.Append(string.Format("&N={0}", Uri.EscapeUriString(CarrierNumber)));
+                sb.Append(string.Format("&N={0}", Uri.EscapeDataString(CarrierNumber)));
 
             return sb.ToString().Substring(1);
         }

@@ -191,16 +191,17 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                 str = r.ReadLine();
                 result.Size = long.Parse(str.Trim().Replace("Size=", string.Empty));
                 StringBuilder data = new StringBuilder();
-                // Reads whole lines until the byte count reaches Size, counting 2 bytes per line
-                // break. Example: Size=7 is met by the line "hello" (5+2). Data is always returned
-                // as text with line breaks re-added.
+                // Reads characters until their UTF-8 byte count reaches Size, so each line break
+                // counts as sent (CRLF or a single LF). Example: Size=7 is met by "hel\r\nlo".
+                // Data is returned as text with its own line breaks.
                 for (int current = 0; current < result.Size; )
                 {
-                    str = r.ReadLine();
-                    data.AppendLine(str);
-                    // If the stream ends early, str is null and GetByteCount throws, which
+                    // If the stream ends early, Read returns -1 and the checked cast throws, which
                     // surfaces as a FormatException.
-                    current += Encoding.UTF8.GetByteCount(str) + 2;
+                    var c = checked((char) r.Read());
+                    data.Append(c);
+                    // A surrogate pair is 4 bytes in UTF-8, 2 for each half.
+                    current += char.IsSurrogate(c) ? 2 : Encoding.UTF8.GetByteCount(new[] {c});
                 }
                 result.Data = data.ToString();
                 return result;

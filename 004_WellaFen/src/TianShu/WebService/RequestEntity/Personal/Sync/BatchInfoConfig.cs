@@ -144,9 +144,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                 if (str.ToCharArray().All(c => c == '\0')) continue;
                 try
                 {
-                    // Only the first two '=' pieces are used, so a value that contains '=' is cut
-                    // short. Lines with no '=' or an empty name are dropped silently.
-                    var pair = str.Split('=');
+                    // The line is cut at the first '=' only, so a value may contain '='. Lines
+                    // with no '=' or an empty name are dropped silently.
+                    var pair = str.Split(new[] { '=' }, 2);
                     items.Add(new BatchInfoConfigItem(pair[0], pair[1]));
                 }
                 catch (Exception)
