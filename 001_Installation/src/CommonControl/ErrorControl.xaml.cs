@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
-using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using Installation.Common;
@@ -80,7 +79,7 @@ namespace Installation.CommonControl
 
 				ApiBase.ApiRootUrlProvider.SwitchDefaultApiMode(ApiRootUrlType.Pre);
 				var versionInfo = typeof(Startup).Assembly.GetName().Version;
-				var chbContent = HttpUtility.UrlEncode("CamCard Outlook Plugin Installation Failure");
+				var chbContent = "CamCard Outlook Plugin Installation Failure";
 				new ApiUploadFeedback(
 					"CamCard_Outlook_Plugin",
 					"PC",

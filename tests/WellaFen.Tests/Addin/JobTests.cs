@@ -38,7 +38,9 @@ namespace WellaFen.Tests.Addin
         {
             using (var session = new AddinSession())
             {
-                var user = session.NewUser();
+                // An ordinary plus address (an unescaped '+' reaches the server as a space).
+                var user = "jane+work@example.com";
+                session.Cloud.AddAccount(user, "secret", false, 2);
                 session.Cloud.AddCard(user, Card("c1", "Doe;Jane"));
                 session.Cloud.AddCard(user, Card("c2", "Roe;Richard"));
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -83,13 +84,17 @@ namespace WellaFen.Tests.Addin
         {
             var userId = ConfigurationDao.GetConfig("UserId", null);
             ConfigurationDao.SetConfig("UserId", "4711");
+            // Under a Thai (Buddhist calendar) culture the install date is still Gregorian.
+            var date = new FileInfo(typeof(StatisticDataSender).Assembly.Location).CreationTime.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("th-TH");
             try
             {
                 StatisticDataSender.SendStatisticDataToTs();
-                AddinSession.WaitFor(() => _server.Statistics.ToArray().Any(q => q.Contains("P=" + GlobalCache.AppId + "&") && q.Contains("USERID=4711")), "the statistics request");
+                AddinSession.WaitFor(() => _server.Statistics.ToArray().Any(q => q.Contains("P=" + GlobalCache.AppId + "&") && q.Contains("USERID=4711") && q.Contains("&D=" + date + "&")), "the statistics request");
             }
             finally
             {
+                CultureInfo.DefaultThreadCurrentCulture = null;
                 // A null value would fail the next SaveAllToDb (NOT NULL column).
                 ConfigurationDao.SetConfig("UserId", userId ?? string.Empty);
             }

@@ -9,6 +9,7 @@ using WellaFen.Stubs.Cloud;
 using WellaFen.TianShu.VCardProtocal;
 using WellaFen.TianShu.WebService.InvokeApi;
 using WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI;
+using WellaFen.TianShu.WebService.InvokeApi.Personal.BAPI;
 using WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI;
 using WellaFen.TianShu.WebService.RequestEntity.Common;
 using WellaFen.TianShu.WebService.RequestEntity.Personal.Sync;
@@ -67,11 +68,11 @@ namespace WellaFen.Tests.Library
                 ctx.Response.AddHeader("X-IS-UserID", "12345");
             }, out t);
             ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Mapping, "uapi", root);
-            var get = new ApiQueryUserIdByEmail("someone@example.com");
+            var get = new ApiQueryUserIdByEmail("jane+work@example.com");
             get.Send();
             t.Join();
             Assert.Equal("12345", get.UserId);
-            Assert.StartsWith("?email=someone@example.com&hashcode=", query);
+            Assert.StartsWith("?email=jane%2Bwork%40example.com&hashcode=", query);
             Assert.Empty(ApiBase.ActiveRequests);
 
             string body = null, method = null;
@@ -88,6 +89,15 @@ namespace WellaFen.Tests.Library
             Assert.Equal("POST", method);
             Assert.Equal("[\"a\"]", body);
             Assert.Equal("张ab", post.Result["a.vcf"].Data);
+
+            // Recognise-and-crop: the vCard keeps its last line feed, the image starts after it.
+            var bcrRoot = Serve(ctx => Write(ctx, "BEGIN:VCARD\r\nFN:A\r\nEND:VCARD\r\nPNG"), out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "bapi", bcrRoot);
+            var bcr = new ApiBcrRecognizeAndCrop("jane@example.com", 1, new byte[] { 1 });
+            bcr.Send();
+            t.Join();
+            Assert.Equal("BEGIN:VCARD\r\nFN:A\r\nEND:VCARD\r\n", bcr.ResultVCardString);
+            Assert.Equal(Encoding.ASCII.GetBytes("PNG"), bcr.ResultImageData);
 
             root = Serve(ctx =>
             {
@@ -124,17 +134,25 @@ namespace WellaFen.Tests.Library
             Assert.Equal(note, parsed.Properties.Single(p => p.Name == "NOTE").DecodedValue);
             Assert.Equal("张三", parsed.Properties.Single(p => p.Name == "FN").DecodedValue);
             Assert.Equal(vcf, parsed.ToVcf());
+
+            // A nested card keeps its properties and the outer card's rest; binary data is Base64.
+            var outer = VCard.Parse("BEGIN:VCARD\r\nAGENT:\r\nBEGIN:VCARD\r\nFN:Agent\r\nEND:VCARD\r\nFN:Outer\r\nEND:VCARD");
+            Assert.Equal("Outer", outer.Properties.Single(p => p.Name == "FN").DecodedValue);
+            Assert.Equal("Agent", outer.Properties.Single(p => p.NestingVCard != null).NestingVCard.Properties.Single(p => p.Name == "FN").DecodedValue);
+            Assert.EndsWith(":AQID", VCardItem.CreateItem("PHOTO", new byte[] { 1, 2, 3 }).ToVcfString());
         }
 
         [Fact]
         public void BatchUpdate_ParsesAddModifyRemovePackage()
         {
             var vcf = "BEGIN:VCARD\r\nFN:李四\r\nEND:VCARD";
+            // A longer card with LF-only line endings.
+            var lf = "BEGIN:VCARD\nFN:王五\n" + string.Concat(Enumerable.Repeat("TEL:555\n", 20)) + "NOTE:last\nEND:VCARD";
             var package = string.Format(
                 "8\r\n5 Add\r\nTime=1500000000\r\nName=a.vcf\r\nSize={0}\r\n{1}\r\n" +
-                "6 Modify\r\nTime=1500000001\r\nName=b.vcf\r\nSize={0}\r\n{1}\r\n" +
+                "6 Modify\r\nTime=1500000001\r\nName=b.vcf\r\nSize={2}\r\n{3}\r\n" +
                 "7 Remove\r\nTime=1500000002\r\nName=c.vcf\r\n" +
-                "8 None\r\n", Encoding.UTF8.GetByteCount(vcf), vcf);
+                "8 None\r\n", Encoding.UTF8.GetByteCount(vcf), vcf, Encoding.UTF8.GetByteCount(lf), lf);
             Thread t;
             var root = Serve(ctx =>
             {
@@ -151,7 +169,8 @@ namespace WellaFen.Tests.Library
                 infos.Select(i => i.Operation).ToArray());
             Assert.Equal(new long[] { 5, 6, 7, 8 }, infos.Select(i => i.Revision).ToArray());
             Assert.Equal("c.vcf", infos[2].Name);
-            Assert.Equal("李四", VCard.Parse((string)infos[1].Data).Properties.Single(p => p.Name == "FN").DecodedValue);
+            Assert.Equal("李四", VCard.Parse((string)infos[0].Data).Properties.Single(p => p.Name == "FN").DecodedValue);
+            Assert.Equal("last", VCard.Parse((string)infos[1].Data).Properties.Single(p => p.Name == "NOTE").DecodedValue);
         }
 
         /// <summary>
@@ -168,7 +187,7 @@ namespace WellaFen.Tests.Library
             try
             {
                 WebRequest.DefaultWebProxy = new WebProxy(server.Root);
-                new PersonalSapi.ApiUploadFeedback("CamCard_Outlook_Plugin", "PC", "127.0.0.1", "1.0.0.0", "Installation%20Failure") { PostBytes = zip }.Send();
+                new PersonalSapi.ApiUploadFeedback("CamCard_Outlook_Plugin", "PC", "127.0.0.1", "1.0.0.0", "Installation Failure") { PostBytes = zip }.Send();
             }
             finally
             {

@@ -25,11 +25,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.CCIMAPI
         {
             get
             {
-                // Yields a key such as "&email=" followed by value, without URL encoding.
+                // Yields a key such as "&email=" followed by the URL-encoded value.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "CCIMAPI") +
                     "get_member_hpic?token=" + Token +
                     "&gid=" + Gid +
-                    "&" + UType + "=" + UTypeValue;
+                    "&" + UType + "=" + Uri.EscapeDataString(UTypeValue);
             }
         }
 
@@ -44,8 +44,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.CCIMAPI
                 throw new ArgumentException("Parameters cannot be empty!");
             }
 
-            // The check is a substring test against "uid,email,mobile".
-            if (!"uid,email,mobile".Contains(utype)) 
+            if (Array.IndexOf(new[] { "uid", "email", "mobile" }, utype) < 0)
             {
                 throw new ArgumentException("Utype should be uid/email/mobile!");
             }

@@ -48,11 +48,10 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         {
             get
             {
-                // Parameters are placed into the query without URL encoding, so names containing
-                // '&', '=' or spaces change the query.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "query_file?" +
-                    string.Format("token={0}&folder_name={1}&file_name={2}", _token, _folderName, _fileName);
+                    string.Format("token={0}&folder_name={1}&file_name={2}", _token,
+                        System.Uri.EscapeDataString(_folderName), System.Uri.EscapeDataString(_fileName));
             }
         }
 

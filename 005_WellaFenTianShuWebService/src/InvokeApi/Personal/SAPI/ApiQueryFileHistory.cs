@@ -48,11 +48,10 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         {
             get
             {
-                // The folder and file names go into the query as given, without encoding, so they
-                // must already be safe for a URL.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "query_file_history?" +
-                    string.Format("token={0}&folder_name={1}&file_name={2}", _token, _folderName, _fileName);
+                    string.Format("token={0}&folder_name={1}&file_name={2}", _token,
+                        System.Uri.EscapeDataString(_folderName), System.Uri.EscapeDataString(_fileName));
             }
         }
 

@@ -41,11 +41,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         {
             get
             {
-                // The folder name is put into the query unencoded, so reserved URL characters in
-                // it change the request.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "query_folder?" +
-                    string.Format("token={0}&folder_name={1}", _token, _folderName);
+                    string.Format("token={0}&folder_name={1}", _token, System.Uri.EscapeDataString(_folderName));
             }
         }
 

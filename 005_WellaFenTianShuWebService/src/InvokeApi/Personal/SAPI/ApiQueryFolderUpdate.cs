@@ -69,8 +69,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 throw new System.ArgumentException("Client folders cannot be empty.", "clientFolders");
             }
             // Each folder becomes "name:revision", and the entries are joined with commas. For
-            // example, ("a", 3) and ("b", 7) give "a:3,b:7". Neither names nor the result are
-            // URL-encoded, so a name containing ':' or ',' breaks the format.
+            // example, ("a", 3) and ("b", 7) give "a:3,b:7". The result is URL-encoded when sent,
+            // but a name containing ':' or ',' still breaks the format.
             _clientFolders =
                 list
                 .Select(i => string.Format("{0}:{1}", i.Name, i.Revision))
@@ -87,7 +87,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             {
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "query_folder_update?" +
-                    string.Format("token={0}&client_folders={1}", _token, _clientFolders);
+                    string.Format("token={0}&client_folders={1}", _token, System.Uri.EscapeDataString(_clientFolders));
             }
         }
 

@@ -53,12 +53,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         {
             get
             {
-                // _revision is the revision to roll back to and is sent as file_rev. The names are
-                // not URL-encoded.
+                // _revision is the revision to roll back to and is sent as file_rev.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "revert_file?" +
                     string.Format("token={0}&folder_name={1}&file_name={2}&file_rev={3}",
-                                  _token, _folderName, _fileName, _revision);
+                                  _token, System.Uri.EscapeDataString(_folderName), System.Uri.EscapeDataString(_fileName), _revision);
             }
         }
 

@@ -60,14 +60,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             get
             {
                 // Exactly one of folder_rev or folder_time is sent, chosen by whether _revision
-                // has a value. The DateTime is formatted with the current culture's default string
-                // form.
+                // has a value. The time is sent in seconds since 1970, as the other sync times are.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "revert_folder?" +
-                    string.Format("token={0}&folder_name={1}", _token, _folderName) +
+                    string.Format("token={0}&folder_name={1}", _token, Uri.EscapeDataString(_folderName)) +
                     (_revision.HasValue
                          ? string.Format("&folder_rev={0}", _revision)
-                         : string.Format("&folder_time={0}", _time));
+                         : string.Format("&folder_time={0}", _time.GetSecondsFrom1970()));
             }
         }
 

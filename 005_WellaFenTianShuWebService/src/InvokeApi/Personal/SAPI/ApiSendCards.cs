@@ -59,7 +59,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 content.AppendLine(json);
             }
 
-            // The body is UTF-8 encoded. The email goes into the query, unencoded.
+            // The body is UTF-8 encoded. The email goes into the query, URL-encoded.
             PostBytes = Encoding.UTF8.GetBytes(content.ToString());
         }
 
@@ -73,7 +73,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") +
                     "send_cards?" +
                     string.Format("token={0}&email={1}",
-                                  _token, _email);
+                                  _token, Uri.EscapeDataString(_email));
             }
         }
     }

@@ -79,15 +79,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 uriBuilder.Append(string.Format("&product={0}", _product));
                 uriBuilder.Append(string.Format("&platform={0}", _platform));
                 // Title and content are optional and left out of the query when null or empty.
-                // None of the values are URL-encoded, so free-text content with '&' or '#'
-                // corrupts the query.
                 if(!string.IsNullOrEmpty(_title))
                 {
-                    uriBuilder.Append(string.Format("&title={0}", _title));
+                    uriBuilder.Append(string.Format("&title={0}", System.Uri.EscapeDataString(_title)));
                 }
                 if(!string.IsNullOrEmpty(_content))
                 {
-                    uriBuilder.Append(string.Format("&content={0}", _content));
+                    uriBuilder.Append(string.Format("&content={0}", System.Uri.EscapeDataString(_content)));
                 }
                 return uriBuilder.ToString();
 

@@ -58,12 +58,12 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                // The third-party access token and site name are sent as given, unencoded.
                 var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") +
                     "login_oauth2?" +
                     string.Format(
                     "site={0}&access_token={1}&client_id={2}&client_app={3}",
-                    _site, _accessToken, _clientId, _clientApp);
+                    Uri.EscapeDataString(_site), Uri.EscapeDataString(_accessToken),
+                    Uri.EscapeDataString(_clientId), Uri.EscapeDataString(_clientApp));
                 return url;
             }
         }

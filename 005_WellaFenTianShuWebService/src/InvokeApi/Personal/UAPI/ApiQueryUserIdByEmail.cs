@@ -34,11 +34,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                // The email is inserted unencoded, so a '+' in the address may be read by the
-                // server as a space.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + 
                     "query?" + 
-                    string.Format("email={0}", _email);
+                    string.Format("email={0}", System.Uri.EscapeDataString(_email));
             }
         }
 

@@ -52,20 +52,20 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
       {
         var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") +
                   "reg_email?" + string.Format("email={0}&password={1}",
-                                               _email,
+                                               System.Uri.EscapeDataString(_email),
                                                _password.Encrypt());
 
         if (!string.IsNullOrEmpty(_firstName))
         {
-          url += string.Format("&first_name={0}", _firstName);
+          url += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
         }
         if (!string.IsNullOrEmpty(_lastName))
         {
-          url += string.Format("&last_name={0}", _lastName);
+          url += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
         }
         if (!string.IsNullOrEmpty(_mobile))
         {
-          url += string.Format("&mobile={0}", _mobile);
+          url += string.Format("&mobile={0}", System.Uri.EscapeDataString(_mobile));
         }
         if (!string.IsNullOrEmpty(_language))
         {

@@ -58,15 +58,15 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
 
         if (!string.IsNullOrEmpty(_firstName))
         {
-          url += string.Format("&first_name={0}", _firstName);
+          url += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
         }
         if (!string.IsNullOrEmpty(_lastName))
         {
-          url += string.Format("&last_name={0}", _lastName);
+          url += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
         }
         if (!string.IsNullOrEmpty(_email))
         {
-          url += string.Format("&email={0}", _email);
+          url += string.Format("&email={0}", System.Uri.EscapeDataString(_email));
         }
         if (!string.IsNullOrEmpty(_language))
         {

@@ -25,7 +25,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
       get
       {
         return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") +
-               "reset_password?" + string.Format("email={0}", _email) +
+               "reset_password?" + string.Format("email={0}", System.Uri.EscapeDataString(_email)) +
                (string.IsNullOrWhiteSpace(_language) ? "" : string.Format("&language={0}", _language));
       }
     }

@@ -92,12 +92,12 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
 
             if (!string.IsNullOrWhiteSpace(Title))
             {
-                sb.Append(string.Format("&T={0}", System.Uri.EscapeUriString(Title)));
+                sb.Append(string.Format("&T={0}", System.Uri.EscapeDataString(Title)));
             }
 
             if (!string.IsNullOrWhiteSpace(Email))
             {
-                sb.Append(string.Format("&E={0}", System.Uri.EscapeUriString(Email)));
+                sb.Append(string.Format("&E={0}", System.Uri.EscapeDataString(Email)));
             }
 
             if (null != Language)

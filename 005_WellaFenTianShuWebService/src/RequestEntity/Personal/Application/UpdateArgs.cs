@@ -158,7 +158,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
             sb.Append(string.Format("&ID={0}", System.Uri.EscapeUriString(DeviceId)));
             // D is always present. A null date sends "D=" with no value; otherwise the value is
             // eight digits: year, month, day.
-            sb.Append(string.Format("&D={0}", null == InstalledDate ? string.Empty : InstalledDate.Value.ToString("yyyyMMdd")));
+            sb.Append(string.Format("&D={0}", null == InstalledDate ? string.Empty : InstalledDate.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
             sb.Append(string.Format("&P={0}", System.Uri.EscapeUriString(Product)));
             sb.Append(string.Format("&PL={0}", System.Uri.EscapeUriString(Platform)));
             // The hyphen is replaced by an underscore, so "en-US" is sent as "en_US". A null
