@@ -26,8 +26,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.BAPI
 		}
 
 		/// <summary>
-		/// Returns the index of the line feed that ends "END:VCARD\r\n", or -1 if that sequence is
-		/// absent. A mismatched byte resets matching to the start without re-testing it as an 'E'.
+		/// Returns the index just past the line feed that ends "END:VCARD\r\n", or -1 if that
+		/// sequence is absent. A mismatched byte resets matching to the start without re-testing
+		/// it as an 'E'.
 		/// </summary>
 		static int SeekImageData(byte[] content)
 		{
@@ -73,7 +74,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.BAPI
 				}
 				if (state == 11)
 				{
-					return i;
+					return i + 1;
 				}
 			}
 			return -1;

@@ -3,11 +3,16 @@ using System.Net;
 namespace WellaFen.TianShu.WebService.InvokeApi.Personal.PAPI
 {
     /// <summary>
-    /// No constructor sets _transId, so trans_id is always sent empty.
+    /// Looks up one transaction by its id.
     /// </summary>
     public class ApiQueryTransaction : ApiBase
     {
         private readonly string _transId;
+
+        public ApiQueryTransaction(string transId)
+        {
+            _transId = transId;
+        }
 
         #region Implementation of ApiBase
 

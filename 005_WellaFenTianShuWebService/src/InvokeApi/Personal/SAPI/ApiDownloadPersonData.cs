@@ -5,8 +5,7 @@ using WellaFen.TianShu.WebService.InvokeApi.Utility;
 namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
 {
     /// <summary>
-    /// Calls download_person_data. No parameters are added to the address, so the stored ids are
-    /// not sent by this class.
+    /// Calls download_person_data with the person id, folder name, file name and type.
     /// </summary>
     public class ApiDownloadPersonData : ApiBase
     {
@@ -27,6 +26,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             get
             {
                 var url = string.Format("{0}download_person_data?", ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi"));
+                url += string.Format("person_id={0}&folder_name={1}&file_name={2}&type={3}",
+                    Uri.EscapeDataString(PersonId), Uri.EscapeDataString(FolderName), Uri.EscapeDataString(FileName), Uri.EscapeDataString(Type ?? string.Empty));
                 return url;
             }
         }

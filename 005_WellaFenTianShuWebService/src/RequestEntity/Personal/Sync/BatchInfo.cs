@@ -158,13 +158,17 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
 
                 var sb = new StringBuilder();
                 int offset = 0;
-                // Counts UTF-8 bytes plus 2 for CRLF per line until Size is reached. Payloads with
-                // LF-only endings are over-read by one byte per line.
+                // Reads the payload character by character, counting its UTF-8 bytes (a surrogate
+                // pair counts 4), until Size is reached; CRLF and LF line endings count as they are.
                 while (offset < op.Size)
                 {
-                    var str = r.ReadLine();
-                    sb.AppendLine(str);
-                    offset += Encoding.UTF8.GetByteCount(str) + 2;
+                    var c = r.Read();
+                    if (c < 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
+                    sb.Append((char)c);
+                    offset += char.IsSurrogate((char)c) ? 2 : Encoding.UTF8.GetByteCount(new[] { (char)c });
                 }
                 op.Data = sb.ToString();
                 return op;

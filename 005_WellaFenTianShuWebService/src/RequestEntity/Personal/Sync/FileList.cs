@@ -72,7 +72,10 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                                 };
                                 //now Fill the filename part
                                 //该属性是一个元素的Value
-                                reader.Read();
+                                if (!reader.IsEmptyElement)
+                                {
+                                    reader.Read();
+                                }
                                 file.Name = reader.Value;
                                 files.Add(file);
                             }

@@ -133,6 +133,12 @@ namespace WellaFen.TianShu.VCardProtocal
                             ArgumentException(
                             "The S20D string has formatting problems and cannot be parsed as a double", ex);
                     }
+                    catch (OverflowException ex)
+                    {
+                        throw new
+                            ArgumentException(
+                            "The S20D string overflows when being parsed as a double.", ex);
+                    }
                     break;
                 case ParamType.PhoneNumbers:
                     // Digits only, with an optional leading '+'.

@@ -78,11 +78,14 @@ namespace WellaFen.TianShu.VCardProtocal
             return sb.ToString();
         }
 
-        private static IEnumerable<VCardItem> ParseCore(TextReader tr, out bool end)
+        /// <summary>
+        /// With begun true the caller has already read this card's BEGIN line.
+        /// </summary>
+        private static IEnumerable<VCardItem> ParseCore(TextReader tr, out bool end, bool begun = false)
         {
             end = false;
             var list = new List<VCardItem>();
-            string line = tr.ReadLine();
+            string line = begun ? BeginMark : tr.ReadLine();
             // Lines before the first one containing BEGIN:VCARD (any case) are skipped.
             while (line != null && !line.ToUpperInvariant().Contains(BeginMark))
             {
@@ -102,7 +105,7 @@ namespace WellaFen.TianShu.VCardProtocal
                 if (line.ToUpperInvariant() == BeginMark)
                 {
                     bool tnested;
-                    var properties = ParseCore(tr, out tnested);
+                    var properties = ParseCore(tr, out tnested, true);
                     if (properties != null)
                     {
                         nestedcard = new VCard(properties);

@@ -339,7 +339,9 @@ namespace WellaFen.TianShu.VCardProtocal
                                      Encoding.QuotedPrintable.ToLabelValue(),
                                      QtEncodeUtil.WrapContent(QtEncodeUtil.Encode(DecodedValue.ToString()), 74));
             }
-            return String.Format(";CHARSET=utf-8:{0}", DecodedValue);
+            // Binary data (Base64) is written as wrapped Base64 text.
+            var bytes = DecodedValue as byte[];
+            return String.Format(";CHARSET=utf-8:{0}", bytes == null ? DecodedValue : VCardFormatUtil.Wrap(Convert.ToBase64String(bytes)));
         }
 
         public static implicit operator string(VCardItem p)
