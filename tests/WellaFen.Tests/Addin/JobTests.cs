@@ -62,14 +62,16 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// An enterprise account that bought the product gets its enterprise cards.
+        /// An enterprise account (a plus-addressed email) that bought the product gets its
+        /// enterprise cards.
         /// </summary>
         [Fact]
         public void EnterpriseLoginSyncsEnterpriseCards()
         {
             using (var session = new AddinSession())
             {
-                var user = session.NewUser(true);
+                var user = "boss+corp@example.com";
+                session.Cloud.AddAccount(user, "secret", true, 3);
                 session.Cloud.AddCard(user, Card("e1", "Poe;Edgar"), true);
 
                 LogStatusHandler.Login(user, "secret", false);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -79,7 +80,7 @@ namespace WellaFen.Tests.Library
             {
                 method = ctx.Request.HttpMethod;
                 body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-                Write(ctx, "Time=1500000000\nName=a.vcf\nSize=5\n张ab\n");
+                Write(ctx, "Time=1500000000\nName=a.vcf\nSize=5\n张ab\nTime=1500000000\nName=张.jpg\nSize=2\né\n");
             }, out t);
             ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Fixed, "CorpSyncApi", corpRoot);
             var post = new ApiDownloadCorpFile(Encoding.UTF8.GetBytes("[\"a\"]"), "tok");
@@ -88,6 +89,22 @@ namespace WellaFen.Tests.Library
             Assert.Equal("POST", method);
             Assert.Equal("[\"a\"]", body);
             Assert.Equal("张ab", post.Result["a.vcf"].Data);
+            Assert.Equal(new byte[] { 0xC3, 0xA9 }, post.Result["张.jpg"].Data);
+
+            // User info with self-closing entries, read where the decimal separator is a comma.
+            root = Serve(ctx => Write(ctx, "<UserInfo><API><UAPI/><SAPI>http://s/</SAPI></API><UserStatus>" +
+                "<Location auth=\"public\" time=\"1500000000\" accuracy=\"12.5\"/><Status>ok</Status></UserStatus>" +
+                "<ClientList><Client ID=\"1\"/><Client ID=\"2\">PC</Client></ClientList></UserInfo>"), out t);
+            ApiBase.ApiRootUrlProvider.SetRootApi(ApiRootUrlMode.Personal, "uapi", root);
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            var info = new ApiQueryUserInfo("t");
+            try { info.Send(); } finally { Thread.CurrentThread.CurrentCulture = culture; }
+            t.Join();
+            Assert.Equal(new[] { "http://s/" }, info.UserInfo.Api.SApis);
+            Assert.Equal(12.5, info.UserInfo.UserStatus.Location.Accuracy);
+            Assert.Equal("ok", info.UserInfo.UserStatus.Status);
+            Assert.Equal(new[] { "", "PC" }, info.UserInfo.ClientList.Clients.Select(c => c.Name));
 
             root = Serve(ctx =>
             {

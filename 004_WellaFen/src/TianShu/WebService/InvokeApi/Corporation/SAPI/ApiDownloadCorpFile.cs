@@ -15,6 +15,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
     {
         private readonly string _token;
         private readonly string _type; 
+
+        /// <summary>
+        /// ISO-8859-1: each byte of the reply is read as one char and turns back into that byte.
+        /// </summary>
+        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
         
         /// <summary>
         /// 批量获取企业文件json结果
@@ -49,7 +54,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
         {
             var s = response.GetResponseStream();
             if (s == null) return;
-            using (var r = new StreamReader(s, Encoding.UTF8))
+            using (var r = new StreamReader(s, Latin1))
             {
                 ParseBatchInfo(r);
             }
@@ -74,12 +79,12 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
                     Time = DateTimeUtil.ParseSecondsFrom1970(line.Trim().Replace("Time=", string.Empty))
                 };
                 line = r.ReadLine();
-                info.Name = line.Trim().Replace("Name=", string.Empty);
+                info.Name = Encoding.UTF8.GetString(Latin1.GetBytes(line.Trim().Replace("Name=", string.Empty)));
                 line = r.ReadLine();
                 info.Size = long.Parse(line.Trim().Replace("Size=", string.Empty));
 
-                // ".jpg" payloads are read one char at a time and truncated to a byte. This
-                // assumes each char read maps to one payload byte.
+                // ".jpg" payloads are read one char at a time and truncated to a byte; each char
+                // read is one payload byte.
                 if (info.Name.ToLower().EndsWith(".jpg"))
                 {
                     var idx = 0;
@@ -95,15 +100,15 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
                     // Thus we will use a temp str
                     var builder = new StringBuilder();
                     var idx = 0;
-                    // Size counts UTF-8 bytes, not chars. A Chinese character read here advances
-                    // idx by 3, so "张a" consumes Size 4 with only 2 chars.
+                    // Size counts UTF-8 bytes, not chars. Each char read here is one byte, so "张a"
+                    // consumes Size 4 as 4 chars that decode to 2.
                     while (idx < info.Size)
                     {
                         var temp = ((char)r.Read()).ToString(); // Read a char 
                         builder.Append(temp);
-                        idx += Encoding.UTF8.GetByteCount(temp);
+                        idx += Latin1.GetByteCount(temp);
                     }
-                    info.Data = builder.ToString();
+                    info.Data = Encoding.UTF8.GetString(Latin1.GetBytes(builder.ToString()));
                 }
 
                 // When a name repeats, the later record replaces the earlier one.

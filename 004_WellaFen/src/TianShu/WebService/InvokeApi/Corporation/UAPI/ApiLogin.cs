@@ -60,7 +60,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.UAPI
                 // "_", then hashed with ToShortMd5.
                 var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpApi") + "login?" +
                           string.Format("user={0}&type={1}&password={2}&client={3}&client_id={4}&client_app={5}", 
-                            _username, _type, (_password.Encrypt() + "_" + _uid).ToShortMd5(), _client, _clientId, _clientApp);
+                            Uri.EscapeDataString(_username), _type, (_password.Encrypt() + "_" + _uid).ToShortMd5(),
+                            Uri.EscapeDataString(_client), Uri.EscapeDataString(_clientId), Uri.EscapeDataString(_clientApp));
                 return url;
             }
         }

@@ -42,7 +42,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.UAPI
             {
                 // The query key is "email" for LoginType.Email and "mobile" for every other type.
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Corporation, "CorpApi") + "query?" +
-                       string.Format("{0}={1}", _type == LoginType.Email ? "email" : "mobile", _username);
+                       string.Format("{0}={1}", _type == LoginType.Email ? "email" : "mobile", Uri.EscapeDataString(_username));
             }
         }
 

@@ -104,8 +104,8 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                                 {
                                     var category = reader.Name;
                                     // Steps to the text node; an empty element gives an empty URL
-                                    // from the end tag instead.
-                                    reader.Read();
+                                    // from the end tag, or from itself when self-closing.
+                                    if (!reader.IsEmptyElement) reader.Read();
                                     var url = reader.Value;
 
                                     // Categories collects every tag seen, including unknown ones,
@@ -164,7 +164,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                         {
                             // Reads the text child of UID; an empty UID element gives an empty
                             // string.
-                            reader.Read();
+                            if (!reader.IsEmptyElement) reader.Read();
                             Uid = reader.Value;
                         }
                         else if (reader.Name == "Profile")
@@ -185,23 +185,23 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                                     switch (reader.Name)
                                     { 
                                         case "FirstName":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             Profile.FirstName = reader.Value;
                                             break;
                                         case "LastName":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             Profile.LastName = reader.Value;
                                             break;
                                         case "Email":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             Profile.Email = reader.Value;
                                             break;
                                         case "Mobile":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             Profile.Mobile = reader.Value;
                                             break;
                                         case "UserLang":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             Profile.Language = reader.Value;
                                             break;
                                     }
@@ -229,11 +229,11 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                                     switch (reader.Name)
                                     {
                                         case "MyWord":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             UserStatus.MyWord = reader.Value;
                                             break;
                                         case "Status":
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             UserStatus.Status = reader.Value;
                                             break;
                                         case "Location":
@@ -244,12 +244,12 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                                             {
                                                 AuthorityString = reader.GetAttribute("auth"),
                                                 TimeString = reader.GetAttribute("time"),
-                                                Accuracy = double.Parse(reader.GetAttribute("accuracy")),
+                                                Accuracy = double.Parse(reader.GetAttribute("accuracy"), CultureInfo.InvariantCulture),
                                             };
                                             // Coordinates come from the element text, e.g.
                                             // "31.2,121.5,4"; an empty element leaves them at
                                             // zero.
-                                            reader.Read();
+                                            if (!reader.IsEmptyElement) reader.Read();
                                             UserStatus.Location.ContentString = reader.Value;
                                             break;
                                     }
@@ -317,7 +317,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.User
                                     };
                                     // The client name is the element text; IsCurrent is never set
                                     // from the reply.
-                                    reader.Read();
+                                    if (!reader.IsEmptyElement) reader.Read();
                                     client.Name = reader.Value;
                                     ClientList.Clients.Add(client);
                                 }
