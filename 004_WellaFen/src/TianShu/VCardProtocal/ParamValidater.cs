@@ -109,6 +109,8 @@ namespace WellaFen.TianShu.VCardProtocal {
                         Double.Parse(param);
                     } catch (FormatException ex) {
                         throw new ArgumentException("The S20D string has formatting problems and cannot be parsed as a double", ex);
+                    } catch (OverflowException ex) {
+                        throw new ArgumentException("The S20D string overflows when being parsed as a double.", ex);
                     }
 
                     break;

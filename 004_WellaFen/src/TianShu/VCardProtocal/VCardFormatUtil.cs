@@ -31,9 +31,7 @@ namespace WellaFen.TianShu.VCardProtocal {
                     splittingPos = i;
                 }
 
-                if (i == str.Length - 1) {
-                    sb.Append(str.Substring(preBreakPos));
-                } else if (i - preBreakPos >= keyLen) {
+                if (i - preBreakPos >= keyLen) {
                     if (splittingPos == -1) {
                         splittingPos = i;
                     }
@@ -44,6 +42,11 @@ namespace WellaFen.TianShu.VCardProtocal {
                     i = splittingPos;
                     splittingPos = -1;
                     preBreakPos = i;
+                }
+
+                // The last segment is appended once it is known to fit.
+                if (i == str.Length - 1) {
+                    sb.Append(str.Substring(preBreakPos));
                 }
             }
 

@@ -89,12 +89,11 @@ namespace WellaFen.Tianshu.WebService
             get
             {
                 // Only one of folder_rev or folder_time is sent. A revision with a value always
-                // wins, and otherwise _time is formatted by String.Format under the current
-                // culture.
+                // wins, and otherwise _time is sent as seconds counted from 1970.
                 return SApi + "revert_folder?" +
-                    String.Format("token={0}&folder_name={1}", _token, _folderName) +
+                    String.Format("token={0}&folder_name={1}", _token, Uri.EscapeDataString(_folderName)) +
                     (!_revision.HasValue
-                        ? String.Format("&folder_time={0}", _time)
+                        ? String.Format("&folder_time={0}", DateTimeHelper.GetSecondsFrom1970(_time, false))
                         : String.Format("&folder_rev={0}", _revision));
             }
         }

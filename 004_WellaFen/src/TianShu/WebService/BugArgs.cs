@@ -119,7 +119,7 @@ namespace WellaFen.Tianshu.WebService
                                 value = objValue.ToString();
                             }
 
-                            return key + "=" + value;
+                            return key + "=" + Uri.EscapeDataString(value);
                         })
                 .Aggregate((aggr, e) => aggr + "&" + e);
         }

@@ -131,7 +131,7 @@ namespace WellaFen.Tianshu.WebService
         {
             // char.IsLetterOrDigit accepts non-ASCII letters, but the pattern below then rejects
             // them. The final label must be 2 to 4 characters.
-            if (!char.IsLetterOrDigit(email[email.Length - 1])) {
+            if (string.IsNullOrEmpty(email) || !char.IsLetterOrDigit(email[email.Length - 1])) {
                 throw new ArgumentException("An email address should end with an English letter or a digit.");
             }
 

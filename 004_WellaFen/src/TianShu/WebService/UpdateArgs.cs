@@ -230,9 +230,9 @@ namespace WellaFen.Tianshu.WebService
                     {
                         value = obj.ToString();
                     }
-                    // EscapeUriString leaves reserved characters such as '&' and '=' unescaped
-                    // inside a value.
-                    return name + "=" + Uri.EscapeUriString(value);
+                    // EscapeDataString also escapes reserved characters such as '&' and '=' inside
+                    // a value.
+                    return name + "=" + Uri.EscapeDataString(value);
                 })
                 .Aggregate((aggr, e) => aggr + "&" + e);
         }

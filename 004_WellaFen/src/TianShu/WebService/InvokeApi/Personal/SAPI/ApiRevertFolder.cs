@@ -36,10 +36,10 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "revert_folder?token={0}&folder_name={1}{2}",
                     this._token,
-                    this._folderName,
+                    Uri.EscapeDataString(this._folderName),
                     this._revision == null
                         ? string.Format("&folder_time={0}",
-                                        this._time)
+                                        DateTimeUtil.GetSecondsFrom1970(this._time))
                         : string.Format("&folder_rev={0}",
                                         this._revision));
             }

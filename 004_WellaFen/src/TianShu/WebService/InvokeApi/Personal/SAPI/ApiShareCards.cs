@@ -30,7 +30,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             }
 
             var vCards2 = vCards.ToList();
-            if (vCards2.Any())
+            if (!vCards2.Any())
             {
                 throw new ArgumentException("No card specified.", "vCards");
             }

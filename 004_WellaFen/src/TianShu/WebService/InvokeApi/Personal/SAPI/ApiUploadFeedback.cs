@@ -36,12 +36,12 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
 
                 if (!string.IsNullOrEmpty(this._title))
                 {
-                    sbUrl.Append(string.Format("&title={0}", this._title));
+                    sbUrl.Append(string.Format("&title={0}", System.Uri.EscapeDataString(this._title)));
                 }
 
                 if (!string.IsNullOrEmpty(this._content))
                 {
-                    sbUrl.Append(string.Format("&content={0}", this._content));
+                    sbUrl.Append(string.Format("&content={0}", System.Uri.EscapeDataString(this._content)));
                 }
                 
                 return sbUrl.ToString();

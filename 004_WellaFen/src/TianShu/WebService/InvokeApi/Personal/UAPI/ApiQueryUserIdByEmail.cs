@@ -20,7 +20,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
             {
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + string.Format(
                     "query?email={0}",
-                    this._email);
+                    System.Uri.EscapeDataString(this._email));
             }
         }
 

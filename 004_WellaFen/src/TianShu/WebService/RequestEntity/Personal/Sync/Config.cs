@@ -139,9 +139,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                 }
                 // Skips padding lines made only of NUL characters.
                 if (str.ToCharArray().All(c => c == '\0')) continue;
-                // A line with no '=' throws an IndexOutOfRangeException. A value containing '='
-                // keeps only its first piece.
-                var pair = str.Split('=');
+                // A line with no '=' throws an IndexOutOfRangeException. The line is cut at the
+                // first '=' only, so a value may contain '='.
+                var pair = str.Split(new[] { '=' }, 2);
                 items.Add(new Item(pair[0], pair[1]));
             }
             return new Config(items, ver);
