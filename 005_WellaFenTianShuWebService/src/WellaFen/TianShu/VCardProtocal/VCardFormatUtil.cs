@@ -36,11 +36,7 @@ namespace WellaFen.TianShu.VCardProtocal
                     space = i;
                 }
 
-                if (i == str.Length - 1)
-                {
-                    sb.Append(str.Substring(start));
-                }
-                else if (i - start >= length)
+                if (i - start >= length)
                 {
                     // The segment has no whitespace, so the break is forced at i.
                     if (space == -1)
@@ -53,6 +49,12 @@ namespace WellaFen.TianShu.VCardProtocal
                     i = space;
                     space = -1;
                     start = i;
+                }
+
+                // The last segment is appended once it is known to fit.
+                if (i == str.Length - 1)
+                {
+                    sb.Append(str.Substring(start));
                 }
             }
 
