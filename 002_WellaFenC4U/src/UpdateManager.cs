@@ -415,7 +415,10 @@ namespace WellaFen.C4U
                 }
             }
             else
+            {
                 result = true;
+                _downLoadedProgress = 0;
+            }
 
             return result;
         }

@@ -345,9 +345,9 @@ namespace WellaFen.CamCard.Outlook.COM.UI
             {
                 _isWaitingSync = true;
                 Thread.Sleep(5 * 60 * 1000);
+                _isWaitingSync = false;
                 if (ConfigurationDao.GetConfig(@"IsLogin", "0") != "1") return;
                 SyncHandler.Start(false);
-                _isWaitingSync = false;
             }) { IsBackground = true, Name = "Error Retry Sync Thread" };
             thread.Start();
         }
@@ -517,10 +517,10 @@ namespace WellaFen.CamCard.Outlook.COM.UI
             {
                 LogOutCheckWindow checkWindow = new LogOutCheckWindow()
                 {
-                    MaccountDetailBlock = { Text = UserDao.CurrentUser.UserName },
+                    MaccountDetailBlock = { Text = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty },
                     McardNumberDetailBlock = { Text = GetCardNumbers(GlobalCache.CamCardUserContactsFolderName).ToString(CultureInfo.InvariantCulture) },
                     McardEnterpriseNumberDetailBlock = {Text = GetCardNumbers(GlobalCache.EnterpriseCamCardUserContactsFolderName).ToString(CultureInfo.InvariantCulture)},
-                    MlastSyncTimeDetail = { Text = UserDao.CurrentUser.LastSyncTime }
+                    MlastSyncTimeDetail = { Text = UserDao.CurrentUser != null ? UserDao.CurrentUser.LastSyncTime : string.Empty }
                 };
                 checkWindow.ShowDialog();
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using NetOffice.OutlookApi;
 using NetOffice.OutlookApi.Enums;
@@ -30,8 +31,8 @@ namespace WellaFen.Tests.Addin
     {
         /// <summary>
         /// The login window's call logs in the personal account, syncs its cards and relabels the
-        /// login button; a changed, a removed and a restored card follow on the next syncs (the
-        /// sync button).
+        /// login button; a changed (its update time dropped), a removed and a restored card follow
+        /// on the next syncs (the sync button).
         /// </summary>
         [Fact]
         public void PersonalLoginSyncsAddedChangedAndRemovedCards()
@@ -39,7 +40,7 @@ namespace WellaFen.Tests.Addin
             using (var session = new AddinSession())
             {
                 var user = session.NewUser();
-                session.Cloud.AddCard(user, Card("c1", "Doe;Jane"));
+                session.Cloud.AddCard(user, Card("c1", "Doe;Jane").Replace("END:VCARD", "ExtensionLastUpdateTime:1700000000\r\nEND:VCARD"));
                 session.Cloud.AddCard(user, Card("c2", "Roe;Richard"));
 
                 LogStatusHandler.Login(user, "secret", false);
@@ -98,7 +99,8 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// A card added on the server reaches Outlook through the push message alone.
+        /// A card added on the server reaches Outlook through the push message alone; a waiter
+        /// stopped and at once started again (a logout and a new login) polls on one thread only.
         /// </summary>
         [Fact]
         public void ServerMessageStartsSync()
@@ -106,15 +108,25 @@ namespace WellaFen.Tests.Addin
             using (var session = new AddinSession())
             {
                 var user = session.LogInWithCard("p1");
+                Func<string, int> served = api => Regex.Matches(session.CloudLog, "/mapi/" + api + @"\?token=" + GlobalCache.Token + ".* -> 200").Count;
+                var queries = served("query_msg_num");
+                ServerSyncWaiter.Stop();
+                ServerSyncWaiter.Start();
+                AddinSession.WaitFor(() => served("query_msg_num") > queries, "the restarted waiter");
 
                 session.Cloud.AddCard(user, Card("p2", "Roe;Richard"));
                 session.WaitForContacts(GlobalCache.CamCardUserContactsFolderName, "Jane Doe", "Richard Roe");
+                var polls = served("get_msg");
+                session.Cloud.ChangeCard(user, "p2", Card("p2", "Roe;Rick"));
+                session.WaitForContacts(GlobalCache.CamCardUserContactsFolderName, "Jane Doe", "Rick Roe");
+                Assert.Equal(polls + 1, served("get_msg"));
             }
         }
 
         /// <summary>
         /// Outlook closed while logged in; at the next start the stored login logs in again and
-        /// syncs what changed meanwhile into the same Outlook.
+        /// syncs what changed meanwhile into the same Outlook. So does every later start, also
+        /// after a logout (it cancels auto login) and a new login.
         /// </summary>
         [Fact]
         public void StoredLoginLogsInAtStart()
@@ -128,10 +140,22 @@ namespace WellaFen.Tests.Addin
                 first.Cloud.ChangeCard(user, "s1", Card("s1", "Doe;Joan"));
             }
 
-            using (var second = new AddinSession(outlook))
+            for (var start = 0; start < 6; start++)
             {
-                second.WaitForContacts(string.Format(CultureRes.FolderName, user), "Joan Doe");
-                Assert.Equal(user, UserDao.CurrentUser.UserName);
+                var round = SyncHandler.LastRequestSyncTimeToken;
+                using (var next = new AddinSession(outlook))
+                {
+                    // The stored login ends in a sync request.
+                    AddinSession.WaitFor(() => SyncHandler.LastRequestSyncTimeToken != round, "the stored login");
+                    next.WaitForContacts(string.Format(CultureRes.FolderName, user), "Joan Doe");
+                    Assert.Equal(user, UserDao.CurrentUser.UserName);
+                    if (start < 5)
+                    {
+                        LogStatusHandler.Logout();
+                        LogStatusHandler.Login(user, "secret", false);
+                        next.KeepLogin = true;
+                    }
+                }
             }
         }
 

@@ -114,8 +114,9 @@ namespace WellaFen.Tests.Addin
         }
 
         /// <summary>
-        /// The About window's commands: check → need update → download → can install; a
-        /// second check finds the package (a PE of a version not below the offered one) in place.
+        /// The About window's commands: check → need update → download (resuming the part an
+        /// earlier download left) → can install; a second check finds the package (a PE of a
+        /// version not below the offered one) in place; once removed, it is downloaded whole again.
         /// </summary>
         [Fact]
         public void AboutViewModel_ChecksDownloadsAndCanInstall()
@@ -126,6 +127,8 @@ namespace WellaFen.Tests.Addin
             var recipient = new object();
             Messenger.Default.Register<MvvmMessage>(recipient, m => { lock (states) states.Add(m.Type); });
             Func<MessageType, bool> got = t => { lock (states) return states.Contains(t); };
+            var file = Path.Combine(Logger.LogFileFolder, "CamCardSetup.exe");
+            File.WriteAllBytes(file, package.Take(package.Length - 100).ToArray());
             var about = ViewModelLocator.Default.About;
             about.InitWindowCommand.Execute(null);
             try
@@ -140,11 +143,19 @@ namespace WellaFen.Tests.Addin
                 about.DownloadCommand.Execute(null);
                 AddinSession.WaitFor(() => got(MessageType.AboutCanInstallState), "the can-install state");
                 Assert.Equal(UpdateState.Downloaded, UpdateManager.Instance.UpdateState);
-                Assert.Equal(package, File.ReadAllBytes(Path.Combine(Logger.LogFileFolder, "CamCardSetup.exe")));
+                Assert.Equal(package, File.ReadAllBytes(file));
 
                 lock (states) states.Clear();
                 about.CheckUpdateCommand.Execute(null);
                 AddinSession.WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCanInstallState), "can install on a new check");
+
+                File.Delete(file);
+                lock (states) states.Clear();
+                about.CheckUpdateCommand.Execute(null);
+                AddinSession.WaitFor(() => about.IsCheckButtonEnabled && got(MessageType.AboutCheckedState), "the checked state without the package");
+                about.DownloadCommand.Execute(null);
+                AddinSession.WaitFor(() => got(MessageType.AboutCanInstallState), "the can-install state again");
+                Assert.Equal(package, File.ReadAllBytes(file));
             }
             finally
             {

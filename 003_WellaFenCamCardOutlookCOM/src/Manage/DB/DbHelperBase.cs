@@ -221,9 +221,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
                     if (!attributes.All(attribute => attribute.GetType() != typeof(PrimaryKeyAttribute)))
                     {
                         updateSql.Append(string.Format("\"{0}\"=@{0}", property.Name.ToLower()));
+                        // A key that is also a [DbMember] replaces that column's parameter of the same name.
                         cmd.Parameters.Add(new SQLiteParameter(string.Format("@{0}", property.Name.ToLower()),
                             ConvertSystemTypeToDbType(type)));
-                        cmd.Parameters[0].Value = property.GetValue(obj, null);
+                        cmd.Parameters[string.Format("@{0}", property.Name.ToLower())].Value = property.GetValue(obj, null);
                         break;
                     }
                 }

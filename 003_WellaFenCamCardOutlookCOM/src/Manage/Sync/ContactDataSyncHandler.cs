@@ -203,7 +203,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 						//不更新
 						return true;
 					}
-                    Logger.WriteInfo(string.Empty, string.Format("{0} : {1}", lastEditTimeProperty.Value, LastUpdateTimeProerty.DecodedValue));
+                    Logger.WriteInfo(string.Empty, string.Format("{0} : {1}", lastEditTimeProperty.Value, LastUpdateTimeProerty != null ? LastUpdateTimeProerty.DecodedValue : null));
 				}
 
 				Dictionary<string, List<PropertyHelp>> Dictionary = InitializeDictionary(_VCard.Properties);

@@ -77,9 +77,11 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
         private static void DoQuery()
         {
+            // A thread that Stop replaced ends at its next check, even when a Start has already
+            // cleared the flag again.
             while (true)
             {
-                if (_needToStop)
+                if (_needToStop || _queryThread != Thread.CurrentThread)
                 {
                     return;
                 }
@@ -105,7 +107,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
             {
                 try
                 {
-                    if (_needToStop)
+                    if (_needToStop || _queryThread != Thread.CurrentThread)
                     {
                         break;
                     }
@@ -133,7 +135,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                 }
                 catch (Exception ex)
                 {
-                    if (_needToStop)
+                    if (_needToStop || _queryThread != Thread.CurrentThread)
                     {
                         break;
                     }

@@ -174,6 +174,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
             // the field lets the next Start build a new thread.
             _needToStop = true;
             _skipCurrentRound = true;
+            // A request the stopped thread leaves unfinished is released, or every later Start
+            // would be dropped.
+            LastFinishSyncTimeToken = LastRequestSyncTimeToken;
             SyncSignal.Set();
             _syncTask = null;
         }
@@ -189,13 +192,14 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
             try
             {
-                while (!_needToStop)
+                // A thread that Stop replaced (a Start may already have cleared the flag) leaves too.
+                while (!_needToStop && _syncTask == Thread.CurrentThread)
                 {
                     SyncSignal.WaitOne();
                     // Ending the round with this token marks exactly the request that woke the
                     // thread as done, and so lets Start through again.
                     var finishedToken = LastRequestSyncTimeToken;
-                    if (_needToStop)
+                    if (_needToStop || _syncTask != Thread.CurrentThread)
                     {
                         break;
                     }
@@ -271,8 +275,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                         }
 
                         // Only a round requested with needThrowException passes its error to
-                        // subscribers.
-                        if (_needThrowException)
+                        // subscribers, if there are any.
+                        if (_needThrowException && SyncOccursException != null)
                         {
                             SyncOccursException(ex);
                         }
@@ -280,8 +284,12 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     }
 
                     // Reached after success and after every failure except a cancellation, so a
-                    // failed round also lets Start through again.
-                    LastFinishSyncTimeToken = finishedToken;
+                    // failed round also lets Start through again. Stop has already released the
+                    // request of a thread it let go.
+                    if (_syncTask == Thread.CurrentThread)
+                    {
+                        LastFinishSyncTimeToken = finishedToken;
+                    }
                     _needThrowException = false;
                 }
             }
@@ -606,7 +614,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     }
 
                     // Each request asks for changes after the current revision. The loop repeats
-                    // until the last item received reaches the folder revision read above.
+                    // until the last item received reaches the folder revision read above, or a
+                    // batch brings nothing more.
                     ApiBatchUpdate apibu = new ApiBatchUpdate(GlobalCache.Token, "CamCard", revision, null, false);      //创建批下载API的实例
                     apibu.AutoCloseResponse = false;
                     apibu.Send();
@@ -626,6 +635,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
                             Thread.Sleep(10);
                         }
+                    }
+                    else
+                    {
+                        break;
                     }
                 } while (revision < cardlistrev);      //持续处理修订数量，直到最新版本为止
             }

@@ -70,6 +70,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
             {
                 try
                 {
+                    // A new run: a cancel or the attempts of an earlier run do not carry over.
+                    _needToStop = false;
+                    _trytimes = 5;
                     _syncTask = new Thread(DoSync)
                     {
                         IsBackground = true,
@@ -86,7 +89,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
 
         /// <summary>
         /// Only sets a flag that the loop checks between attempts. A Login call already running is
-        /// not interrupted. Clearing _syncTask lets a later Start create a new thread.
+        /// not interrupted. Clearing _syncTask lets a later Start create a new thread; the cancelled
+        /// thread leaves at its next check even when that new run has cleared the flag.
         /// </summary>
         public static void Cancel()
         {
@@ -108,8 +112,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
             try
             {
                 // Post-decrement with a start value of 5 gives five attempts. The counter is
-                // static, so every DoSync run shares it.
-                while (_trytimes-- > 0 && !_needToStop)
+                // static and set again for each new run.
+                while (_syncTask == Thread.CurrentThread && _trytimes-- > 0 && !_needToStop)
                 {
                     try
                     {
