@@ -100,7 +100,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
         /// <summary>
         /// The two tokens are equal when idle. They differ from the moment Start stamps a request
-        /// until the round that picked it up ends.
+        /// until the round that picked it up ends, or Stop releases it.
         /// </summary>
         public static DateTime LastRequestSyncTimeToken { get; private set; }
         public static DateTime LastFinishSyncTimeToken { get; private set; } 
