@@ -213,7 +213,7 @@ namespace WellaFen.Tianshu.WebService
                     {
                         // An installed date of 5 March 2012 is sent as D=20120305. The time of day
                         // is dropped.
-                        value = ((DateTime)obj).ToString("yyyyMMdd");
+                        value = ((DateTime)obj).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                     }
                     else if (type == typeof(CultureInfo))
                     {

@@ -67,7 +67,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
             sb.Append(string.Format("&ID={0}", Uri.EscapeUriString(DeviceId)));
             // A missing install date still sends the key with an empty value, "&D=", unlike the
             // optional fields below.
-            sb.Append(string.Format("&D={0}", InstalledDate == null ? "" : InstalledDate.Value.ToString("yyyyMMdd")));
+            sb.Append(string.Format("&D={0}", InstalledDate == null ? "" : InstalledDate.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
             sb.Append(string.Format("&P={0}", Uri.EscapeUriString(Product)));
             sb.Append(string.Format("&PL={0}", Uri.EscapeUriString(Platform)));
             // Language is dereferenced without a check, so a null culture throws here; zh-CN is
