@@ -85,10 +85,13 @@ namespace WellaFen.TianShu.VCardProtocal {
         }
 
         #region parse vcf
-        private static IEnumerable<VCardItem> ParseCore(TextReader tr, out bool end) {
+        /// <summary>
+        /// With begun true the caller has already read this card's BEGIN line.
+        /// </summary>
+        private static IEnumerable<VCardItem> ParseCore(TextReader tr, out bool end, bool begun = false) {
             end = false;
             var result = new List<VCardItem>();
-            var line = tr.ReadLine();
+            var line = begun ? BeginMark : tr.ReadLine();
             // Lines before the first BEGIN:VCARD are skipped. The match is case-insensitive and by
             // substring.
             while (line != null && line.ToUpperInvariant().Contains(BeginMark) == false)
@@ -105,7 +108,7 @@ namespace WellaFen.TianShu.VCardProtocal {
                 // goes to the item built from this line.
                 if (line.ToUpperInvariant() == BeginMark) {
                     bool nestedEnd;
-                    var nestedProperty = ParseCore(tr, out nestedEnd);
+                    var nestedProperty = ParseCore(tr, out nestedEnd, true);
                     if (nestedProperty != null) {
                         nestedVCard = new VCard(nestedProperty);
                     }

@@ -34,7 +34,7 @@ namespace WellaFen.Tianshu.WebService
         {
             get
             {
-                return SApi + "query_file?" + string.Format("token={0}&folder_name={1}&file_name={2}", _token, _folderName, _fileName);
+                return SApi + "query_file?" + string.Format("token={0}&folder_name={1}&file_name={2}", _token, System.Uri.EscapeDataString(_folderName), System.Uri.EscapeDataString(_fileName));
             }
         }
 

@@ -25,7 +25,7 @@ namespace WellaFen.Tianshu.WebService
         {
             get
             {
-                return SApi + "query_folder?" + string.Format("token={0}&folder_name={1}", _token, _folderName);
+                return SApi + "query_folder?" + string.Format("token={0}&folder_name={1}", _token, System.Uri.EscapeDataString(_folderName));
             }
         }
 

@@ -60,7 +60,7 @@ namespace WellaFen.Tianshu.WebService
         {
             get
             {
-                return SApi + "query_folder_update?" + string.Format("token={0}&client_folders={1}", _token, _clientFolders);
+                return SApi + "query_folder_update?" + string.Format("token={0}&client_folders={1}", _token, Uri.EscapeDataString(_clientFolders));
             }
         }
 

@@ -12,6 +12,11 @@ namespace WellaFen.Tianshu.WebService
 
         public Transaction Transaction { get; private set; }
 
+        public ApiQueryTransaction(string transId)
+        {
+            _transId = transId;
+        }
+
         protected override string RequestUriString
         {
             get

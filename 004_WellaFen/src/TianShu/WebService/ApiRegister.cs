@@ -159,11 +159,11 @@ namespace WellaFen.Tianshu.WebService
                 // language. This differs from the constructor's parameter order.
                 if (!String.IsNullOrEmpty(_firstName))
                 {
-                    uri += String.Format("&first_name={0}", _firstName);
+                    uri += String.Format("&first_name={0}", Uri.EscapeDataString(_firstName));
                 }
                 if (!String.IsNullOrEmpty(_lastName))
                 {
-                    uri += String.Format("&last_name={0}", _lastName);
+                    uri += String.Format("&last_name={0}", Uri.EscapeDataString(_lastName));
                 }
                 if (!String.IsNullOrEmpty(_mobile))
                 {

@@ -31,7 +31,7 @@ namespace WellaFen.Tianshu.WebService
             get
             {
                 return SApi + "revert_file?" + string.Format("token={0}&folder_name={1}&file_name={2}&file_rev={3}",
-                    _token, _folderName, _fileName, _revision);
+                    _token, Uri.EscapeDataString(_folderName), Uri.EscapeDataString(_fileName), _revision);
             }
         }
 

@@ -101,6 +101,9 @@ namespace WellaFen.Tianshu.WebService
                     catch (FormatException e) {
                         throw new ArgumentException("The S20D string has formatting problems and cannot be parsed as a double", e);
                     }
+                    catch (OverflowException e) {
+                        throw new ArgumentException("The S20D string overflows when being parsed as a double.", e);
+                    }
                     break;
                 default:
                     break;

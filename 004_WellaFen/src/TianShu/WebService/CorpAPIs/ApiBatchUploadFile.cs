@@ -53,7 +53,7 @@ namespace WellaFen.Tianshu.WebService.CorpAPIs
 
         protected override string RequestUriString
         {
-            get { return CorpSyncApi + "batchupload_file?" + string.Format("token={0}&folder_name={1}", _token, _folderName); }
+            get { return CorpSyncApi + "batchupload_file?" + string.Format("token={0}&folder_name={1}", _token, Uri.EscapeDataString(_folderName)); }
         }
 
         protected override object Data

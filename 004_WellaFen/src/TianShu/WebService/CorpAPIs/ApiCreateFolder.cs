@@ -23,7 +23,7 @@ namespace WellaFen.Tianshu.WebService.CorpAPIs
 
         protected override string RequestUriString
         {
-            get { return CorpSyncApi + "create_folder?" + string.Format("token={0}&folder_name={1}", _token, _folderName); }
+            get { return CorpSyncApi + "create_folder?" + string.Format("token={0}&folder_name={1}", _token, System.Uri.EscapeDataString(_folderName)); }
         }
 
         protected override void HandleOkResponse(HttpWebResponse response)

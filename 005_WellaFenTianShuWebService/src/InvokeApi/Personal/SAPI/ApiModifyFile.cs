@@ -41,7 +41,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 // modify_time is the current time in seconds since 1970, worked out each time the
                 // address is built.
                 url += string.Format("token={0}&folder_name={1}&file_name={2}&file_size={3}&modify_time={4}&client_revision={5}",
-                    _token, _folderName, _fileName, _fileSize, DateTimeUtil.GetSecondsFrom1970(DateTime.Now, false), _clientRevision);
+                    _token, Uri.EscapeDataString(_folderName), Uri.EscapeDataString(_fileName), _fileSize, DateTimeUtil.GetSecondsFrom1970(DateTime.Now, false), _clientRevision);
                 return url;
             }
         }

@@ -68,7 +68,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
         /// </param>
         public BugArgs(string product, string platform, string productVersion)
         {
-            // These three are always sent, so none may be null: EscapeUriString throws
+            // These three are always sent, so none may be null: EscapeDataString throws
             // ArgumentNullException on null.
             Product = product;
             Platform = platform;
@@ -82,12 +82,12 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
         internal string ToUrlString()
         {
             var sb = new StringBuilder();
-            sb.Append(string.Format("&P={0}", System.Uri.EscapeUriString(Product)));
-            sb.Append(string.Format("&PL={0}", System.Uri.EscapeUriString(Platform)));
-            sb.Append(string.Format("&PV={0}", System.Uri.EscapeUriString(ProductVersion)));
+            sb.Append(string.Format("&P={0}", System.Uri.EscapeDataString(Product)));
+            sb.Append(string.Format("&PL={0}", System.Uri.EscapeDataString(Platform)));
+            sb.Append(string.Format("&PV={0}", System.Uri.EscapeDataString(ProductVersion)));
             if (!string.IsNullOrWhiteSpace(CategoryId))
             {
-                sb.Append(string.Format("&CID={0}", System.Uri.EscapeUriString(CategoryId)));
+                sb.Append(string.Format("&CID={0}", System.Uri.EscapeDataString(CategoryId)));
             }
 
             if (!string.IsNullOrWhiteSpace(Title))
@@ -109,12 +109,12 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
 
             if (!string.IsNullOrWhiteSpace(PhoneModel))
             {
-                sb.Append(string.Format("&M={0}", System.Uri.EscapeUriString(PhoneModel)));
+                sb.Append(string.Format("&M={0}", System.Uri.EscapeDataString(PhoneModel)));
             }
 
             if (!string.IsNullOrWhiteSpace(CarrierNumber))
             {
-                sb.Append(string.Format("&N={0}", System.Uri.EscapeUriString(CarrierNumber)));
+                sb.Append(string.Format("&N={0}", System.Uri.EscapeDataString(CarrierNumber)));
             }
 
             // Every field starts with '&', and dropping the first character removes the leading

@@ -155,44 +155,44 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
             // The required fields come first in a fixed order. Optional strings follow only when
             // not whitespace, and optional numbers and the option only when not null.
             var sb = new StringBuilder();
-            sb.Append(string.Format("&ID={0}", System.Uri.EscapeUriString(DeviceId)));
+            sb.Append(string.Format("&ID={0}", System.Uri.EscapeDataString(DeviceId)));
             // D is always present. A null date sends "D=" with no value; otherwise the value is
             // eight digits: year, month, day.
             sb.Append(string.Format("&D={0}", null == InstalledDate ? string.Empty : InstalledDate.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
-            sb.Append(string.Format("&P={0}", System.Uri.EscapeUriString(Product)));
-            sb.Append(string.Format("&PL={0}", System.Uri.EscapeUriString(Platform)));
+            sb.Append(string.Format("&P={0}", System.Uri.EscapeDataString(Product)));
+            sb.Append(string.Format("&PL={0}", System.Uri.EscapeDataString(Platform)));
             // The hyphen is replaced by an underscore, so "en-US" is sent as "en_US". A null
             // Language throws NullReferenceException here.
             sb.Append(string.Format("&LANG={0}", Language.Name.Replace('-', '_')));
-            sb.Append(string.Format("&PV={0}", System.Uri.EscapeUriString(ProductVersion)));
+            sb.Append(string.Format("&PV={0}", System.Uri.EscapeDataString(ProductVersion)));
             if (!string.IsNullOrWhiteSpace(PhoneModel))
             {
-                sb.Append(string.Format("&M={0}", System.Uri.EscapeUriString(PhoneModel)));
+                sb.Append(string.Format("&M={0}", System.Uri.EscapeDataString(PhoneModel)));
             }
 
             if (!string.IsNullOrWhiteSpace(Vendor))
             {
-                sb.Append(string.Format("&VE={0}", System.Uri.EscapeUriString(Vendor)));
+                sb.Append(string.Format("&VE={0}", System.Uri.EscapeDataString(Vendor)));
             }
 
             if (!string.IsNullOrWhiteSpace(CarrierNumber))
             {
-                sb.Append(string.Format("&N={0}", System.Uri.EscapeUriString(CarrierNumber)));
+                sb.Append(string.Format("&N={0}", System.Uri.EscapeDataString(CarrierNumber)));
             }
 
             if (!string.IsNullOrWhiteSpace(Operation))
             {
-                sb.Append(string.Format("&OP={0}", System.Uri.EscapeUriString(Operation)));
+                sb.Append(string.Format("&OP={0}", System.Uri.EscapeDataString(Operation)));
             }
 
             if (!string.IsNullOrWhiteSpace(Imei))
             {
-                sb.Append(string.Format("&IMEI={0}", System.Uri.EscapeUriString(Imei)));
+                sb.Append(string.Format("&IMEI={0}", System.Uri.EscapeDataString(Imei)));
             }
 
             if (!string.IsNullOrWhiteSpace(UserId))
             {
-                sb.Append(string.Format("&USERID={0}", System.Uri.EscapeUriString(UserId)));
+                sb.Append(string.Format("&USERID={0}", System.Uri.EscapeDataString(UserId)));
             }
 
             // The check is for null, not zero, so a count of 0 is still sent as "CH=0".

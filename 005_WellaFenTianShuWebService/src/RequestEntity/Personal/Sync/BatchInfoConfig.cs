@@ -118,9 +118,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                 }
                 try
                 {
-                    // For "a=b=c" only "b" is kept. A line without '=', or with an empty name, is
-                    // silently dropped.
-                    var seg = line.Split('=');
+                    // The line is cut at the first '=' only, so "a=b=c" keeps "b=c". A line
+                    // without '=', or with an empty name, is silently dropped.
+                    var seg = line.Split(new[] { '=' }, 2);
                     items.Add(new BatchInfoConfigItem(seg[0], seg[1]));
                 }
                 catch (Exception e)

@@ -119,7 +119,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                     continue;//做特殊处理，还是忽略带'\0'的记录
                 }
                 // A line without '=' or with an empty name throws, which aborts the whole parse.
-                var seg = line.Split('=');
+                var seg = line.Split(new[] { '=' }, 2);
                 items.Add(new Item(seg[0], seg[1]));
                 //后缀忽略，所以不需要再处理
             }

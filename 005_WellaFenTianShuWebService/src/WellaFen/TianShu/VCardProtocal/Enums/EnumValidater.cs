@@ -12,7 +12,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums
         {
             // Any int can be cast to CardState, so this check is what rejects outside values.
             // Returning the value lets callers chain the check inline.
-            if (state < CardState.Unknown || state > CardState.RecognizedAndVerified)
+            if (state < CardState.Unknown || state > CardState.Temp)
             {
                 throw new Exception(String.Format("Invalid CardState value: {0}", (int) state));
             }

@@ -6,9 +6,14 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.PAPI
     public class ApiQueryTransaction : ApiBase
     {
         /// <summary>
-        /// No constructor sets this field, so trans_id is always sent empty.
+        /// The id of the transaction to look up, sent as trans_id.
         /// </summary>
         private readonly string _transId;
+
+        public ApiQueryTransaction(string transId)
+        {
+            _transId = transId;
+        }
 
         #region ApiBase
 

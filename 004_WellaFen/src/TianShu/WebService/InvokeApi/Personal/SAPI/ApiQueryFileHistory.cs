@@ -26,8 +26,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "query_file_history?token={0}&folder_name={1}&file_name={2}",
                     this._token,
-                    this._folderName,
-                    this._fileName);
+                    System.Uri.EscapeDataString(this._folderName),
+                    System.Uri.EscapeDataString(this._fileName));
             }
         }
 

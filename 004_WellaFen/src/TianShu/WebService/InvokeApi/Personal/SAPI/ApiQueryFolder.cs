@@ -24,7 +24,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "query_folder?token={0}&folder_name={1}",
                     this._token,
-                    this._folderName);
+                    System.Uri.EscapeDataString(this._folderName));
             }
         }
 

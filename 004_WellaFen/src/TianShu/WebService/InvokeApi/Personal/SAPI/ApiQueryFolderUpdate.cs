@@ -54,7 +54,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "sapi") + string.Format(
                     "query_folder_update?token={0}&client_folders={1}",
                     this._token,
-                    this._clientFolders);
+                    Uri.EscapeDataString(this._clientFolders));
             }
         }
 

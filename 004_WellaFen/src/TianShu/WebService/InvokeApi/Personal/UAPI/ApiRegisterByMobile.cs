@@ -49,15 +49,15 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
                    _smsToken, _password.Encrypt());
                 if (!string.IsNullOrEmpty(_firstName))
                 {
-                    RequestUriString += string.Format("&first_name={0}", _firstName);
+                    RequestUriString += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
                 }
                 if (!string.IsNullOrEmpty(_lastName))
                 {
-                    RequestUriString += string.Format("&last_name={0}", _lastName);
+                    RequestUriString += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
                 }
                 if (!string.IsNullOrEmpty(_email))
                 {
-                    RequestUriString += string.Format("&email={0}", _email);
+                    RequestUriString += string.Format("&email={0}", System.Uri.EscapeDataString(_email));
                 }
                 if (!string.IsNullOrEmpty(_language))
                 {

@@ -64,34 +64,34 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Application
         public string ToUrlString()
         {
             var sb = new StringBuilder();
-            sb.Append(string.Format("&ID={0}", Uri.EscapeUriString(DeviceId)));
+            sb.Append(string.Format("&ID={0}", Uri.EscapeDataString(DeviceId)));
             // A missing install date still sends the key with an empty value, "&D=", unlike the
             // optional fields below.
             sb.Append(string.Format("&D={0}", InstalledDate == null ? "" : InstalledDate.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
-            sb.Append(string.Format("&P={0}", Uri.EscapeUriString(Product)));
-            sb.Append(string.Format("&PL={0}", Uri.EscapeUriString(Platform)));
+            sb.Append(string.Format("&P={0}", Uri.EscapeDataString(Product)));
+            sb.Append(string.Format("&PL={0}", Uri.EscapeDataString(Platform)));
             // Language is dereferenced without a check, so a null culture throws here; zh-CN is
             // sent as zh_CN.
             sb.Append(string.Format("&LANG={0}", Language.Name.Replace('-', '_')));
-            sb.Append(string.Format("&PV={0}", Uri.EscapeUriString(ProductVersion)));
+            sb.Append(string.Format("&PV={0}", Uri.EscapeDataString(ProductVersion)));
 
             if (!string.IsNullOrWhiteSpace(PhoneModel))
-                sb.Append(string.Format("&M={0}", Uri.EscapeUriString(PhoneModel)));
+                sb.Append(string.Format("&M={0}", Uri.EscapeDataString(PhoneModel)));
 
             if (!string.IsNullOrWhiteSpace(Vendor))
-                sb.Append(string.Format("&VE={0}", Uri.EscapeUriString(Vendor)));
+                sb.Append(string.Format("&VE={0}", Uri.EscapeDataString(Vendor)));
 
             if (!string.IsNullOrWhiteSpace(CarrierNumber))
-                sb.Append(string.Format("&N={0}", Uri.EscapeUriString(CarrierNumber)));
+                sb.Append(string.Format("&N={0}", Uri.EscapeDataString(CarrierNumber)));
 
             if (! string.IsNullOrWhiteSpace(Operation))
-                sb.Append(string.Format("&OP={0}", Uri.EscapeUriString(Operation)));
+                sb.Append(string.Format("&OP={0}", Uri.EscapeDataString(Operation)));
 
             if (! string.IsNullOrWhiteSpace(Imei))
-                sb.Append(string.Format("&IMEI={0}", Uri.EscapeUriString(Imei)));
+                sb.Append(string.Format("&IMEI={0}", Uri.EscapeDataString(Imei)));
 
             if (! string.IsNullOrWhiteSpace(UserId))
-                sb.Append(string.Format("&USERID={0}", Uri.EscapeUriString(UserId)));
+                sb.Append(string.Format("&USERID={0}", Uri.EscapeDataString(UserId)));
 
             // Numbers use the invariant culture so digits never pick up local formatting.
             if (CardNumInCardHolder != null)

@@ -86,8 +86,12 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                                 file.Md5 = (xr.GetAttribute("MD5")) ?? file.Md5;
 
                                 // The name is taken from the node right after the start tag, so a
-                                // file element needs its text as its first child.
-                                xr.Read();
+                                // file element needs its text as its first child; a self-closing
+                                // one gives an empty name.
+                                if (!xr.IsEmptyElement)
+                                {
+                                    xr.Read();
+                                }
                                 file.Name = xr.Value;
 
                                 filelist.Add(file);
