@@ -45,9 +45,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
                     Uri.EscapeDataString(this._email),
                     this._type,
                     temp.ToShortMd5(),
-                    this._client,
-                    this._clientId,
-                    this._clientApp);
+                    Uri.EscapeDataString(this._client),
+                    Uri.EscapeDataString(this._clientId),
+                    Uri.EscapeDataString(this._clientApp));
                 return uri;
             }
         }
