@@ -342,7 +342,7 @@ namespace WellaFen.C4U
                 fs.Flush();
                 fs.Close();
 
-                _downloadTimer.Change(-1, -1);
+                _downloadTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 responseStream.Close();
                 response.Close();
@@ -361,7 +361,7 @@ namespace WellaFen.C4U
                 }
 
                 if (_downloadTimer != null)
-                    _downloadTimer.Change(-1, -1);
+                    _downloadTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 if (e is WebException)
                 {
