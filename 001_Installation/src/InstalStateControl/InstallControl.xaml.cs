@@ -20,13 +20,13 @@ namespace Installation.InstalStateControl
             // The resource name is built from a localized file name, so each language can ship its
             // own RTF privacy text.
             var myStream = typeof(InstallControl).Assembly.GetManifestResourceStream(String.Format("Installation.Common.Resources.Strings.{0}", filepath));
-            System.Windows.Documents.FlowDocument doc6 = new System.Windows.Documents.FlowDocument();
-            System.Windows.Documents.TextRange textRange2 = new System.Windows.Documents.TextRange(doc6.ContentStart, doc6.ContentEnd);
-            textRange2 = new System.Windows.Documents.TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
+            System.Windows.Documents.FlowDocument flowDocument = new System.Windows.Documents.FlowDocument();
+            System.Windows.Documents.TextRange textRange = new System.Windows.Documents.TextRange(flowDocument.ContentStart, flowDocument.ContentEnd);
+            textRange = new System.Windows.Documents.TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
             // Loads the RTF straight into the RichTextBox document; the range built on the
             // detached FlowDocument is replaced before use.
             using (myStream)
-                textRange2.Load(myStream, DataFormats.Rtf);
+                textRange.Load(myStream, DataFormats.Rtf);
             xlblInstallLocaltion.Text = CultureResFetcher.GetUiString("KEY_INSTALL_INSTALL_LOCATION");
             xbtnModify.Content = CultureResFetcher.GetUiString("KEY_INSTALL_CHANGE_INSTALL_LOCATION");
             CBoxIsAgreed.Content = CultureResFetcher.GetUiString("KEY_INSTALL_AGREE_PRIVACY");
