@@ -56,7 +56,7 @@ namespace Installation.CommonControl
 
 			try
 			{
-				var sIpAddress = XGuid.GetOne();
+				var sLogId = XGuid.GetOne();
 
 				var sLogFile = GetLogFileName();
 				var dstZipFile = Path.Combine(Path.GetTempPath(), "CamCardInstallationLog.zip");
@@ -79,13 +79,13 @@ namespace Installation.CommonControl
 
 				ApiBase.ApiRootUrlProvider.SwitchDefaultApiMode(ApiRootUrlType.Pre);
 				var versionInfo = typeof(Startup).Assembly.GetName().Version;
-				var chbContent = "CamCard Outlook Plugin Installation Failure";
+				var sTitle = "CamCard Outlook Plugin Installation Failure";
 				new ApiUploadFeedback(
 					"CamCard_Outlook_Plugin",
 					"PC",
-					sIpAddress,
+					sLogId,
 					versionInfo.ToString(),
-					chbContent, null)
+					sTitle, null)
 				{
 					PostBytes = tByteData
 				}.Send();
