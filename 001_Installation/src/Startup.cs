@@ -21,7 +21,6 @@ namespace Installation
             // to exit.
             BootstrapperDispatcher = Dispatcher.CurrentDispatcher ;
             Engine.StringVariables["WixBundleName"] = CultureResFetcher.GetUiString("KEY_COMMON_PRODUCT_NAME");//初始化绑定名称
-            var Command = this.Command;
             if (Command.Action == LaunchAction.Uninstall)
             {
                 // Embedded uninstall, run by a parent process, has no UI: detect, plan, apply
