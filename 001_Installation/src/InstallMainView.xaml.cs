@@ -32,7 +32,7 @@ namespace Installation
         private bool _isProcessFinish;//安装或卸载过程是否完成
         private bool _isUpdate;//是否全新安装
         private bool _isInstallState;//是否安装模式
-        private Process[] _Process; //檢測outlook 進程 
+        private Process[] _outlookProcesses; //檢測outlook 進程 
         private InstallControl InstallView;
         private ProcessControl ProcessView;
         private EndControl EndView;
@@ -324,8 +324,8 @@ namespace Installation
         private bool IsOutlookOpenFunc()
         {
             // The process list is cached so CloseOutlook kills exactly the instances found here.
-            _Process = Process.GetProcessesByName("OUTLOOK");
-            if (!_Process.Count().Equals(0))
+            _outlookProcesses = Process.GetProcessesByName("OUTLOOK");
+            if (!_outlookProcesses.Count().Equals(0))
                 _isOutlookOpened=true;
             else
                 _isOutlookOpened=false;
@@ -333,17 +333,17 @@ namespace Installation
         }
         private void CloseOutlook()
         {
-            if (_Process == null)
+            if (_outlookProcesses == null)
             {
                 return;
             }
-            foreach (var temp in _Process)
+            foreach (var outlookProcess in _outlookProcesses)
             {
                 try
                 {
                     // A process that has already exited or cannot be killed is skipped so the
                     // others are still closed.
-                    temp.Kill();
+                    outlookProcess.Kill();
                 }
                 catch { }
             }
