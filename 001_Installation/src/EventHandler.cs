@@ -11,7 +11,7 @@ public static class EventHandler
         /// <summary>
         /// Backing delegate for InstallStartEvent; it stays null until the first handler is added.
         /// </summary>
-        private static Action<bool> InstallStartArgs;
+        private static Action<bool> InstallStartHandlers;
         /// <summary>
         ///安装点击事件
         /// </summary>
@@ -22,14 +22,14 @@ public static class EventHandler
             add
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = InstallStartArgs;
+                Action<bool> inHandler = InstallStartHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>) Delegate.Combine(inHandler, value);
                     // CompareExchange returns the value it found; if that is not the list we
                     // combined from, another thread won and the loop repeats.
-                    inHandler = Interlocked.CompareExchange(ref InstallStartArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref InstallStartHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
             // Lock-free remove, same retry pattern as add; removing a handler that was never added
@@ -37,12 +37,12 @@ public static class EventHandler
             remove
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = InstallStartArgs;
+                Action<bool> inHandler = InstallStartHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Remove(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref InstallStartArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref InstallStartHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
         }
@@ -55,13 +55,13 @@ public static class EventHandler
         {
             // Raises the event directly, so it throws NullReferenceException when no handler is
             // subscribed; subscribe before any screen calls this.
-            InstallStartArgs(IsInstallStart);
+            InstallStartHandlers(IsInstallStart);
         }
 
         /// <summary>
         /// Backing delegate for UnInstallStartEvent, null until a handler is added.
         /// </summary>
-        private static Action<bool> UnInstallStartArgs;
+        private static Action<bool> UnInstallStartHandlers;
         /// <summary>
         ///卸载事件
         /// </summary>
@@ -70,23 +70,23 @@ public static class EventHandler
             add
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = UnInstallStartArgs;
+                Action<bool> inHandler = UnInstallStartHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Combine(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref UnInstallStartArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref UnInstallStartHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
             remove
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = UnInstallStartArgs;
+                Action<bool> inHandler = UnInstallStartHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Remove(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref UnInstallStartArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref UnInstallStartHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
         }
@@ -98,13 +98,13 @@ public static class EventHandler
         public static void UnInstallStartFunction(bool IsUnInstallStart)
         {
             // Throws if no handler is subscribed to UnInstallStartEvent.
-            UnInstallStartArgs(IsUnInstallStart);
+            UnInstallStartHandlers(IsUnInstallStart);
         }
 
         /// <summary>
         /// Backing delegate for ExitEvent, null until a handler is added.
         /// </summary>
-        private static Action<bool> ExitArgs;
+        private static Action<bool> ExitHandlers;
         /// <summary>
         ///退出事件
         /// </summary>
@@ -113,23 +113,23 @@ public static class EventHandler
             add
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = ExitArgs;
+                Action<bool> inHandler = ExitHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Combine(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref ExitArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref ExitHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
             remove
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = ExitArgs;
+                Action<bool> inHandler = ExitHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Remove(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref ExitArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref ExitHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
         }
@@ -141,14 +141,14 @@ public static class EventHandler
         public static void ExitFunction(bool IsOpen)
         {
             // Throws if no handler is subscribed to ExitEvent.
-            ExitArgs(IsOpen);
+            ExitHandlers(IsOpen);
         }
 
         /// <summary>
         /// Backing delegate for ProcessEvent; handlers receive the progress value as passed, with
         /// no range check here.
         /// </summary>
-        private static Action<double> ProcessArgs;
+        private static Action<double> ProcessHandlers;
         /// <summary>
         ///进度事件
         /// </summary>
@@ -157,23 +157,23 @@ public static class EventHandler
             add
             {
                 Action<double> preHandler;
-                Action<double> inHandler = ProcessArgs;
+                Action<double> inHandler = ProcessHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<double> newHandler = (Action<double>)Delegate.Combine(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref ProcessArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref ProcessHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
             remove
             {
                 Action<double> preHandler;
-                Action<double> inHandler = ProcessArgs;
+                Action<double> inHandler = ProcessHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<double> newHandler = (Action<double>)Delegate.Remove(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref ProcessArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref ProcessHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
         }
@@ -185,12 +185,12 @@ public static class EventHandler
         public static void ProcessFunction(double Percentage)
         {
             // Handlers run on the caller's thread; throws if nobody is subscribed.
-            ProcessArgs(Percentage);
+            ProcessHandlers(Percentage);
         }
         /// <summary>
         /// Backing delegate for IsOpenOutlookEvent, null until a handler is added.
         /// </summary>
-        private static Action<bool> IsOpenOutlookArgs;
+        private static Action<bool> IsOpenOutlookHandlers;
         /// <summary>
         ///是否打开Outlook复选框事件
         /// </summary>
@@ -199,23 +199,23 @@ public static class EventHandler
             add
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = IsOpenOutlookArgs;
+                Action<bool> inHandler = IsOpenOutlookHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Combine(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref IsOpenOutlookArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref IsOpenOutlookHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
             remove
             {
                 Action<bool> preHandler;
-                Action<bool> inHandler = IsOpenOutlookArgs;
+                Action<bool> inHandler = IsOpenOutlookHandlers;
                 do
                 {
                     preHandler = inHandler;
                     Action<bool> newHandler = (Action<bool>)Delegate.Remove(inHandler, value);
-                    inHandler = Interlocked.CompareExchange(ref IsOpenOutlookArgs, newHandler, preHandler);
+                    inHandler = Interlocked.CompareExchange(ref IsOpenOutlookHandlers, newHandler, preHandler);
                 } while (inHandler != preHandler);
             }
         }
@@ -227,7 +227,7 @@ public static class EventHandler
         public static void IsOpenOutlookFunction(bool IsOpenOutlook)
         {
             // Throws if no handler is subscribed to IsOpenOutlookEvent.
-            IsOpenOutlookArgs(IsOpenOutlook);
+            IsOpenOutlookHandlers(IsOpenOutlook);
         }
 }
 }
