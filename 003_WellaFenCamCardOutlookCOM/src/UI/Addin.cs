@@ -592,8 +592,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 mail.Attachments.Add(Logger.LogFilePath, 1, 1, "");
 
                 mail.Subject = string.Format(CultureRes.MailSubject, GlobalCache.AssemblyVersion);
-                var temp = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
-                mail.Body = string.Format(CultureRes.MailBody, temp);
+                var userName = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
+                mail.Body = string.Format(CultureRes.MailBody, userName);
                 mail.Display();
             }
         }
@@ -612,8 +612,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 mail.Attachments.Add(Logger.LogFilePath, 1, 1, "");
 
                 mail.Subject = string.Format(CultureRes.MailSubject, GlobalCache.AssemblyVersion);
-                var temp = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
-                mail.Body = string.Format(CultureRes.MailBody, temp);
+                var userName = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
+                mail.Body = string.Format(CultureRes.MailBody, userName);
                 mail.Display();
             }
         }
