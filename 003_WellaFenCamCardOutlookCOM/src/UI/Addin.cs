@@ -133,8 +133,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 return "";
             }
 
-            string strXMLui = base.GetCustomUI(ribbonId);
-            return strXMLui;
+            return base.GetCustomUI(ribbonId);
         }
         #endregion
 
