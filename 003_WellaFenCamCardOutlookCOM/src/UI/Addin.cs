@@ -540,13 +540,13 @@ namespace WellaFen.CamCard.Outlook.COM.UI
             var baseFolder = _outlookApplication.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             // Counts the items in every direct subfolder of the default Contacts folder whose name
             // matches exactly. The result is 0 when none match.
-            var cloudFolder = baseFolder.Folders.Where(subfolder =>
+            var cloudFolders = baseFolder.Folders.Where(subfolder =>
             {
                 return subfolder.Name == folderName;
             });
-            foreach (var card in cloudFolder)
+            foreach (var folder in cloudFolders)
             {
-                result = result + card.Items.Count;
+                result = result + folder.Items.Count;
             }
             return result;
         }
