@@ -89,8 +89,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             {
                 // If the URL cannot be opened, any exception falls back to a non-modal
                 // WebNavigateFrame showing the same address.
-                var wft = new WebNavigateFrame(webUrl);
-                wft.Show();
+                var frame = new WebNavigateFrame(webUrl);
+                frame.Show();
             }
         }
     }
