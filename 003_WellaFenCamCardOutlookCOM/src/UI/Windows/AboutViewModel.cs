@@ -273,7 +273,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI.Windows
             // DownloadedSize over TotalSize scaled to a percentage, e.g. 512 of 2048 gives 25.0.
             // Both operands are double, so a TotalSize of 0 yields NaN or Infinity rather than an
             // exception.
-            double progress = ((double)e.DownloadedSize / (double)e.TotalSize) * 100;
+            double progress = ((double)e.DownloadedSize / e.TotalSize) * 100;
             DownloadProgress = progress;
             ProgressString = string.Format(CultureRes.Update_DownloadProgress, progress);
         }
