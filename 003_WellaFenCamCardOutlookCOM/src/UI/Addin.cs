@@ -133,8 +133,7 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 return "";
             }
 
-            string strXMLui = base.GetCustomUI(ribbonId);
-            return strXMLui;
+            return base.GetCustomUI(ribbonId);
         }
         #endregion
 
@@ -541,13 +540,13 @@ namespace WellaFen.CamCard.Outlook.COM.UI
             var baseFolder = _outlookApplication.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
             // Counts the items in every direct subfolder of the default Contacts folder whose name
             // matches exactly. The result is 0 when none match.
-            var cloudFolder = baseFolder.Folders.Where(subfolder =>
+            var cloudFolders = baseFolder.Folders.Where(subfolder =>
             {
                 return subfolder.Name == folderName;
             });
-            foreach (var card in cloudFolder)
+            foreach (var folder in cloudFolders)
             {
-                result = result + card.Items.Count;
+                result = result + folder.Items.Count;
             }
             return result;
         }
@@ -592,8 +591,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 mail.Attachments.Add(Logger.LogFilePath, 1, 1, "");
 
                 mail.Subject = string.Format(CultureRes.MailSubject, GlobalCache.AssemblyVersion);
-                var temp = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
-                mail.Body = string.Format(CultureRes.MailBody, temp);
+                var userName = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
+                mail.Body = string.Format(CultureRes.MailBody, userName);
                 mail.Display();
             }
         }
@@ -612,8 +611,8 @@ namespace WellaFen.CamCard.Outlook.COM.UI
                 mail.Attachments.Add(Logger.LogFilePath, 1, 1, "");
 
                 mail.Subject = string.Format(CultureRes.MailSubject, GlobalCache.AssemblyVersion);
-                var temp = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
-                mail.Body = string.Format(CultureRes.MailBody, temp);
+                var userName = UserDao.CurrentUser != null ? UserDao.CurrentUser.UserName : string.Empty;
+                mail.Body = string.Format(CultureRes.MailBody, userName);
                 mail.Display();
             }
         }
