@@ -22,8 +22,8 @@ namespace WellaFen.Tianshu.WebService
         /// </summary>
         public static BcrLanguages Validate(this BcrLanguages languages)
         {
-            var b = (int) languages;
-            if (b < (int) BcrLanguages.English || b > (int) BcrLanguages.Vietnamese) {
+            var value = (int) languages;
+            if (value < (int) BcrLanguages.English || value > (int) BcrLanguages.Vietnamese) {
                 // A plain Exception is thrown, not ArgumentException, so callers catching only
                 // ArgumentException will not see it.
                 throw new Exception(string.Format("Invalid BcrLanguages value: {0}", (int) languages));
@@ -71,10 +71,10 @@ namespace WellaFen.Tianshu.WebService
         /// </summary>
         public static HttpHeader Validate(this HttpHeader header)
         {
-            var b = (int) header;
+            var value = (int) header;
             // Only a lower bound is checked here, so any value at or above RespVersion passes.
-            if (b < (int) HttpHeader.RespVersion) {
-                throw new Exception(string.Format("Invalid HttpHeader value: {0}", b));
+            if (value < (int) HttpHeader.RespVersion) {
+                throw new Exception(string.Format("Invalid HttpHeader value: {0}", value));
             }
 
             return header;
@@ -85,9 +85,9 @@ namespace WellaFen.Tianshu.WebService
         /// </summary>
         public static LoginType Validate(this LoginType type)
         {
-            var b = (int) type;
+            var value = (int) type;
             // Only TypePassword through TypeFacebook inclusive are accepted.
-            if (b < (int) LoginType.TypePassword || b > (int) LoginType.TypeFacebook) {
+            if (value < (int) LoginType.TypePassword || value > (int) LoginType.TypeFacebook) {
                 throw new Exception(string.Format("Invalid LoginType value: {0}", (int) type));
             }
 
@@ -112,12 +112,12 @@ namespace WellaFen.Tianshu.WebService
         /// </summary>
         public static QuotaBonusReason Validate(this QuotaBonusReason reason)
         {
-            var b = (int) reason;
+            var value = (int) reason;
             // AddNameCard through MonthlyAdd inclusive.
-            if (b < (int) QuotaBonusReason.AddNameCard ||
-                b > (int) QuotaBonusReason.MonthlyAdd)
+            if (value < (int) QuotaBonusReason.AddNameCard ||
+                value > (int) QuotaBonusReason.MonthlyAdd)
             {
-                throw new Exception(string.Format("Invalid QuotaBonusReason enum value: {0}", b));
+                throw new Exception(string.Format("Invalid QuotaBonusReason enum value: {0}", value));
             }
 
             return reason;
