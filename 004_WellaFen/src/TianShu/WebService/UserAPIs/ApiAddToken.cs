@@ -58,26 +58,26 @@ namespace WellaFen.Tianshu.WebService.UserAPIs
             var content = streamReader.ReadToEnd();
             // Braces are removed and the text is split on CR, LF and commas, so each piece should
             // be a single "key":value pair.
-            var array = content.Replace("{", "").Replace("}","").Split(new[] { '\r', '\n', ',' });
-            foreach (var e in array)
+            var pieces = content.Replace("{", "").Replace("}","").Split(new[] { '\r', '\n', ',' });
+            foreach (var piece in pieces)
             {
-                if(String.IsNullOrEmpty(e)) continue;
-                var index = e.IndexOf(':');
+                if(String.IsNullOrEmpty(piece)) continue;
+                var index = piece.IndexOf(':');
                 // Pieces without a colon are skipped. A value that contains a colon is cut at the
-                // first one, because only array2[1] is used.
+                // first one, because only keyValue[1] is used.
                 if(index < 0) continue;
-                var array2 = e.Split(new[] {':'});
+                var keyValue = piece.Split(new[] {':'});
                 // Matching uses Contains, so the order of the checks matters: any key containing
                 // "token" is taken as the token before exptime is tried.
-                if (array2[0].Contains("token"))
+                if (keyValue[0].Contains("token"))
                 {
-                    NewToken = array2[1].Replace("\"", "");
+                    NewToken = keyValue[1].Replace("\"", "");
                 }
-                else if (array2[0].Contains("exptime"))
+                else if (keyValue[0].Contains("exptime"))
                 {
                     // exptime is a number of seconds, with quotes removed. For example, "3600"
                     // becomes one hour. A non-numeric value makes Int32.Parse throw.
-                    TokenExpires = new TimeSpan(0,0,Int32.Parse(array2[1].Replace("\"", "")));
+                    TokenExpires = new TimeSpan(0,0,Int32.Parse(keyValue[1].Replace("\"", "")));
                 }
             }
         }
