@@ -46,8 +46,7 @@ namespace WellaFen.Tianshu.WebService.BcrAPIs
             {
                 // The task query itself travels in the POST body; the URL carries only the app
                 // credentials, account, key and client id.
-                string uriSring = string.Format(BApi + "bcr_query_task?app_id={0}&app_key={1}&account={2}&key={3}&client_id={4}", _appId, _appKey, _account, _key, _clientId);
-                return uriSring;
+                return string.Format(BApi + "bcr_query_task?app_id={0}&app_key={1}&account={2}&key={3}&client_id={4}", _appId, _appKey, _account, _key, _clientId);
             }
         }
 
