@@ -44,8 +44,8 @@ namespace WellaFen.Tianshu.WebService.SyncAPIs
 
             using (var ms = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
-                var de = new DataContractJsonSerializer(typeof (List<TagResult>));
-                Tags = (List<TagResult>)de.ReadObject(ms);
+                var jsonSerializer = new DataContractJsonSerializer(typeof (List<TagResult>));
+                Tags = (List<TagResult>)jsonSerializer.ReadObject(ms);
             }
         }
     }
