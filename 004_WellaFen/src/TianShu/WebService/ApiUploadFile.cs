@@ -187,11 +187,11 @@ namespace WellaFen.Tianshu.WebService
                     // The leading minus sign is stripped, so "-3" and "3" map to the same
                     // ErrorCodeExt value. Numbers that are not defined in the enum are ignored
                     // without any message.
-                    var n = Int32.Parse(extErrorCodeString.TrimStart('-'));
-                    if (Enum.IsDefined(typeof(ErrorCodeExt), n))
+                    var errCode = Int32.Parse(extErrorCodeString.TrimStart('-'));
+                    if (Enum.IsDefined(typeof(ErrorCodeExt), errCode))
                     {
-                        ExtErrorCode = (ErrorCodeExt)n;
-                        Console.WriteLine("Upload failed: {0}", ((ErrorCodeExt)n).ToString());
+                        ExtErrorCode = (ErrorCodeExt)errCode;
+                        Console.WriteLine("Upload failed: {0}", ((ErrorCodeExt)errCode).ToString());
                     }
                 }
                 catch (FormatException ex)
