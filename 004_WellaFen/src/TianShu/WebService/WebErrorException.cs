@@ -130,8 +130,8 @@ namespace WellaFen.Tianshu.WebService
             }
             else if (webException.InnerException is WebException) {
                 // With no response, an inner WebException's status replaces the outer one.
-                var webErrException = (WebException) webException.InnerException;
-                WexStatus = webErrException.Status;
+                var innerWebException = (WebException) webException.InnerException;
+                WexStatus = innerWebException.Status;
             }
         }
 
