@@ -7,13 +7,13 @@ namespace WellaFen.TianShu.VCardProtocal.Enums {
     /// </summary>
     public static class EnumValidater {
         public static CardState Validate(this CardState state) {
-            if ((int) state < 0 || ((int) state) > 5) {
+            if (state < CardState.Unknown || state > CardState.Temp) {
                 throw new Exception(string.Format("Invalid CardState value: {0}", (int) state));
             }
             return state;
         }
         public static CloudCheck Validate(this CloudCheck state) {
-            if ((int)state< 0 || ((int)state)> 2) {
+            if (state < CloudCheck.Ignore || state > CloudCheck.CheckDone) {
                 throw new Exception(string.Format("Invalid CloudCheck value: {0}", (int)state));
             }
             return state;
@@ -21,7 +21,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums {
         public static ContactCreateSource Validate(this ContactCreateSource source) {
             // Accepts 0 through 17 inclusive. The bound is written by hand, so adding a source
             // value means raising it here too.
-            if ((int) source < 0 || ((int) source) > 17) {
+            if (source < ContactCreateSource.Unknown || source > ContactCreateSource.Scanner) {
                 throw new Exception(string.Format("Invalid Source value: {0}", (int) source));
             }
 
@@ -29,7 +29,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums {
         }
 
         public static Encoding Validate(this Encoding encoding) {
-            if ((int) encoding < 0 || ((int) encoding) > 3) {
+            if (encoding < Encoding.SevenBit || encoding > Encoding.EightBit) {
                 throw new Exception(string.Format("Invalid Encoding value: {0}", (int) encoding));
             }
 
@@ -37,7 +37,7 @@ namespace WellaFen.TianShu.VCardProtocal.Enums {
         }
 
         public static Gender Validate(this Gender gender) {
-            if ((int) gender < 0 || ((int) gender) > 2) {
+            if (gender < Gender.Male || gender > Gender.Unknown) {
                 throw new Exception(string.Format("Invalid Gender value {0}", (int) gender));
             }
 

@@ -194,10 +194,10 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Notification
 
                     switch (type)
                     {
-                        case 3:
+                        case (int)MessageType.GetFolderUpdated:
                             Type = MessageType.GetFolderUpdated;
                             break;
-                        case 18:
+                        case (int)MessageType.ExchangeRequired:
                             Type = MessageType.ExchangeRequired;
                             break;
                         default:

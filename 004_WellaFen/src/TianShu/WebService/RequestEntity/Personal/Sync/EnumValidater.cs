@@ -15,7 +15,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
         {
             // Accepts only 0 to 3 inclusive, so any SyncOperation member added above 3 is rejected
             // until this bound is raised.
-            if ((int)operation < 0 || (int)operation > 3)
+            if (operation < SyncOperation.None || operation > SyncOperation.Modify)
             {
                 throw new Exception(string.Format("Invalid SyncOperation value: {0}", (int)operation));
             }
