@@ -46,8 +46,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.CcIm
                 // The stream must be rewound after writing, otherwise ReadToEnd starts at the end
                 // and returns an empty string.
                 stream.Position = 0;
-                var stringReader = new StreamReader(stream);
-                return stringReader.ReadToEnd();
+                return new StreamReader(stream).ReadToEnd();
             }
         }
     }

@@ -173,8 +173,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.CcIm
                 ms.Position = 0;
                 // The StreamReader is never disposed, but the using block still closes the
                 // underlying MemoryStream.
-                System.IO.StreamReader sr = new System.IO.StreamReader(ms);
-                return sr.ReadToEnd();
+                return new System.IO.StreamReader(ms).ReadToEnd();
             }
         }
     }

@@ -58,8 +58,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
             {
                 try
                 {
-                    var config = ParseCore(sr);
-                    return config;
+                    return ParseCore(sr);
                 }
                 catch (NullReferenceException)
                 {
@@ -81,8 +80,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
             {
                 try
                 {
-                    var config = ParseCore(sr);
-                    return config;
+                    return ParseCore(sr);
                 }
                 catch (NullReferenceException)
                 {

@@ -55,8 +55,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
             {
                 try
                 {
-                    var config = ParseCore(sr);
-                    return config;
+                    return ParseCore(sr);
                 }
                 catch (NullReferenceException)
                 {
@@ -77,8 +76,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
             {
                 try
                 {
-                    var config = ParseCore(sr);
-                    return config;
+                    return ParseCore(sr);
                 }
                 catch (Exception)
                 {
