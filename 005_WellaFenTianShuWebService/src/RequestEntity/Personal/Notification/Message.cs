@@ -54,19 +54,19 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Notification
             {
                 try
                 {
-                    var rn = new Message();
+                    var msg = new Message();
                     var line = sr.ReadLine();
                     // Takes the text after the first '='. A line without '=' throws, and that
                     // becomes a FormatException.
-                    rn.Number = ulong.Parse(line.Split('=')[1]);
+                    msg.Number = ulong.Parse(line.Split('=')[1]);
                     line = sr.ReadLine();
-                    rn.TimeString = line.Split('=')[1];
+                    msg.TimeString = line.Split('=')[1];
                     line = sr.ReadLine();
-                    rn.Length = int.Parse(line.Split('=')[1]);
+                    msg.Length = int.Parse(line.Split('=')[1]);
                     // Everything after the Length line is taken as content. The Length value is
                     // stored but not used to cut the content.
-                    rn.Content = sr.ReadToEnd();
-                    return rn;
+                    msg.Content = sr.ReadToEnd();
+                    return msg;
                 }
                 catch (Exception e)
                 {
@@ -186,15 +186,15 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Notification
                         var buffer = new char[length];
                         var read = 0;//表示已经读了几个字符
                         var remain = length;//表示剩下多少字符未读
-                        int b = 0;
+                        int count = 0;
                         // Read may return fewer characters than asked, so it loops. It stops early
                         // at end of text, and the unread tail of the buffer stays '\0'.
                         do
                         {
-                            b = sr.Read(buffer, read, remain);
-                            read += b;
-                            remain -= b;
-                        } while (remain > 0 && b > 0);
+                            count = sr.Read(buffer, read, remain);
+                            read += count;
+                            remain -= count;
+                        } while (remain > 0 && count > 0);
                         msg.Content = new string(buffer);
                         yield return msg;
                     }

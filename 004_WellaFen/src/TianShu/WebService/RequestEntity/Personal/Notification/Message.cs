@@ -114,18 +114,18 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Notification
                         var buffer = new Char[Math.Min(length, content.Length)];
                         int read = 0;
                         int remain = buffer.Length;
-                        int b;
+                        int count;
                         do
                         {
                             // Read may return fewer chars than asked, so loop until the buffer is
                             // full or the reader reports the end with 0.
-                            b = sr.Read(buffer, read, remain);
-                            if (b <= 0)
+                            count = sr.Read(buffer, read, remain);
+                            if (count <= 0)
                             {
                                 break;
                             }
-                            read += b;
-                            remain -= b;
+                            read += count;
+                            remain -= count;
                         } while (remain > 0);
                         
                         msg.Content = new string(buffer);
