@@ -71,9 +71,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
             // Size is the payload length in bytes, not characters. For example "héllo" gives
             // Size=6.
             sb.AppendLine(arrayData.Length.ToString(CultureInfo.InvariantCulture));
-            var messageBranch = Encoding.UTF8.GetBytes(sb.ToString());
+            var header = Encoding.UTF8.GetBytes(sb.ToString());
             var byteList = new List<byte>();
-            byteList.AddRange(messageBranch);
+            byteList.AddRange(header);
             byteList.AddRange(arrayData);
             byteList.AddRange(Encoding.UTF8.GetBytes(Environment.NewLine));
             return byteList.ToArray();
@@ -134,9 +134,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                     return null;
                 }
                 BatchInfo op = new BatchInfo();
-                var temp = line.Split(new[] {" "}, StringSplitOptions.RemoveEmptyEntries);
-                op.Revision = long.Parse(temp[0]);
-                op.Operation = (SyncOperation) Enum.Parse(typeof (SyncOperation), temp[1], true);
+                var revisionOp = line.Split(new[] {" "}, StringSplitOptions.RemoveEmptyEntries);
+                op.Revision = long.Parse(revisionOp[0]);
+                op.Operation = (SyncOperation) Enum.Parse(typeof (SyncOperation), revisionOp[1], true);
 
                 if (op.Operation == SyncOperation.None) //No more to contain
                 {

@@ -135,10 +135,10 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                     throw new ArgumentNullException("r");
                 }
                 string str;
-                bool go;
+                bool lineIsEmpty;
                 do
                 {
-                    go = false;
+                    lineIsEmpty = false;
                     str = r.ReadLine();
                     if (str == null)
                     {
@@ -149,7 +149,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                     string[] strs = str.Trim().Split(new[] {" "}, StringSplitOptions.RemoveEmptyEntries);
                     if (strs.Length < 2)
                     {
-                        go = true;
+                        lineIsEmpty = true;
                         continue;
                     }
                     try
@@ -160,9 +160,9 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                     }
                     catch
                     {
-                        go = true;
+                        lineIsEmpty = true;
                     }
-                } while (str == string.Empty || go);
+                } while (str == string.Empty || lineIsEmpty);
                 if (str == null)
                 {
                     return null;
