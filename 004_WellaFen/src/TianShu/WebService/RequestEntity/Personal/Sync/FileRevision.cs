@@ -61,15 +61,15 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                             }
                             else if (xr.Name == "frev")
                             {
-                                FileRevision file = new FileRevision();
-                                file.Time = DateTimeUtil.ParseSecondsFrom1970(xr.GetAttribute("time"));
+                                FileRevision rev = new FileRevision();
+                                rev.Time = DateTimeUtil.ParseSecondsFrom1970(xr.GetAttribute("time"));
                                 // The size attribute is required; without it long.Parse throws.
-                                file.Size = long.Parse(xr.GetAttribute("size"));
+                                rev.Size = long.Parse(xr.GetAttribute("size"));
                                 // The revision number is the element's text, not an attribute, so
                                 // an empty element throws.
                                 xr.Read();
-                                file.Revision = long.Parse(xr.Value);
-                                revisions.Add(file);
+                                rev.Revision = long.Parse(xr.Value);
+                                revisions.Add(rev);
                             }
                         }
                     }

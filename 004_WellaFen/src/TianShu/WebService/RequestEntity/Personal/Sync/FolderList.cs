@@ -45,7 +45,7 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
         public void ParseXml(string xmlString)
         {
             // Folders is replaced as a whole on every parse.
-            List<Folder> files = new List<Folder>();
+            List<Folder> folders = new List<Folder>();
             using (MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(xmlString)))
             {
                 using (XmlReader xr = XmlReader.Create(ms))
@@ -76,13 +76,13 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                                 xr.Read();
                                 folder.Name = xr.Value;
 
-                                files.Add(folder);
+                                folders.Add(folder);
                             }
                         }
                     }
                 }
             }
-            Folders = files;
+            Folders = folders;
         }
     }
 }

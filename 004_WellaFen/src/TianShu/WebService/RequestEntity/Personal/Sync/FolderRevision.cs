@@ -59,13 +59,13 @@ namespace WellaFen.TianShu.WebService.RequestEntity.Personal.Sync
                             }
                             else if (xr.Name == "fdrev")
                             {
-                                FolderRevision folder = new FolderRevision();
-                                folder.Time = DateTimeUtil.ParseSecondsFrom1970(xr.GetAttribute("time"));
+                                FolderRevision rev = new FolderRevision();
+                                rev.Time = DateTimeUtil.ParseSecondsFrom1970(xr.GetAttribute("time"));
                                 // The revision number is the element's text, so an empty element
                                 // throws in long.Parse.
                                 xr.Read();
-                                folder.Revision = long.Parse(xr.Value);
-                                revisions.Add(folder);
+                                rev.Revision = long.Parse(xr.Value);
+                                revisions.Add(rev);
                             }
                         }
                     }
