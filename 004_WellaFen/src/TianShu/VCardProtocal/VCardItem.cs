@@ -59,9 +59,9 @@ namespace WellaFen.TianShu.VCardProtocal
             // and the name "b".
             if (name.Contains("."))
             {
-                string[] gn = name.Split('.');
-                groupName = gn[0];
-                name = gn[1];
+                string[] fullNameArray = name.Split('.');
+                groupName = fullNameArray[0];
+                name = fullNameArray[1];
             }
 
             return new VCardItem {Name = name, Params = vcardParams, EncodedValue = value, GroupName = groupName, NestingVCard = nestingVCard};

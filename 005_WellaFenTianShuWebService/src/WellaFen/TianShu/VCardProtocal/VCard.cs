@@ -104,8 +104,8 @@ namespace WellaFen.TianShu.VCardProtocal
                 // is passed to ParseFromText together with this BEGIN line's text.
                 if (line.ToUpperInvariant() == BeginMark)
                 {
-                    bool tnested;
-                    var properties = ParseCore(tr, out tnested, true);
+                    bool nestedEnd;
+                    var properties = ParseCore(tr, out nestedEnd, true);
                     if (properties != null)
                     {
                         nestedcard = new VCard(properties);

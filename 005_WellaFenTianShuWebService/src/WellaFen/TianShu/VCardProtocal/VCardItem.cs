@@ -366,20 +366,20 @@ namespace WellaFen.TianShu.VCardProtocal
                 throw new FormatException("Property name is empty.");
             }
 
-            var lastCommaIndex = 0;
+            var start = 0;
             for (var i = 0; i < text.Length; i++)
             {
                 if(text[i] == ';' && text[i-1] != '\\')
                 {
-                    yield return  text.Substring(lastCommaIndex, i - lastCommaIndex).Replace("\\;", ";");
-                    lastCommaIndex = i + 1;
+                    yield return  text.Substring(start, i - start).Replace("\\;", ";");
+                    start = i + 1;
                 }
             }
 
             // Always true, so the last segment is always yielded, even when it is empty.
-            if(lastCommaIndex <= text.Length)
+            if(start <= text.Length)
             {
-                yield return text.Substring(lastCommaIndex, text.Length - lastCommaIndex).Replace("\\;", ";");
+                yield return text.Substring(start, text.Length - start).Replace("\\;", ";");
             }
         }
 
