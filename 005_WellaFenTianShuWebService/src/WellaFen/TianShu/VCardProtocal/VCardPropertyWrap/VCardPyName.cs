@@ -20,11 +20,11 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             // Plain Split, so unlike the other field classes a "\;" still splits. Parts beyond the
             // second are ignored: "A;B;C" keeps "A" and "B".
-            string[] rs = semicolonSeparatedValue.Split(';');
+            string[] parts = semicolonSeparatedValue.Split(';');
 
-            for (int i = 0; i < Math.Min(rs.Length, 2); i++)
+            for (int i = 0; i < Math.Min(parts.Length, 2); i++)
             {
-                _data[i] = rs[i];
+                _data[i] = parts[i];
             }                      
         }
 
@@ -76,20 +76,20 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
         {
             if (string.IsNullOrEmpty(semicolonSeparatedValue)) return string.Empty;
 
-            string[] rs = semicolonSeparatedValue.Split(';');
+            string[] parts = semicolonSeparatedValue.Split(';');
 
             // The whole string when it has no ';'.
-            return rs[0];
+            return parts[0];
         }
 
         public static string GetPyFirstName(string semicolonSeparatedValue)
         {
             if (string.IsNullOrEmpty(semicolonSeparatedValue)) return string.Empty;
 
-            string[] rs = semicolonSeparatedValue.Split(';');
+            string[] parts = semicolonSeparatedValue.Split(';');
 
             // Empty when there is no second part.
-            return rs.Length >= 2 ? rs[1] : string.Empty;
+            return parts.Length >= 2 ? parts[1] : string.Empty;
         }
 
         #endregion
