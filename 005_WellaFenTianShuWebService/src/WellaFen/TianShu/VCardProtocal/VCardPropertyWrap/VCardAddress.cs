@@ -28,7 +28,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = semicolonSeparatedValue.Length;
             int fieldID = 0;
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; i++)
             {
                 if (fieldID > 6) return;
@@ -36,10 +36,10 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 char cur = semicolonSeparatedValue[i];
                 if (cur == ';')
                 {
-                    _data[fieldID] = lastColonIndex == i ? 
-                        string.Empty : semicolonSeparatedValue.Substring(lastColonIndex, i - lastColonIndex);
+                    _data[fieldID] = fieldStart == i ? 
+                        string.Empty : semicolonSeparatedValue.Substring(fieldStart, i - fieldStart);
 
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldID;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -48,9 +48,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldID <= 6 && lastColonIndex < length)
+            if (fieldID <= 6 && fieldStart < length)
             {
-                _data[fieldID] = semicolonSeparatedValue.Substring(lastColonIndex, length - lastColonIndex);
+                _data[fieldID] = semicolonSeparatedValue.Substring(fieldStart, length - fieldStart);
             }
         }
                 
@@ -209,7 +209,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = source.Length;
             int fieldId = 0;
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; ++i)
             {
                 char cur = source[i];
@@ -219,13 +219,13 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                     {
                         //include the last data
                         if (index < 6)
-                            return lastColonIndex == i
+                            return fieldStart == i
                                        ? string.Empty
-                                       : source.Substring(lastColonIndex, i - lastColonIndex);
+                                       : source.Substring(fieldStart, i - fieldStart);
                        
-                        return source.Substring(lastColonIndex, length - lastColonIndex);
+                        return source.Substring(fieldStart, length - fieldStart);
                     }
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldId;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -234,9 +234,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldId == index && lastColonIndex < length)
+            if (fieldId == index && fieldStart < length)
             {
-                return source.Substring(lastColonIndex, length - lastColonIndex);
+                return source.Substring(fieldStart, length - fieldStart);
             }
 
             return string.Empty;

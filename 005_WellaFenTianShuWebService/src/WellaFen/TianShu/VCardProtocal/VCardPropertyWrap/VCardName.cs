@@ -26,7 +26,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = semicolonSeparatedValue.Length;
             int fieldID = 0; // last(0) first(1) middle(2) prefix(3) suffix(4)
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; i++)
             {
                 if (fieldID > 4) return;
@@ -34,10 +34,10 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 char cur = semicolonSeparatedValue[i];
                 if (cur == ';')
                 {
-                    _data[fieldID] = lastColonIndex == i ?
-                        string.Empty : semicolonSeparatedValue.Substring(lastColonIndex, i - lastColonIndex);
+                    _data[fieldID] = fieldStart == i ?
+                        string.Empty : semicolonSeparatedValue.Substring(fieldStart, i - fieldStart);
 
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldID;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -46,9 +46,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldID <= 4 && lastColonIndex < length)
+            if (fieldID <= 4 && fieldStart < length)
             {
-                _data[fieldID] = semicolonSeparatedValue.Substring(lastColonIndex, length - lastColonIndex);
+                _data[fieldID] = semicolonSeparatedValue.Substring(fieldStart, length - fieldStart);
             }
         }
         
@@ -152,7 +152,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = source.Length;
             int fieldId = 0;
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; ++i)
             {
                 char cur = source[i];
@@ -162,13 +162,13 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                     {
                         //include the last data
                         if (index < 4)
-                            return lastColonIndex == i
+                            return fieldStart == i
                                        ? string.Empty
-                                       : source.Substring(lastColonIndex, i - lastColonIndex);
+                                       : source.Substring(fieldStart, i - fieldStart);
 
-                        return source.Substring(lastColonIndex, length - lastColonIndex);
+                        return source.Substring(fieldStart, length - fieldStart);
                     }
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldId;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -177,9 +177,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldId == index && lastColonIndex < length)
+            if (fieldId == index && fieldStart < length)
             {
-                return source.Substring(lastColonIndex, length - lastColonIndex);
+                return source.Substring(fieldStart, length - fieldStart);
             }
 
             return string.Empty;

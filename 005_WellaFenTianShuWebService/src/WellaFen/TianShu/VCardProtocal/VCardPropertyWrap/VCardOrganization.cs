@@ -25,7 +25,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = semicolonSeparatedValue.Length;
             int fieldID = 0;
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; i++)
             {
                 if (fieldID > 2) return;
@@ -33,10 +33,10 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 char cur = semicolonSeparatedValue[i];
                 if (cur == ';')
                 {
-                    _data[fieldID] = lastColonIndex == i ?
-                        string.Empty : semicolonSeparatedValue.Substring(lastColonIndex, i - lastColonIndex);
+                    _data[fieldID] = fieldStart == i ?
+                        string.Empty : semicolonSeparatedValue.Substring(fieldStart, i - fieldStart);
 
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldID;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -45,9 +45,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldID <= 2 && lastColonIndex < length)
+            if (fieldID <= 2 && fieldStart < length)
             {
-                _data[fieldID] = semicolonSeparatedValue.Substring(lastColonIndex, length - lastColonIndex);
+                _data[fieldID] = semicolonSeparatedValue.Substring(fieldStart, length - fieldStart);
             }
         }
         
@@ -122,7 +122,7 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
 
             int length = source.Length;
             int fieldId = 0;
-            int lastColonIndex = 0;
+            int fieldStart = 0;
             for (int i = 0; i < length; ++i)
             {
                 char cur = source[i];
@@ -132,13 +132,13 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                     {
                         //include the last data
                         if (index < 2)
-                            return lastColonIndex == i
+                            return fieldStart == i
                                        ? string.Empty
-                                       : source.Substring(lastColonIndex, i - lastColonIndex);
+                                       : source.Substring(fieldStart, i - fieldStart);
 
-                        return source.Substring(lastColonIndex, length - lastColonIndex);
+                        return source.Substring(fieldStart, length - fieldStart);
                     }
-                    lastColonIndex = i + 1;
+                    fieldStart = i + 1;
                     ++fieldId;
                 }
                 else if (cur == '\\') // BACK-SLASH
@@ -147,9 +147,9 @@ namespace WellaFen.TianShu.VCardProtocal.VCardPropertyWrap
                 }
             }
 
-            if (fieldId == index && lastColonIndex < length)
+            if (fieldId == index && fieldStart < length)
             {
-                return source.Substring(lastColonIndex, length - lastColonIndex);
+                return source.Substring(fieldStart, length - fieldStart);
             }
 
             return string.Empty;
