@@ -129,39 +129,39 @@ namespace WellaFen.TianShu.WebService.InvokeApi
             // Message and InnerException are not included, and each section is appended only when
             // its value is set. For example, a plain 400 response gives "WebErrorException
             // [HttpStatusCode] (400) BadRequest [ErrorUri] " followed by the address.
-            var i = new StringBuilder();
-            i.Append("WebErrorException");
+            var sb = new StringBuilder();
+            sb.Append("WebErrorException");
             if (null != StatusCode)
             {
-                i.Append(string.Format(" [HttpStatusCode] ({0}) {1}", (int)StatusCode.Value, StatusCode.Value));
+                sb.Append(string.Format(" [HttpStatusCode] ({0}) {1}", (int)StatusCode.Value, StatusCode.Value));
             }
 
             if (null != WebExceptionStatus)
             {
-                i.Append(string.Format(" [WebExStatus] ({0}) {1}", (int)WebExceptionStatus.Value, WebExceptionStatus.Value));
+                sb.Append(string.Format(" [WebExStatus] ({0}) {1}", (int)WebExceptionStatus.Value, WebExceptionStatus.Value));
             }
 
             if (null != TsErrorCode)
             {
-                i.Append(string.Format(" [TsErrorCode] ({0}) {1}", (int)TsErrorCode.Value, TsErrorCode.Value));
+                sb.Append(string.Format(" [TsErrorCode] ({0}) {1}", (int)TsErrorCode.Value, TsErrorCode.Value));
             }
 
             if (!string.IsNullOrEmpty(TsErrorMessage))
             {
-                i.Append(string.Format(" [TsErrorMessage] {0}", TsErrorMessage));
+                sb.Append(string.Format(" [TsErrorMessage] {0}", TsErrorMessage));
             }
 
             if (!string.IsNullOrEmpty(ExtraMessage))
             {
-                i.Append(string.Format(" [ExtraMessage] {0}", ExtraMessage));
+                sb.Append(string.Format(" [ExtraMessage] {0}", ExtraMessage));
             }
 
             if (!string.IsNullOrEmpty(ErrorUri))
             {
-                i.Append(string.Format(" [ErrorUri] {0}", ErrorUri));
+                sb.Append(string.Format(" [ErrorUri] {0}", ErrorUri));
             }
 
-            return i.ToString();
+            return sb.ToString();
         }
     }
 }
