@@ -7,7 +7,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
   {
     public static DateTime ParseSecondsFrom1970(this string secondsString)
     {
-      var lowNum = double.Parse(secondsString.Replace(',', '.'),
+      var seconds = double.Parse(secondsString.Replace(',', '.'),
         CultureInfo.InvariantCulture);
 
       var baseTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
@@ -17,11 +17,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
       {
         try
         {
-          datetime = baseTime.AddSeconds(lowNum).ToLocalTime();
+          datetime = baseTime.AddSeconds(seconds).ToLocalTime();
         }
         catch
         {
-          lowNum /= 1000;
+          seconds /= 1000;
           continue;
         }
 
@@ -55,14 +55,14 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
     /// </summary>
     public static DateTime ParseMillionSecondsFrom1970(string secondsString)
     {
-      var lowNum = double.Parse(secondsString.Replace(',', '.'),
+      var seconds = double.Parse(secondsString.Replace(',', '.'),
         CultureInfo.InvariantCulture);
 
       var baseTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-      lowNum /= 1000;
+      seconds /= 1000;
 
-      return baseTime.AddSeconds(lowNum).ToLocalTime();
+      return baseTime.AddSeconds(seconds).ToLocalTime();
     }
 
     /// <summary>
@@ -72,9 +72,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
     {
       var timeSpan = dateTime.ToUniversalTime() - new DateTime(1970, 1, 1);
 
-      var s = timeSpan.TotalMilliseconds.ToString(CultureInfo.InvariantCulture);
+      var milliseconds = timeSpan.TotalMilliseconds.ToString(CultureInfo.InvariantCulture);
 
-      return s.Split('.')[0];
+      return milliseconds.Split('.')[0];
     }
   }
 }
