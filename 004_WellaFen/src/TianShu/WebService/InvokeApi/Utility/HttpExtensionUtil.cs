@@ -32,16 +32,16 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
 
             using (var ms = new MemoryStream())
             {
-                int b = 0;
+                int readSize = 0;
                 do
                 {
                     var buffer = new byte[8192];
-                    b = response.GetResponseStream().Read(buffer, 0, buffer.Length);
-                    if (b != 0)
+                    readSize = response.GetResponseStream().Read(buffer, 0, buffer.Length);
+                    if (readSize != 0)
                     {
-                        ms.Write(buffer, 0, b);
+                        ms.Write(buffer, 0, readSize);
                     }
-                } while (b > 0);
+                } while (readSize > 0);
 
                 return ms.ToArray();
             }
