@@ -97,13 +97,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi
             // The GUID's dashes are stripped, so each call appends a fresh 32-character hex value.
             // The address is never the same twice, and no intermediate cache can answer the
             // request.
-            var s = RequestUriString;
+            var uri = RequestUriString;
             // An address that already has a query string gets "&hashcode=". Any other address gets
             // "?hashcode=". The check also treats a bare "&" as a sign that a query string is
             // present.
-            return s.Contains("&") || s.Contains("?")
-                       ? string.Format("{0}&hashcode={1}", s, Guid.NewGuid().ToString().Replace("-", string.Empty))
-                       : string.Format("{0}?hashcode={1}", s, Guid.NewGuid().ToString().Replace("-", string.Empty));
+            return uri.Contains("&") || uri.Contains("?")
+                       ? string.Format("{0}&hashcode={1}", uri, Guid.NewGuid().ToString().Replace("-", string.Empty))
+                       : string.Format("{0}?hashcode={1}", uri, Guid.NewGuid().ToString().Replace("-", string.Empty));
         }
 
         /// <summary>
