@@ -22,7 +22,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
             _folderName = folderName;
 
             // construct byte array for request
-            var x = new List<byte[]>();
+            var packages = new List<byte[]>();
             // Total size is summed first so the body can be built as one array without resizing.
             // For example, packages of 10 and 25 bytes give a 35-byte body, with the second
             // starting at offset 10.
@@ -31,18 +31,18 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
             {
                 // Packages are concatenated in enumeration order with no separator, so each must
                 // be self-delimiting.
-                var t = info.ToPackage(false);
-                x.Add(t);
-                len += t.Length;
+                var package = info.ToPackage(false);
+                packages.Add(package);
+                len += package.Length;
             }
-            var y = new byte[len];
+            var body = new byte[len];
             var idx = 0;
-            foreach (var t in x)
+            foreach (var package in packages)
             {
-                t.CopyTo(y, idx);
-                idx += t.Length;
+                package.CopyTo(body, idx);
+                idx += package.Length;
             }
-            PostBytes = y;
+            PostBytes = body;
         }
 
         /// <summary>
