@@ -72,8 +72,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
         protected override void HandleOkResponse(HttpWebResponse response)
         {
             var stream = response.GetResponseStream();
-            var r = new StreamReader(stream, Encoding.UTF8);
-            ParseBatchInfo(r);
+            var reader = new StreamReader(stream, Encoding.UTF8);
+            ParseBatchInfo(reader);
         }
 
         /// <summary>
@@ -83,11 +83,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
         {
             // Blank lines before the first content line are skipped. The first non-empty line is
             // read and discarded before the package parse begins.
-            string ln;
+            string line;
             do
             {
-                ln = reader.ReadLine();
-            } while (ln == string.Empty);
+                line = reader.ReadLine();
+            } while (line == string.Empty);
             // The reader is positioned just after that first non-empty line.
             BatchInfos = BatchInfo.ParsePackage(reader);
         }

@@ -52,21 +52,21 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
 
         protected override void HandleOkResponse(HttpWebResponse response)
         {
-            var s = response.GetResponseStream();
-            if (s == null) return;
-            using (var r = new StreamReader(s, Latin1))
+            var stream = response.GetResponseStream();
+            if (stream == null) return;
+            using (var reader = new StreamReader(stream, Latin1))
             {
-                ParseBatchInfo(r);
+                ParseBatchInfo(reader);
             }
         }
 
-        private void ParseBatchInfo(TextReader r)
+        private void ParseBatchInfo(TextReader reader)
         {
             Result = new Dictionary<string, BatchInfo>();
             while (true)
             {
                 // End of stream ends the parse. Blank lines between records are skipped.
-                var line = r.ReadLine();
+                var line = reader.ReadLine();
                 if (line == null) return;
                 if (string.IsNullOrEmpty(line))
                     continue;
@@ -78,9 +78,9 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
                     Operation = SyncOperation.Modify,
                     Time = DateTimeUtil.ParseSecondsFrom1970(line.Trim().Replace("Time=", string.Empty))
                 };
-                line = r.ReadLine();
+                line = reader.ReadLine();
                 info.Name = Encoding.UTF8.GetString(Latin1.GetBytes(line.Trim().Replace("Name=", string.Empty)));
-                line = r.ReadLine();
+                line = reader.ReadLine();
                 info.Size = long.Parse(line.Trim().Replace("Size=", string.Empty));
 
                 // ".jpg" payloads are read one char at a time and truncated to a byte; each char
@@ -90,7 +90,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
                     var idx = 0;
                     var bytes = new byte[info.Size];
                     while (idx < info.Size)
-                        bytes[idx++] = (byte)r.Read();
+                        bytes[idx++] = (byte)reader.Read();
                     info.Data = bytes;
                 }
                 else
@@ -104,7 +104,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Corporation.SAPI
                     // consumes Size 4 as 4 chars that decode to 2.
                     while (idx < info.Size)
                     {
-                        var temp = ((char)r.Read()).ToString(); // Read a char 
+                        var temp = ((char)reader.Read()).ToString(); // Read a char 
                         builder.Append(temp);
                         idx += Latin1.GetByteCount(temp);
                     }
