@@ -75,11 +75,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
         /// </summary>
         private void ParseBatchInfo(TextReader reader)
         {
-            string str;
+            string line;
             do
             {
-                str = reader.ReadLine();
-            } while (string.Equals(str, string.Empty));
+                line = reader.ReadLine();
+            } while (string.Equals(line, string.Empty));
 
             BatchInfos = BatchInfo.ParsePackage(reader);
         }
