@@ -44,15 +44,14 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             }
             _token = token;
             _email = email;
-            var msg = message;
 
 
             // The body is laid out line by line: an optional message line first, then one card
             // string per line. Card strings that contain newlines would split across lines.
             var content = new StringBuilder();
-            if (!string.IsNullOrEmpty(msg))
+            if (!string.IsNullOrEmpty(message))
             {
-                content.AppendLine(msg);
+                content.AppendLine(message);
             }
             foreach (var json in list)
             {

@@ -28,11 +28,10 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             this._token = token;
             this._email = email;
 
-            var mes = message;
             var sbCards = new StringBuilder();
-            if (!string.IsNullOrEmpty(mes))
+            if (!string.IsNullOrEmpty(message))
             {
-                sbCards.AppendLine(mes);
+                sbCards.AppendLine(message);
             }
 
             foreach (var vCard in vCards2)
