@@ -84,8 +84,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi
                 // other failure leaves both StatusCode and WebExceptionStatus null.
                 if(webEx != null)
                 {
-                    var ex = webEx;
-                    WebExceptionStatus = ex.Status;
+                    WebExceptionStatus = webEx.Status;
                 }
             }
         }

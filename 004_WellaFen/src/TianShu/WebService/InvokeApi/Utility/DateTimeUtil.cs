@@ -59,8 +59,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Utility
             var seconds = double.Parse(secondsString.Replace(',', '.'), CultureInfo.InvariantCulture);
             var time = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             seconds /= 1000;
-            var ret = time.AddSeconds(seconds).ToLocalTime();
-            return ret;
+            return time.AddSeconds(seconds).ToLocalTime();
         }
 
         public static string GetMillionSecondsFrom1970(
