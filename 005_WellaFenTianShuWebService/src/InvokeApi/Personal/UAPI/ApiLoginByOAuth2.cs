@@ -58,13 +58,12 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") +
+                return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") +
                     "login_oauth2?" +
                     string.Format(
                     "site={0}&access_token={1}&client_id={2}&client_app={3}",
                     Uri.EscapeDataString(_site), Uri.EscapeDataString(_accessToken),
                     Uri.EscapeDataString(_clientId), Uri.EscapeDataString(_clientApp));
-                return url;
             }
         }
 

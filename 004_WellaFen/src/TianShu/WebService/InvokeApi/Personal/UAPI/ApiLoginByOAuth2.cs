@@ -30,14 +30,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var uri =
+                return
                     ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + string.Format(
                     "login_oauth2?site={0}&access_token={1}&client_id={2}&client_app={3}",
                     Uri.EscapeDataString(this._site),
                     Uri.EscapeDataString(this._accessToken),
                     Uri.EscapeDataString(this._clientId),
                     Uri.EscapeDataString(this._clientApp));
-                return uri;
             }
         }
 

@@ -29,9 +29,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var requestUri= ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"verify_sms_vcode?" + string.Format("area_code={0}&mobile={1}&reason={2}&vcode={3}",
+                return ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"verify_sms_vcode?" + string.Format("area_code={0}&mobile={1}&reason={2}&vcode={3}",
                     _areaCode, _mobile, _reason, _vcode);
-                return requestUri;
             }
         }
 
