@@ -36,14 +36,14 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 throw new ArgumentNullException("clientFolders");
             }
 
-            var clientFolders2 = clientFolders.ToList();
-            if (!clientFolders2.Any())
+            var folderList = clientFolders.ToList();
+            if (!folderList.Any())
             {
                 throw new ArgumentException("Client folders cannot be empty.", "clientFolders");
             }
 
             this._clientFolders =
-                clientFolders2.Select(i => string.Format("{0}:{1}", i.Name, i.Revision)).Aggregate((aggr, e) => aggr + "," + e);
+                folderList.Select(i => string.Format("{0}:{1}", i.Name, i.Revision)).Aggregate((aggr, e) => aggr + "," + e);
             this._token = token;
         }
 

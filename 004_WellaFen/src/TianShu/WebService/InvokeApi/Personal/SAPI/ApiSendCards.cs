@@ -19,8 +19,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 throw new ArgumentNullException("vCards");
             }
 
-            var vCards2 = vCards.ToList();
-            if (!vCards2.Any())
+            var cardList = vCards.ToList();
+            if (!cardList.Any())
             {
                 throw new ArgumentException("No card specified.", "vCards");
             }
@@ -34,7 +34,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 sbCards.AppendLine(message);
             }
 
-            foreach (var vCard in vCards2)
+            foreach (var vCard in cardList)
             {
                 sbCards.AppendLine(vCard);
             }

@@ -29,15 +29,15 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 throw new ArgumentNullException("vCards");
             }
 
-            var vCards2 = vCards.ToList();
-            if (!vCards2.Any())
+            var cardList = vCards.ToList();
+            if (!cardList.Any())
             {
                 throw new ArgumentException("No card specified.", "vCards");
             }
 
             this._token = token;
             var sbCards = new StringBuilder();
-            foreach (var vCard in vCards2)
+            foreach (var vCard in cardList)
             {
                 sbCards.AppendLine(vCard);
             }

@@ -32,11 +32,11 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
             get
             {
                 string host = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi");
-                string part1 = "reset_password?";
-                string part2 = string.Format("email={0}", System.Uri.EscapeDataString(_email));
-                string part3 = string.IsNullOrWhiteSpace(_language) ? "" : string.Format("&language={0}", _language);
+                string path = "reset_password?";
+                string emailQuery = string.Format("email={0}", System.Uri.EscapeDataString(_email));
+                string languageQuery = string.IsNullOrWhiteSpace(_language) ? "" : string.Format("&language={0}", _language);
 
-                return host + part1 + part2 + part3;
+                return host + path + emailQuery + languageQuery;
             }
         }
 
