@@ -37,14 +37,14 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var temp = this._password.Encrypt()+"_"+_uid;
+                var saltedPassword = this._password.Encrypt()+"_"+_uid;
 
                 var uri =
                     ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + string.Format(
                     "login2?user={0}&type={1}&password={2}&client={3}&client_id={4}&client_app={5}",
                     Uri.EscapeDataString(this._email),
                     this._type,
-                    temp.ToShortMd5(),
+                    saltedPassword.ToShortMd5(),
                     Uri.EscapeDataString(this._client),
                     Uri.EscapeDataString(this._clientId),
                     Uri.EscapeDataString(this._clientApp));

@@ -21,13 +21,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var temp1 = this._oldPassword.Encrypt() + "_" + this._uid;
-                var temp2 = this._newPassword.Encrypt() + "_" + this._uid;
+                var saltedOldPassword = this._oldPassword.Encrypt() + "_" + this._uid;
+                var saltedNewPassword = this._newPassword.Encrypt() + "_" + this._uid;
                 var uri = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi") + string.Format(
                     "modify_password2?token={0}&old_pass={1}&new_pass={2}",
                     this._token,
-                    temp1.ToShortMd5(),
-                    temp2.ToShortMd5());
+                    saltedOldPassword.ToShortMd5(),
+                    saltedNewPassword.ToShortMd5());
                 return uri;
             }
         }
