@@ -53,30 +53,30 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var RequestUriString = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"reg_email?" + string.Format("email={0}&password={1}",
+                var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"reg_email?" + string.Format("email={0}&password={1}",
                     System.Uri.EscapeDataString(_email), _password.Encrypt());
                 if (!string.IsNullOrEmpty(_firstName))
                 {
-                    RequestUriString += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
+                    url += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
                 }
                 if (!string.IsNullOrEmpty(_lastName))
                 {
-                    RequestUriString += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
+                    url += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
                 }
                 if (!string.IsNullOrEmpty(_mobile))
                 {
-                    RequestUriString += string.Format("&mobile={0}", System.Uri.EscapeDataString(_mobile));
+                    url += string.Format("&mobile={0}", System.Uri.EscapeDataString(_mobile));
                 }
                 if (!string.IsNullOrEmpty(_language))
                 {
-                    RequestUriString += string.Format("&language={0}", _language);
+                    url += string.Format("&language={0}", _language);
                 }
 
                 if (!string.IsNullOrEmpty(_appName))
                 {
-                    RequestUriString += string.Format("&app_name={0}", _appName);
+                    url += string.Format("&app_name={0}", _appName);
                 }
-                return RequestUriString;
+                return url;
             }
         }
 

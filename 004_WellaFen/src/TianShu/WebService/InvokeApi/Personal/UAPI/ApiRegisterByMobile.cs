@@ -45,35 +45,35 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.UAPI
         {
             get
             {
-                var RequestUriString = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"reg_mobile?" + string.Format("sms_token={0}&password={1}",
+                var url = ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "uapi")+"reg_mobile?" + string.Format("sms_token={0}&password={1}",
                    _smsToken, _password.Encrypt());
                 if (!string.IsNullOrEmpty(_firstName))
                 {
-                    RequestUriString += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
+                    url += string.Format("&first_name={0}", System.Uri.EscapeDataString(_firstName));
                 }
                 if (!string.IsNullOrEmpty(_lastName))
                 {
-                    RequestUriString += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
+                    url += string.Format("&last_name={0}", System.Uri.EscapeDataString(_lastName));
                 }
                 if (!string.IsNullOrEmpty(_email))
                 {
-                    RequestUriString += string.Format("&email={0}", System.Uri.EscapeDataString(_email));
+                    url += string.Format("&email={0}", System.Uri.EscapeDataString(_email));
                 }
                 if (!string.IsNullOrEmpty(_language))
                 {
-                    RequestUriString += string.Format("&language={0}", _language);
+                    url += string.Format("&language={0}", _language);
                 }
 
                 if (!string.IsNullOrEmpty(_invitation))
                 {
-                    RequestUriString += string.Format("&invitation={0}", _invitation);
+                    url += string.Format("&invitation={0}", _invitation);
                 }
 
                 if (!string.IsNullOrEmpty(_appName))
                 {
-                    RequestUriString += string.Format("&app_name={0}", _appName);
+                    url += string.Format("&app_name={0}", _appName);
                 }
-                return RequestUriString;
+                return url;
             }
         }
         #endregion
