@@ -44,8 +44,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             {
                 // The reply is split on Environment.NewLine, so it holds one id per line. Empty
                 // entries are dropped, so a trailing newline adds none.
-                string[] xguidInfo = {Environment.NewLine};
-                XGuids = response.GetString().Split(xguidInfo, StringSplitOptions.RemoveEmptyEntries);
+                string[] separators = {Environment.NewLine};
+                XGuids = response.GetString().Split(separators, StringSplitOptions.RemoveEmptyEntries);
             }
 
             #endregion
