@@ -19,8 +19,7 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.CCIMAPI
 		{
 			get
 			{
-                var sb = new StringBuilder(String.Format("{0}sync_group_member?stoken={1}", ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "CCIMAPI"), _stoken));
-                return sb.ToString();
+                return String.Format("{0}sync_group_member?stoken={1}", ApiRootUrlProvider.GetFirstRootUrl(ApiRootUrlMode.Personal, "CCIMAPI"), _stoken);
 			}
 		}
 
