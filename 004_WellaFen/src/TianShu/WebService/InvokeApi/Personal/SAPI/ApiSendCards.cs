@@ -19,8 +19,8 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
                 throw new ArgumentNullException("vCards");
             }
 
-            var vCards2 = vCards.ToList();
-            if (!vCards2.Any())
+            var cardList = vCards.ToList();
+            if (!cardList.Any())
             {
                 throw new ArgumentException("No card specified.", "vCards");
             }
@@ -28,14 +28,13 @@ namespace WellaFen.TianShu.WebService.InvokeApi.Personal.SAPI
             this._token = token;
             this._email = email;
 
-            var mes = message;
             var sbCards = new StringBuilder();
-            if (!string.IsNullOrEmpty(mes))
+            if (!string.IsNullOrEmpty(message))
             {
-                sbCards.AppendLine(mes);
+                sbCards.AppendLine(message);
             }
 
-            foreach (var vCard in vCards2)
+            foreach (var vCard in cardList)
             {
                 sbCards.AppendLine(vCard);
             }
