@@ -20,11 +20,8 @@ namespace Installation.InstalStateControl
             // The resource name is built from a localized file name, so each language can ship its
             // own RTF privacy text.
             var myStream = typeof(InstallControl).Assembly.GetManifestResourceStream(String.Format("Installation.Common.Resources.Strings.{0}", filepath));
-            System.Windows.Documents.FlowDocument flowDocument = new System.Windows.Documents.FlowDocument();
-            System.Windows.Documents.TextRange textRange = new System.Windows.Documents.TextRange(flowDocument.ContentStart, flowDocument.ContentEnd);
-            textRange = new System.Windows.Documents.TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
-            // Loads the RTF straight into the RichTextBox document; the range built on the
-            // detached FlowDocument is replaced before use.
+            System.Windows.Documents.TextRange textRange = new System.Windows.Documents.TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
+            // Loads the RTF straight into the RichTextBox document.
             using (myStream)
                 textRange.Load(myStream, DataFormats.Rtf);
             xlblInstallLocaltion.Text = CultureResFetcher.GetUiString("KEY_INSTALL_INSTALL_LOCATION");
