@@ -10,7 +10,6 @@ using WellaFen.CamCard.Outlook.COM.UI.Resource.CultureRelated;
 using System.IO;
 using System.Windows;
 using System.Diagnostics;
-using message = System.Windows;
 using WellaFen.C4U;
 
 namespace WellaFen.CamCard.Outlook.COM.UI.Windows
