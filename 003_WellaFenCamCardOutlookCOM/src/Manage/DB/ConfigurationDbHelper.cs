@@ -34,9 +34,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
             datatable.Load(reader);
 
             var tableList = new System.Collections.Generic.List<string>();
-            foreach (DataRow U in datatable.Rows)
+            foreach (DataRow row in datatable.Rows)
             {
-                foreach (var objectItem in U.ItemArray)
+                foreach (var objectItem in row.ItemArray)
                 {
                     tableList.Add(objectItem.ToString().ToLower());
                 }

@@ -375,9 +375,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
             };
             dataSet.Load(reader, LoadOption.OverwriteChanges, new DataTable[] { table });
 
-            foreach (DataRow U in table.Rows)
+            foreach (DataRow row in table.Rows)
             {
-                foreach (var objectItem in U.ItemArray)
+                foreach (var objectItem in row.ItemArray)
                 {
                     count = long.Parse(objectItem.ToString());
                 }
