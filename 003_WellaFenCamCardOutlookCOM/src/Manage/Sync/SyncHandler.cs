@@ -263,10 +263,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                         }
                         else
                         {
-                            var ex2 = ex as WebErrorException;
-                            if (ex2 != null)
+                            var webError = ex as WebErrorException;
+                            if (webError != null)
                             {
-                                Logger.Instance.Log(LogLevel.Error, "Data Syncer", string.Format("DataSyncer WebErrorException: {0}, {1}, {2}, {3},{4} \r\n{5}", ex2.StatusCode, ex2.TsErrorCode, ex2.TsErrorMessage, ex2.WebExceptionStatus, ex2.ErrorUri, ex2));
+                                Logger.Instance.Log(LogLevel.Error, "Data Syncer", string.Format("DataSyncer WebErrorException: {0}, {1}, {2}, {3},{4} \r\n{5}", webError.StatusCode, webError.TsErrorCode, webError.TsErrorMessage, webError.WebExceptionStatus, webError.ErrorUri, webError));
                             }
                             else
                             {
