@@ -595,12 +595,12 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                 // revision.
                 long.TryParse(UserDao.CurrentUser.CardRevision, out revision);
 
-                ApiQueryFolder apiqf = new ApiQueryFolder(GlobalCache.Token, "CamCard");       //查询CamCard目录的API实例
-                apiqf.Send();       //发送API请求
-                long cardlistrev = apiqf.Folder.Revision;     //获取目录最新修订版本号
+                ApiQueryFolder queryFolder = new ApiQueryFolder(GlobalCache.Token, "CamCard");       //查询CamCard目录的API实例
+                queryFolder.Send();       //发送API请求
+                long folderRevision = queryFolder.Folder.Revision;     //获取目录最新修订版本号
                 // Maps revisions onto 10 to 20 percent. With folder revision 200, each revision is
                 // worth 0.05, so an item at revision 100 shows 15.
-                var step = 10.0 / cardlistrev;
+                var step = 10.0 / folderRevision;
 
                 do
                 {
@@ -616,15 +616,15 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     // Each request asks for changes after the current revision. The loop repeats
                     // until the last item received reaches the folder revision read above, or a
                     // batch brings nothing more.
-                    ApiBatchUpdate apibu = new ApiBatchUpdate(GlobalCache.Token, "CamCard", revision, null, false);      //创建批下载API的实例
-                    apibu.AutoCloseResponse = false;
-                    apibu.Send();
-                    var arrItem = apibu.BatchInfos.ToArray();
+                    ApiBatchUpdate batchUpdate = new ApiBatchUpdate(GlobalCache.Token, "CamCard", revision, null, false);      //创建批下载API的实例
+                    batchUpdate.AutoCloseResponse = false;
+                    batchUpdate.Send();
+                    var batchItems = batchUpdate.BatchInfos.ToArray();
                     // Read to the end: the response's connection goes back to the pool.
-                    apibu.Close();
-                    if (arrItem.Length > 0)
+                    batchUpdate.Close();
+                    if (batchItems.Length > 0)
                     {
-                        foreach (BatchInfo item in arrItem)
+                        foreach (BatchInfo item in batchItems)
                         {
                             infos.Add(item);
                             revision = item.Revision;
@@ -640,7 +640,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     {
                         break;
                     }
-                } while (revision < cardlistrev);      //持续处理修订数量，直到最新版本为止
+                } while (revision < folderRevision);      //持续处理修订数量，直到最新版本为止
             }
         }
 
