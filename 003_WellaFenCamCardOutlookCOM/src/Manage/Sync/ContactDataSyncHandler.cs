@@ -462,10 +462,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 						{
 							//去掉前面的相同标记，IOS手机通讯录导出的VCARD中，相同类型时间类型会在label后面加上一个数字 比如name1 name2
 
-							string[] obj = emailList[i].Label.Split(';');
+							string[] labelParts = emailList[i].Label.Split(';');
 
 							// Unrecognised labels keep only their first ';'-separated part.
-							bodyBuilder.Append(string.Format("\n{0}{1}", obj[0] + ": ", emailList[i].Value));
+							bodyBuilder.Append(string.Format("\n{0}{1}", labelParts[0] + ": ", emailList[i].Value));
 						}
 					}
 				}
@@ -814,10 +814,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//前面有相同的label  现在去掉
-					string[] obj = property.Label.Split(';');
+					string[] labelParts = property.Label.Split(';');
 					// Takes the first label part without X-EDIT. If every part has it, the label
 					// is null and string.Format prints it as empty.
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 					builder.Append(string.Format("\n{0}: {1}", label, time.ToShortDateString()));
 				}
 			}
@@ -861,8 +861,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如uls, url1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
@@ -916,8 +916,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如uls, url1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
@@ -967,8 +967,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如sns, sns1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
