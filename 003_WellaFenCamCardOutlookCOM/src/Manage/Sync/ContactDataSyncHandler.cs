@@ -430,15 +430,15 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			{
 				//邮箱个数不定，于是采用以下方法添加
 				newContact.Email1Address = GetEmailAddress(0, dic["EMAIL"]);
-				string tempE = GetEmailAddress(1, dic["EMAIL"]);
-				if (!string.IsNullOrEmpty(tempE))
+				string email2 = GetEmailAddress(1, dic["EMAIL"]);
+				if (!string.IsNullOrEmpty(email2))
 				{
-					newContact.Email2Address = tempE;
+					newContact.Email2Address = email2;
 				}
-				string tempE2 = GetEmailAddress(2, dic["EMAIL"]);
-				if (!string.IsNullOrEmpty(tempE2))
+				string email3 = GetEmailAddress(2, dic["EMAIL"]);
+				if (!string.IsNullOrEmpty(email3))
 				{
-					newContact.Email3Address = tempE2;
+					newContact.Email3Address = email3;
 				}
 
 				if (dic["EMAIL"].Count > 3)
