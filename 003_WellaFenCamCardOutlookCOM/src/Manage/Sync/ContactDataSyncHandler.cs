@@ -388,26 +388,26 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 					newContact.UserProperties.Add(GlobalCache.ExtensionLastUpdateTimePropertyName, NetOffice.OutlookApi.Enums.OlUserPropertyType.olText);
 				}
 
-				NetOffice.OutlookApi.UserProperty property2 = newContact.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
-				property2.Value = dic[GlobalCache.ExtensionLastUpdateTimePropertyName].FirstOrDefault().Value;
+				NetOffice.OutlookApi.UserProperty lastUpdateTimeProperty = newContact.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
+				lastUpdateTimeProperty.Value = dic[GlobalCache.ExtensionLastUpdateTimePropertyName].FirstOrDefault().Value;
 			} 
 
 			StringBuilder bodyBuilder = new StringBuilder();
 
 			if (dic["N"].Count != 0)
 			{
-				VCardName nameTemp = new VCardName(dic["N"].FirstOrDefault().Value.ToString());
+				VCardName name = new VCardName(dic["N"].FirstOrDefault().Value.ToString());
 
-				newContact.FirstName = nameTemp.FirstName;
-				newContact.MiddleName = nameTemp.MiddleName;
-				newContact.LastName = nameTemp.LastName;
+				newContact.FirstName = name.FirstName;
+				newContact.MiddleName = name.MiddleName;
+				newContact.LastName = name.LastName;
 			}
 			if (dic["ORG"].Count != 0)
 			{
-				VCardOrganization organizationTemp = new VCardOrganization(dic["ORG"].FirstOrDefault().Value.ToString());
+				VCardOrganization organization = new VCardOrganization(dic["ORG"].FirstOrDefault().Value.ToString());
 
-				newContact.CompanyName = organizationTemp.Company;
-				newContact.Department = organizationTemp.Department;
+				newContact.CompanyName = organization.Company;
+				newContact.Department = organization.Department;
 
 				// The first ORG fills the company and department fields. Any further ORG entries
 				// go into the notes. This changes the list in dic, which is built fresh for each
