@@ -206,11 +206,11 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     Logger.WriteInfo(string.Empty, string.Format("{0} : {1}", lastEditTimeProperty.Value, LastUpdateTimeProerty != null ? LastUpdateTimeProerty.DecodedValue : null));
 				}
 
-				Dictionary<string, List<PropertyHelp>> Dictionary = InitializeDictionary(_VCard.Properties);
+				Dictionary<string, List<PropertyHelp>> propertyDictionary = InitializeDictionary(_VCard.Properties);
 				// Cleared so the previous full name is not kept over the name parts set by the
 				// mapping below.
 				myItem.FullName = "";
-				MapContactInfo(Dictionary, myItem);
+				MapContactInfo(propertyDictionary, myItem);
 				// An item already in the folder needs an explicit Save. On the add path, Move
 				// stores the item instead.
 				myItem.Save();
