@@ -113,7 +113,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				}
 			}
 
-			Dictionary<string, ContactItem> currentContactD = ContactCache.ContactList[folderName];
+			Dictionary<string, ContactItem> cachedContacts = ContactCache.ContactList[folderName];
 
 			try
 			{
@@ -122,7 +122,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				// This relies on X-IS-CID being one of the names seeded by InitializeDictionary.
 				// If it is not, the lookup throws and the catch returns false. A CID already in
 				// this folder is never added twice.
-				if (currentContactD.ContainsKey(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString()))
+				if (cachedContacts.ContainsKey(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString()))
 				{
 					return false;
 				}
@@ -145,7 +145,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				}
 
 
-				currentContactD.Add(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString(), myItem);
+				cachedContacts.Add(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString(), myItem);
 
 				return true;
 			}
@@ -181,15 +181,15 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
 			// The indexer throws outside the try if the folder is not cached. Both callers check
 			// the folder key before calling this.
-			Dictionary<string, ContactItem> currentContactD = ContactCache.ContactList[folderName];
+			Dictionary<string, ContactItem> cachedContacts = ContactCache.ContactList[folderName];
 			try
 			{
-				if (!currentContactD.ContainsKey(CIDProperty.DecodedValue.ToString()))
+				if (!cachedContacts.ContainsKey(CIDProperty.DecodedValue.ToString()))
 				{
 					return false;
 				}
 
-				ContactItem myItem = currentContactD[CIDProperty.DecodedValue.ToString()];
+				ContactItem myItem = cachedContacts[CIDProperty.DecodedValue.ToString()];
 
 				//判断更新时间
 				NetOffice.OutlookApi.UserProperty lastEditTimeProperty = myItem.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
