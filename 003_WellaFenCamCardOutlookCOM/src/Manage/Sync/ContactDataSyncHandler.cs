@@ -777,9 +777,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			{
 				return;
 			}
-			foreach (PropertyHelp other in list)
+			foreach (PropertyHelp phone in list)
 			{
-				bodyString.Append(string.Format("\n{0}{1}", phoneTitle, other.Value));
+				bodyString.Append(string.Format("\n{0}{1}", phoneTitle, phone.Value));
 			}
 		}
 		private static void MergeCompanyInBody(StringBuilder bodyBuilder, List<PropertyHelp> list)
