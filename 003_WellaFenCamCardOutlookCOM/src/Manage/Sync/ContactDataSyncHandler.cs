@@ -354,8 +354,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 		{
 			try
 			{
-				DateTime temp = new DateTime(1970, 1, 1).AddSeconds(data);
-				return temp;
+				return new DateTime(1970, 1, 1).AddSeconds(data);
 			}
 			catch
 			{
