@@ -325,23 +325,23 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			//如果data只包含数字，则认为此字符串为从1970年1月一号起经过的秒数， 否则任务是标准格式的时间
 			if (regex.IsMatch(data))
 			{
-				float unit;
-				float.TryParse(data, out unit);
+				float number;
+				float.TryParse(data, out number);
 
 				//这里尝试将字符串转换识别为秒数、毫秒数、微秒数等
-				return TryConvert(unit);
+				return TryConvert(number);
 			}
 
-			DateTime temp;
-			DateTime.TryParse(data, out temp);
+			DateTime parsed;
+			DateTime.TryParse(data, out parsed);
 			// Year 1 means TryParse failed and left DateTime.MinValue. A value with 0000 as its
 			// year gets the current year instead. DateTime.Parse throws if that still fails, and
 			// the BDAY and X-ANNIVERSARY callers catch it.
-			if (temp.Year == 1)
+			if (parsed.Year == 1)
 			{
 				return DateTime.Parse(data.Replace("0000", DateTime.Now.Year.ToString()));
 			}
-			return temp;
+			return parsed;
 		}
 
 		/// <summary>
