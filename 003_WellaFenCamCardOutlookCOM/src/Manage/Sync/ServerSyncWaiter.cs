@@ -18,7 +18,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
         #region Fields
 
         static Thread _queryThread;
-        static ulong _num;
+        static ulong _messageNumber;
         static bool _needToStop = false;
         static readonly AutoResetEvent _wakeUpSignal = new AutoResetEvent(false);
         static ApiGetMessage _apiGetMessage;
@@ -92,7 +92,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     // minutes until it succeeds or a stop is requested.
                     ApiQueryMessageNumber api = new ApiQueryMessageNumber(GlobalCache.Token, "CamCard", null);
                     api.Send();
-                    _num = (ulong)api.MessageNum;
+                    _messageNumber = (ulong)api.MessageNum;
 
                     break;
                 }
@@ -118,17 +118,17 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                         lastQuireSyncTime=DateTime.Now;
                         SyncHandler.Start();
                     }
-                    var last = _num;
-                    _apiGetMessage = new ApiGetMessage(GlobalCache.Token, _num, true, null, "CamCard");
+                    var previousMessageNumber = _messageNumber;
+                    _apiGetMessage = new ApiGetMessage(GlobalCache.Token, _messageNumber, true, null, "CamCard");
                     _apiGetMessage.Send();
 
                     // The last returned number is the starting point of the next poll. An empty
                     // list makes Last throw, which ends in the ten-second wait below.
-                    _num = _apiGetMessage.Messages.Last().Number;
+                    _messageNumber = _apiGetMessage.Messages.Last().Number;
 
                     // An unchanged number means nothing new, so the loop polls again at once
                     // without a sync.
-                    if (last == _num)
+                    if (previousMessageNumber == _messageNumber)
                     {
                         continue;
                     }
