@@ -29,9 +29,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Cache
             {
                 var prefix = UserDao.CurrentUser.UserName.Split('@')[0];
 
-                foreach (MAPIFolder item in outlookFolder.Folders)
+                foreach (MAPIFolder folder in outlookFolder.Folders)
                 {
-                    var folderName = item.Name;
+                    var folderName = folder.Name;
                     if (folderName.Contains(prefix))
                     {
                         if (!ContactList.ContainsKey(folderName))
@@ -42,9 +42,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Cache
 
                         // Outlook item collections are 1-based, so the index runs from 1 to Count
                         // inclusive.
-                        for (int itemCount = 1; item.Items.Count >= itemCount; itemCount++)
+                        for (int index = 1; folder.Items.Count >= index; index++)
                         {
-                            var contact = item.Items[itemCount];
+                            var contact = folder.Items[index];
                             if (contact is ContactItem)
                             {
                                 var eachContact = contact as ContactItem;
