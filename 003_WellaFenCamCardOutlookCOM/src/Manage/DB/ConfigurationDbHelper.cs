@@ -11,7 +11,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
     {
         public ConfigurationDbHelper()
         {
-            Connection = "CONFIG";
+            DatabaseName = "CONFIG";
             OpenConnection();
         }
 

@@ -20,7 +20,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
         /// Dispose.
         /// </summary>
         protected SQLiteConnection SqLiteConnection;
-        protected string Connection;
+        protected string DatabaseName;
         /// <summary>
         /// Static, so inserts, updates and deletes are serialized across every helper instance and
         /// both database files. Reads and the lookup in AddOrUpdate do not take it.
@@ -30,13 +30,13 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
         public abstract void InitDb();
 
         /// <summary>
-        /// Connection is the file base name, so "CONFIG" opens CONFIG.db3 in the log folder, which
+        /// DatabaseName is the file base name, so "CONFIG" opens CONFIG.db3 in the log folder, which
         /// is created if missing. A null or empty name throws. An open connection is closed before
         /// the new one replaces it.
         /// </summary>
         protected void OpenConnection()
         {
-            if (string.IsNullOrEmpty(Connection))
+            if (string.IsNullOrEmpty(DatabaseName))
             {
                 throw new ArgumentNullException();
             }
@@ -49,7 +49,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
 
             var connectionStringBuilder = new SQLiteConnectionStringBuilder
             {
-                DataSource = Path.Combine(directory, string.Format("{0}.db3", Connection))
+                DataSource = Path.Combine(directory, string.Format("{0}.db3", DatabaseName))
             };
 
             if (SqLiteConnection != null && SqLiteConnection.State != ConnectionState.Closed)

@@ -9,7 +9,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.DB
     {
         public UserDbHelper()
         {
-            Connection = "USER";
+            DatabaseName = "USER";
             OpenConnection();
         }
 
