@@ -14,9 +14,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
     /// </summary>
     internal class AutoLoginHandler
     {
-        private static Thread _syncTask;
+        private static Thread _loginThread;
 
-        private static readonly AutoResetEvent SyncSignal = new AutoResetEvent(false);
+        private static readonly AutoResetEvent LoginSignal = new AutoResetEvent(false);
 
         /// <summary>
         /// 线程是否要终止.
@@ -51,34 +51,34 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
         /// <param name="password"></param>
         public static void Start(string name, string password)
         {
-            // Stored before the thread starts because DoSync reads them from these fields, not
+            // Stored before the thread starts because DoLogin reads them from these fields, not
             // from parameters.
             _name = name;
             _password = password;
 
-            if (_syncTask == null)
+            if (_loginThread == null)
             {
                 Initialize();
             }
 
-            SyncSignal.Set();
+            LoginSignal.Set();
         }
 
         private static void Initialize()
         {
-            if (_syncTask == null)
+            if (_loginThread == null)
             {
                 try
                 {
                     // A new run: a cancel or the attempts of an earlier run do not carry over.
                     _needToStop = false;
                     _trytimes = 5;
-                    _syncTask = new Thread(DoSync)
+                    _loginThread = new Thread(DoLogin)
                     {
                         IsBackground = true,
                         Name = "Auto Login."
                     };
-                    _syncTask.Start();
+                    _loginThread.Start();
                 }
                 catch (Exception ex)
                 {
@@ -89,31 +89,31 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
 
         /// <summary>
         /// Only sets a flag that the loop checks between attempts. A Login call already running is
-        /// not interrupted. Clearing _syncTask lets a later Start create a new thread; the cancelled
+        /// not interrupted. Clearing _loginThread lets a later Start create a new thread; the cancelled
         /// thread leaves at its next check even when that new run has cleared the flag.
         /// </summary>
         public static void Cancel()
         {
-            if (_syncTask == null)
+            if (_loginThread == null)
             {
                 return;
             }
 
             _needToStop = true;
-            _syncTask = null;
+            _loginThread = null;
         }
 
         #endregion
 
         #region private static methods
 
-        private static void DoSync()
+        private static void DoLogin()
         {
             try
             {
                 // Post-decrement with a start value of 5 gives five attempts. The counter is
                 // static and set again for each new run.
-                while (_syncTask == Thread.CurrentThread && _trytimes-- > 0 && !_needToStop)
+                while (_loginThread == Thread.CurrentThread && _trytimes-- > 0 && !_needToStop)
                 {
                     try
                     {
@@ -129,7 +129,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
                             // but still uses up an attempt.
                             if (we.Status == WebExceptionStatus.RequestCanceled)
                             {
-                                SyncSignal.Set();
+                                LoginSignal.Set();
                                 continue;
                             }
 
