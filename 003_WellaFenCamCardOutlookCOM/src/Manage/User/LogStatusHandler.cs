@@ -40,11 +40,11 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
                 Exception pexception = null;
                 Exception cexception = null;
 
-                var result = string.Empty;
+                var userId = string.Empty;
 
                 try
                 {
-                    result = LoginToEnterpriseCamCard(userName, password);
+                    userId = LoginToEnterpriseCamCard(userName, password);
                 }
                 catch (Exception ex)
                 {
@@ -60,11 +60,11 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
                     }
                 }
 
-                if (string.IsNullOrEmpty(result))
+                if (string.IsNullOrEmpty(userId))
                 {
                     try
                     {
-                        result = LoginToPersonalCamCard(userName, password);
+                        userId = LoginToPersonalCamCard(userName, password);
                     }
                     catch (Exception ex)
                     {
@@ -117,18 +117,18 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
 
                 // The login state is saved before the user row is written. IsFirstLogin is "1"
                 // only for a manual login.
-                ConfigurationDao.SetConfig("UserId", result);
+                ConfigurationDao.SetConfig("UserId", userId);
                 ConfigurationDao.SetConfig("IsLogin", "1");
                 ConfigurationDao.SetConfig("IsFirstLogin", isAutoLogin ? "0" : "1");
                 ConfigurationDao.SaveAllToDb();//保存配置的状态到数据库
 
-                var user = UserDao.GetUser(result);
+                var user = UserDao.GetUser(userId);
                 if (user == null)
                 {
                     // A new user row starts at card revision "0".
                     user = new DbUser
                     {
-                        UserId = result,
+                        UserId = userId,
                         UserName = userName,
                         CardRevision = "0",
                     };
