@@ -28,10 +28,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.User
 
         private static void FistOpenOutlookFunction()
         {
-            string IsOpen_str = ConfigurationDao.GetConfig("IsFirstOpenOutlook");
+            string isFirstOpen = ConfigurationDao.GetConfig("IsFirstOpenOutlook");
 
             // No stored value, or any value other than "0", counts as a first open.
-            if (string.IsNullOrEmpty(IsOpen_str) || IsOpen_str != "0")
+            if (string.IsNullOrEmpty(isFirstOpen) || isFirstOpen != "0")
             {
                 // Waits 2 seconds before raising the event. There is no null check, so it needs a
                 // subscriber.
