@@ -86,8 +86,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Cache
                     var localKey = Registry.LocalMachine;
                     var windowsKey = localKey.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
 
-                    string windowsProductName = windowsKey.GetValue(@"ProductName").ToString();
-                    _windowsVersion = windowsProductName;
+                    _windowsVersion = windowsKey.GetValue(@"ProductName").ToString();
                 }
                 catch (Exception exception)
                 {
