@@ -34,7 +34,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
             // Only one thread per instance; calling Start again on the same instance does nothing.
             if (_tokenTask == null)
             {
-                _tokenTask = new Thread(Do)
+                _tokenTask = new Thread(DoRefresh)
                 {
                     IsBackground = true,
                     Name = "Refresh Token Thread"
@@ -43,7 +43,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
             }
         }
 
-        private void Do()
+        private void DoRefresh()
         {
             while (true)
             {
