@@ -113,7 +113,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				}
 			}
 
-			Dictionary<string, ContactItem> currentContactD = ContactCache.ContactList[folderName];
+			Dictionary<string, ContactItem> cachedContacts = ContactCache.ContactList[folderName];
 
 			try
 			{
@@ -122,7 +122,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				// This relies on X-IS-CID being one of the names seeded by InitializeDictionary.
 				// If it is not, the lookup throws and the catch returns false. A CID already in
 				// this folder is never added twice.
-				if (currentContactD.ContainsKey(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString()))
+				if (cachedContacts.ContainsKey(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString()))
 				{
 					return false;
 				}
@@ -145,7 +145,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				}
 
 
-				currentContactD.Add(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString(), myItem);
+				cachedContacts.Add(PropertyDictionary["X-IS-CID"].FirstOrDefault().Value.ToString(), myItem);
 
 				return true;
 			}
@@ -181,15 +181,15 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 
 			// The indexer throws outside the try if the folder is not cached. Both callers check
 			// the folder key before calling this.
-			Dictionary<string, ContactItem> currentContactD = ContactCache.ContactList[folderName];
+			Dictionary<string, ContactItem> cachedContacts = ContactCache.ContactList[folderName];
 			try
 			{
-				if (!currentContactD.ContainsKey(CIDProperty.DecodedValue.ToString()))
+				if (!cachedContacts.ContainsKey(CIDProperty.DecodedValue.ToString()))
 				{
 					return false;
 				}
 
-				ContactItem myItem = currentContactD[CIDProperty.DecodedValue.ToString()];
+				ContactItem myItem = cachedContacts[CIDProperty.DecodedValue.ToString()];
 
 				//判断更新时间
 				NetOffice.OutlookApi.UserProperty lastEditTimeProperty = myItem.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
@@ -206,11 +206,11 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
                     Logger.WriteInfo(string.Empty, string.Format("{0} : {1}", lastEditTimeProperty.Value, LastUpdateTimeProerty != null ? LastUpdateTimeProerty.DecodedValue : null));
 				}
 
-				Dictionary<string, List<PropertyHelp>> Dictionary = InitializeDictionary(_VCard.Properties);
+				Dictionary<string, List<PropertyHelp>> propertyDictionary = InitializeDictionary(_VCard.Properties);
 				// Cleared so the previous full name is not kept over the name parts set by the
 				// mapping below.
 				myItem.FullName = "";
-				MapContactInfo(Dictionary, myItem);
+				MapContactInfo(propertyDictionary, myItem);
 				// An item already in the folder needs an explicit Save. On the add path, Move
 				// stores the item instead.
 				myItem.Save();
@@ -325,23 +325,23 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			//如果data只包含数字，则认为此字符串为从1970年1月一号起经过的秒数， 否则任务是标准格式的时间
 			if (regex.IsMatch(data))
 			{
-				float unit;
-				float.TryParse(data, out unit);
+				float number;
+				float.TryParse(data, out number);
 
 				//这里尝试将字符串转换识别为秒数、毫秒数、微秒数等
-				return TryConvert(unit);
+				return TryConvert(number);
 			}
 
-			DateTime temp;
-			DateTime.TryParse(data, out temp);
+			DateTime parsed;
+			DateTime.TryParse(data, out parsed);
 			// Year 1 means TryParse failed and left DateTime.MinValue. A value with 0000 as its
 			// year gets the current year instead. DateTime.Parse throws if that still fails, and
 			// the BDAY and X-ANNIVERSARY callers catch it.
-			if (temp.Year == 1)
+			if (parsed.Year == 1)
 			{
 				return DateTime.Parse(data.Replace("0000", DateTime.Now.Year.ToString()));
 			}
-			return temp;
+			return parsed;
 		}
 
 		/// <summary>
@@ -354,8 +354,7 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 		{
 			try
 			{
-				DateTime temp = new DateTime(1970, 1, 1).AddSeconds(data);
-				return temp;
+				return new DateTime(1970, 1, 1).AddSeconds(data);
 			}
 			catch
 			{
@@ -388,26 +387,26 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 					newContact.UserProperties.Add(GlobalCache.ExtensionLastUpdateTimePropertyName, NetOffice.OutlookApi.Enums.OlUserPropertyType.olText);
 				}
 
-				NetOffice.OutlookApi.UserProperty property2 = newContact.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
-				property2.Value = dic[GlobalCache.ExtensionLastUpdateTimePropertyName].FirstOrDefault().Value;
+				NetOffice.OutlookApi.UserProperty lastUpdateTimeProperty = newContact.UserProperties.Find(GlobalCache.ExtensionLastUpdateTimePropertyName);
+				lastUpdateTimeProperty.Value = dic[GlobalCache.ExtensionLastUpdateTimePropertyName].FirstOrDefault().Value;
 			} 
 
 			StringBuilder bodyBuilder = new StringBuilder();
 
 			if (dic["N"].Count != 0)
 			{
-				VCardName nameTemp = new VCardName(dic["N"].FirstOrDefault().Value.ToString());
+				VCardName name = new VCardName(dic["N"].FirstOrDefault().Value.ToString());
 
-				newContact.FirstName = nameTemp.FirstName;
-				newContact.MiddleName = nameTemp.MiddleName;
-				newContact.LastName = nameTemp.LastName;
+				newContact.FirstName = name.FirstName;
+				newContact.MiddleName = name.MiddleName;
+				newContact.LastName = name.LastName;
 			}
 			if (dic["ORG"].Count != 0)
 			{
-				VCardOrganization organizationTemp = new VCardOrganization(dic["ORG"].FirstOrDefault().Value.ToString());
+				VCardOrganization organization = new VCardOrganization(dic["ORG"].FirstOrDefault().Value.ToString());
 
-				newContact.CompanyName = organizationTemp.Company;
-				newContact.Department = organizationTemp.Department;
+				newContact.CompanyName = organization.Company;
+				newContact.Department = organization.Department;
 
 				// The first ORG fills the company and department fields. Any further ORG entries
 				// go into the notes. This changes the list in dic, which is built fresh for each
@@ -430,15 +429,15 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			{
 				//邮箱个数不定，于是采用以下方法添加
 				newContact.Email1Address = GetEmailAddress(0, dic["EMAIL"]);
-				string tempE = GetEmailAddress(1, dic["EMAIL"]);
-				if (!string.IsNullOrEmpty(tempE))
+				string email2 = GetEmailAddress(1, dic["EMAIL"]);
+				if (!string.IsNullOrEmpty(email2))
 				{
-					newContact.Email2Address = tempE;
+					newContact.Email2Address = email2;
 				}
-				string tempE2 = GetEmailAddress(2, dic["EMAIL"]);
-				if (!string.IsNullOrEmpty(tempE2))
+				string email3 = GetEmailAddress(2, dic["EMAIL"]);
+				if (!string.IsNullOrEmpty(email3))
 				{
-					newContact.Email3Address = tempE2;
+					newContact.Email3Address = email3;
 				}
 
 				if (dic["EMAIL"].Count > 3)
@@ -462,10 +461,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 						{
 							//去掉前面的相同标记，IOS手机通讯录导出的VCARD中，相同类型时间类型会在label后面加上一个数字 比如name1 name2
 
-							string[] obj = emailList[i].Label.Split(';');
+							string[] labelParts = emailList[i].Label.Split(';');
 
 							// Unrecognised labels keep only their first ';'-separated part.
-							bodyBuilder.Append(string.Format("\n{0}{1}", obj[0] + ": ", emailList[i].Value));
+							bodyBuilder.Append(string.Format("\n{0}{1}", labelParts[0] + ": ", emailList[i].Value));
 						}
 					}
 				}
@@ -777,9 +776,9 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 			{
 				return;
 			}
-			foreach (PropertyHelp other in list)
+			foreach (PropertyHelp phone in list)
 			{
-				bodyString.Append(string.Format("\n{0}{1}", phoneTitle, other.Value));
+				bodyString.Append(string.Format("\n{0}{1}", phoneTitle, phone.Value));
 			}
 		}
 		private static void MergeCompanyInBody(StringBuilder bodyBuilder, List<PropertyHelp> list)
@@ -814,10 +813,10 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//前面有相同的label  现在去掉
-					string[] obj = property.Label.Split(';');
+					string[] labelParts = property.Label.Split(';');
 					// Takes the first label part without X-EDIT. If every part has it, the label
 					// is null and string.Format prints it as empty.
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 					builder.Append(string.Format("\n{0}: {1}", label, time.ToShortDateString()));
 				}
 			}
@@ -861,8 +860,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如uls, url1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
@@ -916,8 +915,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如uls, url1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
@@ -967,8 +966,8 @@ namespace WellaFen.CamCard.Outlook.COM.Manage.Sync
 				else
 				{
 					//如果label有相同的  比如sns, sns1
-					string[] obj = property.Label.Split(';');
-					string label = obj.FirstOrDefault(s => !s.Contains("X-EDIT"));
+					string[] labelParts = property.Label.Split(';');
+					string label = labelParts.FirstOrDefault(s => !s.Contains("X-EDIT"));
 
 					builder.Append(string.Format("\n{0}：{1}", label, property.Value));
 				}
